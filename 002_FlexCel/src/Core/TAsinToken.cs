@@ -1,0 +1,23 @@
+using System;
+
+namespace FlexCel.Core
+{
+	internal sealed class TAsinToken: TOneDoubleArgToken
+	{
+		//using singleton pattern because we have no extra info to keep in this ptg
+		internal static readonly TAsinToken Instance = new TAsinToken();
+		
+		private TAsinToken() 
+		{
+		}
+
+		/// <summary>
+		/// Arcsine is defined only on [-1, 1], so anything outside gives #NUM!.
+		/// </summary>
+		protected override object Calc(double x)
+		{
+			if (Math.Abs(x) > 1.0) return TFlxFormulaErrorValue.ErrNum;
+			return Math.Asin(x);
+		}
+	}
+}

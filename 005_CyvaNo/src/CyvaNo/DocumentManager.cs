@@ -1,0 +1,221 @@
+using System.Data;
+
+using System.Xml;
+using System.Xml.XPath;
+
+
+using RENDALIN;
+
+namespace CyvaNo
+{
+    partial class DocumentManager
+    {
+
+        /// <summary>
+        /// Path of the current case file. For an unsaved document built from the template, this
+        /// holds the generated new-document name.
+        /// </summary>
+        protected static string m_document_in_use = null;
+        /// <summary>
+        /// True while the document exists only in memory, as when it was created from the template
+        /// by Instance().
+        /// </summary>
+        protected static bool m_document_in_memory_only = false;
+
+        protected static string m_base_dir = null;
+
+        protected static string m_template_document = null;
+
+        protected static string m_xsd_document = null;
+        protected static string m_xsd_document_version = null;
+
+
+        protected static Document m_data = null;
+        protected static XmlDataDocument m_data_doc = null;
+        protected static XPathNavigator m_navigator = null;
+        protected static XmlDocument m_xml_template_document = null;
+
+        protected static bool m_loaded_case_file_on_startup = false;
+
+        /// <summary>
+        /// Acts only when a document is already loaded. The current form is deactivated before
+        /// loading. Asset selection is reactivated even if the load fails, so the previous document
+        /// stays shown.
+        /// </summary>
+        public static void DoOnFileOpenClick(string file)
+        {
+            if (m_data_doc != null)
+            {
+                FormFlowControlManager.FLOW_CONTROL_MANAGER old_form = FormFlowControlManager.Instance().GetCurrentForm();
+                FormFlowControlManager.Instance().DeActivateForm(old_form);
+
+                // The file history, the document path and the clean flag change only on a
+                // successful load.
+                if (DocumentManager.InitNewDocument(file) == true)
+                {
+                    RENDALIN.FileHistory.PushRecentFile(file);
+
+                    m_document_in_memory_only = false;
+                    m_document_in_use = file;
+
+                    BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+                }
+
+                FormFlowControlManager.Instance().ActivateForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS);
+                FormFlowControlManager.Instance().MoveNavigationToSelectAssets();
+            }
+        }
+        /// <summary>
+        /// Used at startup, before any form is active, so no form switching is done here.
+        /// </summary>
+        public static void DoOnLoadStartupFile(string file)
+        {
+            if (DocumentManager.InitNewDocument(file) == true)
+            {
+                RENDALIN.FileHistory.PushRecentFile(file);
+
+                m_document_in_memory_only = false;
+                m_document_in_use = file;
+
+                BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+
+                m_loaded_case_file_on_startup = true;
+            }
+        }
+        public static bool GetLoadedCaseFileOnStartup()
+        {
+            return m_loaded_case_file_on_startup;
+        }
+
+
+        public static bool IsDocumentInMemoryOnly()
+        {
+            return m_document_in_memory_only;
+        }
+
+        public static string GetDocumentTemplateFileName()
+        {
+            return m_template_document;
+        }
+
+        public static void DeleteAllRows(DataRowCollection rows)
+        {
+            while (rows.Count > 0)
+            {
+                rows[0].Delete();
+            }
+        }
+        public static void DeleteAllRows(DataRow[] rows)
+        {
+            for (int i_count = 0; i_count < rows.Length; i_count++)
+            {
+                rows[i_count].Delete();
+            }
+        }
+
+        /// <summary>
+        /// Loads the template lazily on first access. If the template does not pass the version
+        /// check, this returns null, and later callers retry the load.
+        /// </summary>
+        public static Document Instance()
+        {
+            if (DocumentManager.m_data == null)
+            {
+                if (DocumentManager.InitNewDocument(DocumentManager.m_template_document) == true)
+                {
+                    DocumentManager.m_document_in_use = DocumentManager.GetNewDocumentFilename();
+                    DocumentManager.m_document_in_memory_only = true;
+                    BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+                }
+                else
+                {
+                    DocumentManager.m_data = null;
+                }
+            }
+
+            return DocumentManager.m_data;
+        }
+        public static XmlDataDocument XmlInstance()
+        {
+            if (DocumentManager.m_data_doc == null)
+            {
+                DocumentManager.Instance();
+            }
+            return DocumentManager.m_data_doc;
+        }
+        /// <summary>
+        /// The navigator is cached per document. InitNewDocument clears it so that it is never left
+        /// pointing at the previous document.
+        /// </summary>
+        public static XPathNavigator XmlNavigator()
+        {
+            if (DocumentManager.m_data_doc == null)
+            {
+                DocumentManager.Instance();
+            }
+
+            if ((DocumentManager.m_navigator == null) && (DocumentManager.m_data_doc != null))
+            {
+                DocumentManager.m_navigator = DocumentManager.m_data_doc.CreateNavigator();
+            }
+
+            return DocumentManager.m_navigator;
+        }
+
+        public static string GetDocumentInUse()
+        {
+            return DocumentManager.m_document_in_use;
+        }
+
+
+
+        /// <summary>
+        /// Parses the file and checks its version before anything shared changes. If the check
+        /// fails, the current document, navigator and observers stay untouched and this returns
+        /// false.
+        /// </summary>
+        static private bool InitNewDocument(string file)
+        {
+            bool return_value = false;
+
+            XmlTextReader file_reader = new XmlTextReader(file);
+            // With no resolver, external entities and DTD references in the case file are not
+            // fetched.
+            file_reader.XmlResolver = null;
+            XmlDocument reading_doc = new XmlDocument();
+            reading_doc.Load(file_reader);
+
+            if (CyvaNo.DocumentManager.XMLFileVersionOK(reading_doc, file))
+            {
+                Document tmp_data = new Document();
+                XmlDataDocument tmp_doc = new XmlDataDocument(tmp_data);
+                // Only the root element is copied into the data-bound document. Content outside
+                // the root is not carried over.
+                tmp_doc.LoadXml(reading_doc.DocumentElement.OuterXml);
+
+
+                // All three fields are swapped together so that the accessors never mix the old
+                // and new documents.
+                DocumentManager.m_navigator = null;
+                DocumentManager.m_data = tmp_data;
+                DocumentManager.m_data_doc = tmp_doc;
+
+                return_value = true;
+
+                
+                // Helpers are refreshed before observers are notified, so handlers see the updated
+                // instrument count.
+                HelperAssetSelection.Instance().RefreshNumberOfInstruments();
+                HelperPortfolioConstruction.Instance();
+
+                DocumentObserver.FireOnNewDocOpen();
+
+            }
+
+            file_reader.Close();
+
+            return return_value;
+        }
+    }
+
+}

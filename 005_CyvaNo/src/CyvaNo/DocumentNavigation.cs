@@ -1,0 +1,33 @@
+namespace CyvaNo
+{
+	internal class DocumentNavigation
+	{
+		public DocumentNavigation()
+		{
+		}
+
+		public static int GetNumInstruments()
+		{
+			// The count comes from the binary mirror, not from the document rows, so the two can
+			// differ until the mirror is refreshed.
+			return (BinaryDocumentMirror.Instance().GetNumInstruments());
+		}
+
+		public static Document.InstrumentRow[] GetInstrumentRows()
+		{				
+			// Returns null when there is no active instruments row; callers must check before
+			// iterating.
+			Document.InstrumentsRow instrostuments_row = null;
+			Document.InstrumentRow[] instrument_rows = null;
+
+				// get instrument rows row
+			instrostuments_row = CyvaNo.HelperPortfolioConstruction.Instance().GetActiveInstrumentsRow();
+			if(instrostuments_row != null)
+			{
+				instrument_rows = instrostuments_row.GetInstrumentRows();
+			}
+
+			return (instrument_rows);
+		}
+	}
+}
