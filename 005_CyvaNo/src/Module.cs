@@ -20,7 +20,7 @@ using WPAReports;
 using Xceed.Chart.Core;
 using Xceed.Chart.Standard;
 using Point = System.Drawing.Point;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using System.Management;
 
 internal partial class Module

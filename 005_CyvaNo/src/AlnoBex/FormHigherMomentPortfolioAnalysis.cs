@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 using Futureware.MantisConnect;
 using ICSharpCode.SharpZipLib;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using Janus.Windows.ButtonBar;
 using Janus.Windows.CalendarCombo;

@@ -1,0 +1,27 @@
+using System.Linq;
+using RENDALIN;
+using Xunit;
+
+namespace Tests
+{
+	// The unlock code is 15 bytes, 3DES-encrypted to 16 and typed as 26 Base32 characters (2+6+6+6+6).
+	public class LicenceEncryptionTests
+	{
+		[Fact]
+		public void UnlockCodeBytesRoundTripThroughTripleDesAndBase32()
+		{
+			byte[] plain = Enumerable.Range(0, 15).Select(i => (byte)(i * 17 + 3)).ToArray();
+			TripleDESEncryption des = new TripleDESEncryption();
+			string code = des.EncryptToString(plain);
+			Assert.Equal(26, code.Length);
+			Assert.Equal(plain, des.Decrypt(Base32Encoder.Decode(code)));
+		}
+
+		[Fact]
+		public void Base32DecodeReversesEncode()
+		{
+			byte[] data = { 0, 255, 1, 128, 77, 9, 200 };
+			Assert.Equal(data, Base32Encoder.Decode(Base32Encoder.Encode(data, data.Length)));
+		}
+	}
+}
