@@ -23,7 +23,6 @@ using CynoVan;
 using WPAReports;
 
 using Xceed.Chart.Core;
-using Xceed.Chart.Utilities;
 
 namespace AlnoBex
 {

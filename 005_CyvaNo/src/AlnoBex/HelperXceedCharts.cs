@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using AlnoBex;
 using Xceed.Chart.Standard;
-using Xceed.Chart.Utilities;
 using CyvaNo;
 
 
