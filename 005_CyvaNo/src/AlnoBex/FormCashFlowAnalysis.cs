@@ -12,7 +12,6 @@ using Janus.Windows.UI;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.GridEX;
 
-using Xceed.Chart.Core;
 
 using AlnoBex;
 using CyvaNo;

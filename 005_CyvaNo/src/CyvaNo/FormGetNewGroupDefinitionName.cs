@@ -7,8 +7,6 @@ namespace CyvaNo
 	using Janus.Windows.EditControls;
 	using Janus.Windows.ExplorerBar;
 	using Janus.Windows.GridEX;
-	using Xceed.Chart;
-	using Xceed.Chart.Core;
 	using System.Runtime.InteropServices;
 	
 	public class FormGetNewGroupDefinitionName : System.Windows.Forms.Form

@@ -1,6 +1,5 @@
 namespace CyvaNo
 {
-    using Futureware.MantisConnect;
     using Janus.Windows.ButtonBar;
     using Janus.Windows.ExplorerBar;
     using Janus.Windows.UI.Dock;

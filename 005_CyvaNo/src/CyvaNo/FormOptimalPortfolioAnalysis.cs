@@ -8,7 +8,6 @@ using Xceed.Chart.GraphicsCore;
 using RENDALIN;
 using AlnoBex;
 using WPAReports;
-using Microsoft.VisualC;
 
 namespace CyvaNo
 {

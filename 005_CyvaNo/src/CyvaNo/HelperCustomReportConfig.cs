@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using wmpPlayer;
 using System.Xml.XPath;
 using WPAReports;
 

@@ -1,5 +1,4 @@
 using System;
-using wmpPlayer;
 using System.Threading;
 using System.Windows.Forms;
 
