@@ -470,7 +470,6 @@ namespace Xceed.Chart.Core
 		private float m_inner_tick_length;
 		private float m_outer_tick_length = 1f;
 		private AxisScaleMode m_scale_mode = AxisScaleMode.NumericScale;
-		private PredefinedTextLayout m_text_layout = PredefinedTextLayout.Horizontal;
 
 		public Axis()
 		{
@@ -518,19 +517,14 @@ namespace Xceed.Chart.Core
 			set { m_scale_mode = value; }
 		}
 
-		internal PredefinedTextLayout TextLayout
-		{
-			get { return m_text_layout; }
-		}
-
 		/// <summary>Grid lines at the wall are not drawn by this stand-in; the call is accepted.</summary>
 		public void SetMajorShowAtWall(ChartWallType wall, bool show)
 		{
 		}
 
+		/// <summary>Axis labels are drawn horizontally by this stand-in; the call is accepted.</summary>
 		public void SetPredefinedTextLayout(PredefinedTextLayout layout)
 		{
-			m_text_layout = layout;
 		}
 	}
 
