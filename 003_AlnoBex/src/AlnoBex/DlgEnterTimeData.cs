@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using RENDALIN;
-using DataAccess;
 
 namespace AlnoBex
 {
@@ -45,7 +44,7 @@ namespace AlnoBex
 		private bool	ismodified;
 		private bool	isYahooUpdating;
 		private System.Data.DataTable	dt;
-		private FreqType	index;
+		private DataAccess.FreqType	index;
 		private int		start_index;
 		public static string m_frequency_str = null;
 		private int	maxrows;
@@ -125,10 +124,10 @@ namespace AlnoBex
 		/// </summary>
 		private void OnClickBack(object sender, System.EventArgs e)
 		{			
-			ismodified = DataAccess.DataAccess.IsModified();
+			ismodified = DataAccess.IsModified();
 			if(ismodified == true)
 			{
-				DataAccess.DataAccess.UpdateDataSet(dt, index);					
+				DataAccess.UpdateDataSet(dt, index);					
 			}
 			started = false;
 			m_prev_form.Show();
@@ -137,7 +136,7 @@ namespace AlnoBex
 		}
 		private void OnClickFinish(object sender, System.EventArgs e)
 		{			
-			ismodified = DataAccess.DataAccess.IsModified();
+			ismodified = DataAccess.IsModified();
 			this.Close();
 		}
 
@@ -154,19 +153,19 @@ namespace AlnoBex
 		/// </summary>
 		private void DlgEnterTimeData_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			if(DataAccess.DataAccess.IsModified() == true)
+			if(DataAccess.IsModified() == true)
 				Save();
 		}		
 
 		private void Save()
 		{
-			if(DataAccess.DataAccess.IsModified() == true)
-				DataAccess.DataAccess.UpdateDataSet(dt, index);
+			if(DataAccess.IsModified() == true)
+				DataAccess.UpdateDataSet(dt, index);
 		}
 
 		private void m_data_grid_Leave(object sender, System.EventArgs e)
 		{
-			ismodified = DataAccess.DataAccess.IsModified();
+			ismodified = DataAccess.IsModified();
 		}
 
 		private void butSelectDate_Click(object sender, System.EventArgs e)
@@ -177,7 +176,7 @@ namespace AlnoBex
 			enter_date = dateTimePicker1.Value;
 			// Returns the table with the chosen date's row and where that row sits. The grid is
 			// refetched before moving to it.
-			dt = DataAccess.DataAccess.UpdateDataTable(dt, this.index, enter_date, out row_pos);
+			dt = DataAccess.UpdateDataTable(dt, this.index, enter_date, out row_pos);
 			m_data_grid.Refetch();
 			m_data_grid.Refresh();
 			m_data_grid.Row = row_pos;
@@ -220,9 +219,9 @@ namespace AlnoBex
 				}
 				DateTime enter_date = dateTimePicker1.Value;				
 				
-				dt = DataAccess.DataAccess.Paste(dt, index, enter_date, row, col, maxrows);
+				dt = DataAccess.Paste(dt, index, enter_date, row, col, maxrows);
 				
-				ismodified = DataAccess.DataAccess.IsModified();
+				ismodified = DataAccess.IsModified();
 				m_data_grid.Row = row;
 			}
 		}
@@ -234,19 +233,19 @@ namespace AlnoBex
 			if(m_frequency_str.CompareTo("Quarterly") == 0)
 			{
 				m_cbx_frequency.SelectedIndex = 0;
-				this.index = FreqType.Quarterly;
+				this.index = DataAccess.FreqType.Quarterly;
 
 			}
 			else if(m_frequency_str.CompareTo("Monthly")==0)
 			{
 				m_cbx_frequency.SelectedIndex = 1;
-				this.index = FreqType.Monthly;
+				this.index = DataAccess.FreqType.Monthly;
 			}
 			else
 			{
 				m_cbx_frequency.SelectedIndex = 2;
-				this.index = FreqType.Daily;
-				this.index = FreqType.Daily;
+				this.index = DataAccess.FreqType.Daily;
+				this.index = DataAccess.FreqType.Daily;
 			}
 			// Called directly because setting an unchanged SelectedIndex raises no event.
 			OnSelectedIndexChanged(null, null);
@@ -279,7 +278,7 @@ namespace AlnoBex
 					i--;
 				}
 			}
-			this.ismodified = DataAccess.DataAccess.IsModified();
+			this.ismodified = DataAccess.IsModified();
 		}
 
 		private void OnSelectionChanged(object sender, System.EventArgs e)
@@ -293,12 +292,12 @@ namespace AlnoBex
 				{
 					//Calculate the date for the new row, based on previous row's date, and compute the next date.
 					String prev_date_str = dt.Rows[m_data_grid.Row - 1].ItemArray.GetValue(0).ToString();
-					grid_row.Cells["Date"].Value = DataAccess.DataAccess.GetNextDate(prev_date_str, index);
+					grid_row.Cells["Date"].Value = DataAccess.GetNextDate(prev_date_str, index);
 				}
 				else if(m_data_grid.Row == 0 && grid_row.RowType == Janus.Windows.GridEX.RowType.NewRecord)
 				{
 					//Compute new row's date based on "" for the next date.
-					grid_row.Cells["Date"].Value = DataAccess.DataAccess.GetNextDate("", index);
+					grid_row.Cells["Date"].Value = DataAccess.GetNextDate("", index);
 				}
 			}
 			

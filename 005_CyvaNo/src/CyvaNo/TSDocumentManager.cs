@@ -6,8 +6,6 @@ using RENDALIN;
 
 namespace CyvaNo
 {
-	using PortfolioAdvisor;
-
 	internal partial class TSDocumentManager
 	{
 		public TSDocumentManager()
@@ -83,7 +81,9 @@ namespace CyvaNo
 		// Returns the singleton instance.
 		public static TSDocumentManager Instance()
 		{
-			// Returns null until something assigns m_instance; callers must not assume it exists.
+			if (m_instance == null) {
+				m_instance = new TSDocumentManager();
+			}
 			return m_instance;
 		}
 
