@@ -1,27 +1,9 @@
 using System;
-using System.Drawing;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security;
-using System.Security.Cryptography;
 using System.Text;
-using System.Windows.Forms;
-using System.Xml.XPath;
-using Futureware.MantisConnect;
-using ICSharpCode.SharpZipLib.Zip;
-using Janus.Windows.ButtonBar;
-using Janus.Windows.CalendarCombo;
-using Janus.Windows.GridEX;
-using Janus.Windows.UI;
-using Janus.Windows.UI.Dock;
-using NDde.Client;
-using CynoVan;
-using WPAReports;
-using Xceed.Chart.Core;
-using Xceed.Chart.Standard;
-using Point = System.Drawing.Point;
-using ICSharpCode.SharpZipLib.Checksum;
-using System.Management;
+using CyvaNo;
 
 internal partial class Module
 {
