@@ -467,7 +467,7 @@ namespace CyvaNo
 			}
 			// The weights go over as num_instruments contiguous doubles. A result of -1 is treated
 			// as failure and raises ApplicationException("set").
-			if(mwArray.array_ref_set_numeric_mxDouble(*((int*) calc_weights + 1), data_ptr, num_instruments) == -1)
+			if(Library.NativeMethods.array_ref_set_numeric_mxDouble(calc_weights->m_pr, data_ptr, num_instruments) == -1)
 			{
 				ApplicationException e = new ApplicationException("set");
 				throw(e);

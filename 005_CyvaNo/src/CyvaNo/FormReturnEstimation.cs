@@ -188,10 +188,10 @@ namespace CyvaNo
             // Unmanaged flag arrays sized to the instrument count at activation. Every row starts
             // with no view and no defined confidence. DoOnDeActivate frees them and sets them to
             // null, so each activation must pair with one deactivation.
-            m_views_is_empty = (bool*)Graybox.Instance().AllocateMemory(sizeof(bool) * num_instruments);
+            m_views_is_empty = (bool*)Library.NativeMethods.cpt((uint)(sizeof(bool) * num_instruments));
             for( int i_return = 0; i_return < num_instruments; ++i_return )
                 m_views_is_empty[i_return] = true;
-            m_confidence_is_defined = (bool*)Graybox.Instance().AllocateMemory(sizeof(bool) * num_instruments);
+            m_confidence_is_defined = (bool*)Library.NativeMethods.cpt((uint)(sizeof(bool) * num_instruments));
             for (int i_return = 0; i_return < num_instruments; ++i_return)
                 m_confidence_is_defined[i_return] = false;
             //** Pull in the current return estimates
@@ -220,9 +220,9 @@ namespace CyvaNo
 
         protected unsafe void DoOnDeActivate()
         {
-            Graybox.Instance().FreeMemory((void *)m_views_is_empty);
+            Library.NativeMethods.cpr((void *)m_views_is_empty);
             m_views_is_empty = null;
-            Graybox.Instance().FreeMemory((void *)m_confidence_is_defined);
+            Library.NativeMethods.cpr((void *)m_confidence_is_defined);
             m_confidence_is_defined = null;
             // An after-tax change that left risk estimates dirty asks the flow manager to activate
             // risk estimation on the way out.
@@ -422,8 +422,8 @@ namespace CyvaNo
 
             double* out_data;
             double* out_confidence2;
-            out_data = (double*)Graybox.Instance().AllocateMemory(sizeof(double) * num_instruments);
-            out_confidence2 = (double*)Graybox.Instance().AllocateMemory(sizeof(double) * num_instruments);
+            out_data = (double*)Library.NativeMethods.cpt((uint)(sizeof(double) * num_instruments));
+            out_confidence2 = (double*)Library.NativeMethods.cpt((uint)(sizeof(double) * num_instruments));
             
             for (int u = 0; u < num_instruments; u++)
             {
@@ -483,19 +483,19 @@ namespace CyvaNo
                 }
                }
 
-            // A return of -1 from the copy raises through Graybox.
-            if (Graybox.array_ref_set_numeric_mxDouble(views->getArrayPtr(), out_data, num_instruments) == -1)
+            // A return of -1 from the copy raises the runtime's error.
+            if (Library.NativeMethods.array_ref_set_numeric_mxDouble(views->m_pr, out_data, num_instruments) == -1)
             {
-                Graybox.raise();
+                Library.NativeMethods.ben();
             }
-            if (Graybox.array_ref_set_numeric_mxDouble(confidence->getArrayPtr(), out_confidence2, num_instruments) == -1)
+            if (Library.NativeMethods.array_ref_set_numeric_mxDouble(confidence->m_pr, out_confidence2, num_instruments) == -1)
             {
-                Graybox.raise();
+                Library.NativeMethods.ben();
             }
 
             // The temporary buffers are freed only after both copies into the mwArrays are done.
-            Graybox.Instance().FreeMemory(out_data);
-            Graybox.Instance().FreeMemory(out_confidence2);
+            Library.NativeMethods.cpr(out_data);
+            Library.NativeMethods.cpr(out_confidence2);
                 
         }
         #endregion Calculations

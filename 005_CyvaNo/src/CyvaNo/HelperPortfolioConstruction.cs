@@ -246,7 +246,7 @@ namespace CyvaNo
 		unsafe public bool GetAssetTypeIndicatorAsMatrixFromDocument(mwArray* @out)
 		{
 			int num_of_assets = DocumentNavigation.GetNumInstruments();
-			double* Temp = (double*)Module.cpt((uint)(num_of_assets * sizeof(Double)));
+			double* Temp = (double*)Library.NativeMethods.cpt((uint)(num_of_assets * sizeof(Double)));
 			int i = 0;
 			Array AssetTypes = Enum.GetNames(typeof(ASSET_TYPE));
 			int tmpElementFound;
@@ -275,13 +275,13 @@ namespace CyvaNo
 			}
 
 			// The buffer length must equal num_of_assets, the count the loop filled.
-			if(Module.array_ref_set_numeric_mxDouble(@out->__PIData, Temp, num_of_assets) == -1)
+			if(Library.NativeMethods.array_ref_set_numeric_mxDouble(@out->m_pr, Temp, num_of_assets) == -1)
 			{
-				Module.ben();
+				Library.NativeMethods.ben();
 			}
 
 			// The buffer is released here, after it has been handed to the output array.
-			Module.cpr((void*)Temp);
+			Library.NativeMethods.cpr((void*)Temp);
 
 			return true;
 		}
@@ -311,9 +311,9 @@ namespace CyvaNo
 			// mirror is refreshed.
 			if(output != weights)
 			{
-				if(Module.array_ref_set(output->__PIData, weights->__PIData) == -1)
+				if(Library.NativeMethods.array_ref_set(output->m_pr, weights->m_pr) == -1)
 				{
-					Module.ben();
+					Library.NativeMethods.ben();
 				}
 			}
 			return RefreshCurrentWeightsMatrix(output);
@@ -324,9 +324,9 @@ namespace CyvaNo
 			if(output != weights)
 			{
 				// This uses the same aliasing check as CalculateCurrentWeights.
-				if(Module.array_ref_set(output->__PIData, weights->__PIData) == -1)
+				if(Library.NativeMethods.array_ref_set(output->m_pr, weights->m_pr) == -1)
 				{
-					Module.ben();
+					Library.NativeMethods.ben();
 				}
 			}
 			return RefreshBenchmarkWeightsMatrix(type, output);
@@ -337,9 +337,9 @@ namespace CyvaNo
 			// This uses the same aliasing check as CalculateCurrentWeights.
 			if(output != costs)
 			{
-				if(Module.array_ref_set(output->__PIData, costs->__PIData) == -1)
+				if(Library.NativeMethods.array_ref_set(output->m_pr, costs->m_pr) == -1)
 				{
-					Module.ben();
+					Library.NativeMethods.ben();
 				}
 			}
 			return RefreshTransactionCostsMatrix(output);
