@@ -35,6 +35,7 @@ namespace CyvaNo
 		[StructLayout(LayoutKind.Explicit, Size = 0x48)]
 		public struct RiskEstimationRowStruct
 		{
+			[FieldOffset(0)] public mwArray m_risk;
 			[FieldOffset(8)] public mwArray m_corr;
 		}
 

@@ -373,7 +373,7 @@ namespace CyvaNo
       /// <summary>
       /// The result of the delegated call is not passed back to the caller.
       /// </summary>
-      public bool GetSelectedPortfolioAsMatrix(mwArray output, int number)
+      public unsafe bool GetSelectedPortfolioAsMatrix(mwArray* output, int number)
       {
          switch (number)
          {
@@ -394,7 +394,7 @@ namespace CyvaNo
       /// Uses the portfolio selected in the portfolio-analysis helper with its optimal display
       /// order, rather than the three cash-flow slots.
       /// </summary>
-      public bool GetSelectedPortfolioAsMatrix(mwArray output)
+      public unsafe bool GetSelectedPortfolioAsMatrix(mwArray* output)
       {
          return H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, GetSelectedPortfolio(), GetOptimalPortfolioDisplayOrder());
       }

@@ -53,7 +53,7 @@ namespace CyvaNo
 			{
 				if( output != row_struct )
 				{
-					if( Library.NativeMethods.array_ref_set( (output)->m_pr, (row_struct)->m_pr ) == -1 )
+					if( Library.NativeMethods.array_ref_set( (output)->m_pr, (row_struct)->m_risk.m_pr ) == -1 )
 					{
 						Library.NativeMethods.ben();
 					}
@@ -232,7 +232,7 @@ namespace CyvaNo
 			{
 				if( output != mirror )
 				{
-					if( Library.NativeMethods.array_ref_set( (mirror)->m_pr, (output)->m_pr ) == -1 )
+					if( Library.NativeMethods.array_ref_set( (mirror)->m_risk.m_pr, (output)->m_pr ) == -1 )
 					{
 						Library.NativeMethods.ben();
 					}

@@ -91,7 +91,7 @@ namespace CyvaNo
       {
          return H.HelperPortfolioAnalysis.Instance().SetSelectedPortfolio(portfolio);
       }
-      public bool GetSelectedPortfolioAsMatrix(mwArray output)
+      public unsafe bool GetSelectedPortfolioAsMatrix(mwArray* output)
       {
          // Uses the globally selected portfolio together with the optimal display order.
          return H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, GetSelectedPortfolio(), GetOptimalPortfolioDisplayOrder());
