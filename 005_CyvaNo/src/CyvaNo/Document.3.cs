@@ -339,28 +339,40 @@ namespace CyvaNo {
             }
 
             /// <summary>
-            /// This property has a setter only. Whether a value has been stored is read with
-            /// Ism_risk_aversionNull, and Setm_risk_aversionNull clears it.
+            /// Whether a value has been stored is read with Ism_risk_aversionNull, and
+            /// Setm_risk_aversionNull clears it.
             /// </summary>
             public double m_risk_aversion {
+                get {
+                    return ((double)(this[this.tableOptimization.m_risk_aversionColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_risk_aversionColumn] = value;
                 }
             }
 
             public double m_te_aversion {
+                get {
+                    return ((double)(this[this.tableOptimization.m_te_aversionColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_te_aversionColumn] = value;
                 }
             }
 
             public double m_te_aversion2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_te_aversion2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_te_aversion2Column] = value;
                 }
             }
 
             public double m_te_aversion_ratio {
+                get {
+                    return ((double)(this[this.tableOptimization.m_te_aversion_ratioColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_te_aversion_ratioColumn] = value;
                 }
@@ -383,6 +395,9 @@ namespace CyvaNo {
             }
 
             public double m_increment {
+                get {
+                    return ((double)(this[this.tableOptimization.m_incrementColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_incrementColumn] = value;
                 }
@@ -409,160 +424,238 @@ namespace CyvaNo {
             /// Ism_utility_periodicityNull reports whether it was set.
             /// </summary>
             public long m_utility_periodicity {
+                get {
+                    return ((long)(this[this.tableOptimization.m_utility_periodicityColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_utility_periodicityColumn] = value;
                 }
             }
 
             public double m_gamma1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1Column] = value;
                 }
             }
 
             public double m_gamma2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma2Column] = value;
                 }
             }
 
             public double m_theta {
+                get {
+                    return ((double)(this[this.tableOptimization.m_thetaColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_thetaColumn] = value;
                 }
             }
 
             public double m_theta_s {
+                get {
+                    return ((double)(this[this.tableOptimization.m_theta_sColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_theta_sColumn] = value;
                 }
             }
 
             /// <summary>
-            /// Setter only, like the other numeric utility parameters below. Each has a matching
-            /// Is...Null and Set...Null pair.
+            /// Like the other numeric utility parameters below, it has a matching Is...Null and
+            /// Set...Null pair.
             /// </summary>
             public double m_A {
+                get {
+                    return ((double)(this[this.tableOptimization.m_AColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_AColumn] = value;
                 }
             }
 
             public double m_B {
+                get {
+                    return ((double)(this[this.tableOptimization.m_BColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_BColumn] = value;
                 }
             }
 
             public double m_gamma1_power {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1_powerColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1_powerColumn] = value;
                 }
             }
 
             public double m_gamma1_bilinear {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1_bilinearColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1_bilinearColumn] = value;
                 }
             }
 
             public double m_gamma2_bilinear {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma2_bilinearColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma2_bilinearColumn] = value;
                 }
             }
 
             public double m_gamma1_s_shape {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1_s_shapeColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1_s_shapeColumn] = value;
                 }
             }
 
             public double m_gamma2_s_shape {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma2_s_shapeColumn]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma2_s_shapeColumn] = value;
                 }
             }
 
             public double m_gamma1_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1_custom1Column] = value;
                 }
             }
 
             public double m_gamma2_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma2_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma2_custom1Column] = value;
                 }
             }
 
             public double m_lambda1_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_lambda1_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_lambda1_custom1Column] = value;
                 }
             }
 
             public double m_lambda2_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_lambda2_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_lambda2_custom1Column] = value;
                 }
             }
 
             public double m_theta_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_theta_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_theta_custom1Column] = value;
                 }
             }
 
             public double m_A_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_A_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_A_custom1Column] = value;
                 }
             }
 
             public double m_B_custom1 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_B_custom1Column]));
+                }
                 set {
                     this[this.tableOptimization.m_B_custom1Column] = value;
                 }
             }
 
             public double m_gamma1_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma1_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma1_custom2Column] = value;
                 }
             }
 
             public double m_gamma2_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_gamma2_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_gamma2_custom2Column] = value;
                 }
             }
 
             public double m_lambda1_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_lambda1_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_lambda1_custom2Column] = value;
                 }
             }
 
             public double m_lambda2_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_lambda2_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_lambda2_custom2Column] = value;
                 }
             }
 
             public double m_theta_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_theta_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_theta_custom2Column] = value;
                 }
             }
 
             public double m_A_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_A_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_A_custom2Column] = value;
                 }
             }
 
             public double m_B_custom2 {
+                get {
+                    return ((double)(this[this.tableOptimization.m_B_custom2Column]));
+                }
                 set {
                     this[this.tableOptimization.m_B_custom2Column] = value;
                 }

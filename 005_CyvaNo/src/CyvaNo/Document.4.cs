@@ -139,6 +139,9 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         /// so every setter here reaches the typed events.
         /// </summary>
         public double m_risk_estimate {
+            get {
+                return ((double)(this[this.tableRiskEstimation.m_risk_estimateColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_risk_estimateColumn] = value;
             }
@@ -163,30 +166,45 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         }
 
         public bool m_dirty {
+            get {
+                return ((bool)(this[this.tableRiskEstimation.m_dirtyColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_dirtyColumn] = value;
             }
         }
 
         public double m_decay_factor {
+            get {
+                return ((double)(this[this.tableRiskEstimation.m_decay_factorColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_decay_factorColumn] = value;
             }
         }
 
         public double m_outlier_threshold {
+            get {
+                return ((double)(this[this.tableRiskEstimation.m_outlier_thresholdColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_outlier_thresholdColumn] = value;
             }
         }
 
         public double m_outlier_forecast {
+            get {
+                return ((double)(this[this.tableRiskEstimation.m_outlier_forecastColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_outlier_forecastColumn] = value;
             }
         }
 
         public long m_threshold_index {
+            get {
+                return ((long)(this[this.tableRiskEstimation.m_threshold_indexColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_threshold_indexColumn] = value;
             }
@@ -207,6 +225,9 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         }
 
         public double m_threshold_value {
+            get {
+                return ((double)(this[this.tableRiskEstimation.m_threshold_valueColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_threshold_valueColumn] = value;
             }
@@ -227,6 +248,9 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         }
 
         public bool m_is_risk_mle_checked {
+            get {
+                return ((bool)(this[this.tableRiskEstimation.m_is_risk_mle_checkedColumn]));
+            }
             set {
                 this[this.tableRiskEstimation.m_is_risk_mle_checkedColumn] = value;
             }
@@ -363,12 +387,18 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         }
 
         public long m_simulation_paths {
+            get {
+                return ((long)(this[this.tableSimulationAnalysis.m_simulation_pathsColumn]));
+            }
             set {
                 this[this.tableSimulationAnalysis.m_simulation_pathsColumn] = value;
             }
         }
 
         public double m_time_horizon {
+            get {
+                return ((double)(this[this.tableSimulationAnalysis.m_time_horizonColumn]));
+            }
             set {
                 this[this.tableSimulationAnalysis.m_time_horizonColumn] = value;
             }
@@ -730,48 +760,72 @@ public class RiskEstimationRow : global::System.Data.DataRow {
         }
         
         public double m_federal_rate {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_federal_rateColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_federal_rateColumn] = value;
             }
         }
         
         public double m_state_rate {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_state_rateColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_state_rateColumn] = value;
             }
         }
         
         public double m_ordinary_income {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_ordinary_incomeColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_ordinary_incomeColumn] = value;
             }
         }
         
         public double m_qualified_dividends {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_qualified_dividendsColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_qualified_dividendsColumn] = value;
             }
         }
         
         public double m_capital_gains {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_capital_gainsColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_capital_gainsColumn] = value;
             }
         }
         
         public double m_unrealized_gains {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_unrealized_gainsColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_unrealized_gainsColumn] = value;
             }
         }
         
         public double m_calculated_effective_tax_rate {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_calculated_effective_tax_rateColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_calculated_effective_tax_rateColumn] = value;
             }
         }
         
         public double m_user_effective_tax_rate {
+            get {
+                return ((double)(this[this.tableInstrumentTax.m_user_effective_tax_rateColumn]));
+            }
             set {
                 this[this.tableInstrumentTax.m_user_effective_tax_rateColumn] = value;
             }

@@ -216,6 +216,134 @@ namespace CyvaNo
 
             return return_value;
         }
+
+        /// <summary>
+        /// Sets the folder the program runs from. The case template and the schema whose version
+        /// every case file must carry are kept in its Document folder.
+        /// </summary>
+        public static void SetBaseDirectory(string dir)
+        {
+            string document_dir = System.IO.Path.Combine(dir, "Document");
+
+            m_base_dir = dir;
+            m_template_document = System.IO.Path.Combine(document_dir, "template.xml");
+            m_xsd_document = System.IO.Path.Combine(document_dir, "document.xsd");
+            m_xsd_document_version = null;
+        }
+
+        /// <summary>
+        /// A case file is accepted only if its root carries the version written in the schema's
+        /// version attribute, compared as plain strings. The schema is read once.
+        /// </summary>
+        public static bool XMLFileVersionOK(XmlDocument doc, string file)
+        {
+            bool success = false;
+
+            if (m_xsd_document_version == null)
+            {
+                XmlTextReader xsd_reader = new XmlTextReader(m_xsd_document);
+                xsd_reader.XmlResolver = null;
+                XmlDocument xsd_doc = new XmlDocument();
+                xsd_doc.Load(xsd_reader);
+                xsd_reader.Close();
+                m_xsd_document_version = xsd_doc.DocumentElement.GetAttribute("version");
+            }
+
+            if (doc.DocumentElement.HasAttribute("m_schema_version_number"))
+            {
+                string version = doc.DocumentElement.GetAttribute("m_schema_version_number");
+                if (version.CompareTo(m_xsd_document_version) == 0)
+                {
+                    success = true;
+                }
+                else
+                {
+                    System.Windows.Forms.MessageBox.Show(string.Format("The case file {0} is version {1}, while this program expects case files of version {2}.", file, version, m_xsd_document_version), "Incorrect version of case file");
+                }
+            }
+            else
+            {
+                System.Windows.Forms.MessageBox.Show(string.Format("The case file {0} has no version and cannot be used by this program.", file), "Incorrect version of case file");
+            }
+
+            return success;
+        }
+
+        /// <summary>
+        /// The name a case built from the template goes by until it is saved under a name of its
+        /// own.
+        /// </summary>
+        public static string GetNewDocumentFilename()
+        {
+            return "Untitled";
+        }
+
+        /// <summary>
+        /// Replaces the open case with a new one built from the template, in the same way as
+        /// DoOnFileOpenClick opens a file. The new case exists only in memory until it is saved.
+        /// </summary>
+        public static void DoOnCreateNewClick()
+        {
+            if (m_data_doc != null)
+            {
+                FormFlowControlManager.FLOW_CONTROL_MANAGER old_form = FormFlowControlManager.Instance().GetCurrentForm();
+                FormFlowControlManager.Instance().DeActivateForm(old_form);
+
+                if (DocumentManager.InitNewDocument(m_template_document) == true)
+                {
+                    m_document_in_memory_only = true;
+                    m_document_in_use = DocumentManager.GetNewDocumentFilename();
+
+                    BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+                }
+
+                FormFlowControlManager.Instance().ActivateForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS);
+                FormFlowControlManager.Instance().MoveNavigationToSelectAssets();
+            }
+        }
+
+        /// <summary>
+        /// Saves the case to the file it was opened from. A case that exists only in memory has no
+        /// file yet, so nothing is written and false is returned; the caller asks for a name and
+        /// uses DoOnFileSaveAsClick.
+        /// </summary>
+        public static bool DoOnFileSaveClick()
+        {
+            bool return_value = false;
+
+            if (!m_document_in_memory_only)
+            {
+                return_value = DocumentManager.DoOnFileSaveAsClick(m_document_in_use);
+            }
+
+            return return_value;
+        }
+
+        /// <summary>
+        /// The helpers first write the mirror's state back into the document, which is then saved
+        /// with the version attribute it was loaded with. The file becomes the case in use.
+        /// </summary>
+        public static bool DoOnFileSaveAsClick(string file)
+        {
+            bool return_value = false;
+
+            if (m_data_doc != null)
+            {
+                DocumentObserver.FireOnDocClose();
+                m_data_doc.Save(file);
+
+                RENDALIN.FileHistory.PushRecentFile(file);
+
+                m_document_in_memory_only = false;
+                m_document_in_use = file;
+
+                BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+
+                return_value = true;
+            }
+
+            return return_value;
+        }
     }
 
 }
