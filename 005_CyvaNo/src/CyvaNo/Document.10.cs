@@ -9,7 +9,6 @@ namespace CyvaNo {
     /// </summary>
     public partial class Document : global::System.Data.DataSet {
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CashFlowAnalysisDataTable : DocumentDataTable {
 
             internal CashFlowAnalysisDataTable() : 
@@ -66,7 +65,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CashFlowAnalysisRow : DataRow {
 
             internal CashFlowAnalysisRow(DataRowBuilder rb) : 
@@ -317,7 +315,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CashFlowsDataTable : DocumentDataTable {
 
             internal CashFlowsDataTable() : 
@@ -334,7 +331,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class TaxesDataTable : DocumentDataTable {
 
             internal TaxesDataTable() : 
@@ -369,7 +365,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class TaxesRow : DataRow {
 
             internal TaxesRow(DataRowBuilder rb) : 
@@ -422,7 +417,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class InstrumentTaxDataTable : DocumentDataTable {
 
             internal InstrumentTaxDataTable() : 
@@ -492,7 +486,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportSettingsDataTable : DocumentDataTable {
 
             internal CustomReportSettingsDataTable() : 
@@ -535,7 +528,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportSettingsRow : DataRow {
 
             internal CustomReportSettingsRow(DataRowBuilder rb) : 
@@ -668,7 +660,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportVariablesDataTable : DocumentDataTable {
 
             internal CustomReportVariablesDataTable() : 
@@ -698,7 +689,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportVariablesRow : DataRow {
 
             internal CustomReportVariablesRow(DataRowBuilder rb) : 
@@ -710,7 +700,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportVariableDataTable : DocumentDataTable {
 
             internal CustomReportVariableDataTable() : 
@@ -745,7 +734,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CustomReportVariableRow : DataRow {
 
             internal CustomReportVariableRow(DataRowBuilder rb) : 
@@ -780,7 +768,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportSectionsDataTable : DocumentDataTable {
 
             internal ReportSectionsDataTable() : 
@@ -810,7 +797,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportSectionsRow : DataRow {
 
             internal ReportSectionsRow(DataRowBuilder rb) : 
@@ -822,7 +808,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportSectionDataTable : DocumentDataTable {
 
             internal ReportSectionDataTable() : 
@@ -857,7 +842,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportSectionRow : DataRow {
 
             internal ReportSectionRow(DataRowBuilder rb) : 

@@ -9,7 +9,6 @@ namespace CyvaNo {
     /// </summary>
     public partial class Document : global::System.Data.DataSet {
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WorkspaceDataTable : DocumentDataTable {
 
             internal WorkspaceDataTable() : 
@@ -34,7 +33,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WorkspaceRow : DataRow {
 
             internal WorkspaceRow(DataRowBuilder rb) : 
@@ -42,7 +40,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ScenarioDataTable : DocumentDataTable {
 
             internal ScenarioDataTable() : 
@@ -76,7 +73,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ScenarioRow : DataRow {
 
             internal ScenarioRow(DataRowBuilder rb) : 
@@ -104,7 +100,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class InstrumentsDataTable : DocumentDataTable {
 
             internal InstrumentsDataTable() : 
@@ -138,7 +133,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class InstrumentsRow : DataRow {
 
             internal InstrumentsRow(DataRowBuilder rb) : 
@@ -174,7 +168,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class InstrumentDataTable : DocumentDataTable {
 
             internal InstrumentDataTable() : 
@@ -211,7 +204,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class InstrumentRow : DataRow {
 
             internal InstrumentRow(DataRowBuilder rb) : 
@@ -254,7 +246,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReturnEstimationsDataTable : DocumentDataTable {
 
             internal ReturnEstimationsDataTable() : 
@@ -284,7 +275,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReturnEstimationsRow : DataRow {
 
             internal ReturnEstimationsRow(DataRowBuilder rb) : 
@@ -292,7 +282,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReturnEstimationDataTable : DocumentDataTable {
 
             internal ReturnEstimationDataTable() : 
@@ -321,7 +310,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReturnEstimationRow : DataRow {
 
             internal ReturnEstimationRow(DataRowBuilder rb) : 
@@ -329,7 +317,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class RiskEstimationsDataTable : DocumentDataTable {
 
             internal RiskEstimationsDataTable() : 
@@ -359,7 +346,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class RiskEstimationsRow : DataRow {
 
             internal RiskEstimationsRow(DataRowBuilder rb) : 
@@ -458,7 +444,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CorrelationEstimationsDataTable : DocumentDataTable {
 
             internal CorrelationEstimationsDataTable() : 
@@ -480,7 +465,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CorrelationDataTable : DocumentDataTable {
 
             internal CorrelationDataTable() : 
@@ -506,7 +490,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CorrelationRow : DataRow {
 
             internal CorrelationRow(DataRowBuilder rb) : 

@@ -9,7 +9,6 @@ namespace CyvaNo {
     /// </summary>
     public partial class Document : global::System.Data.DataSet {
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CurrentPortfolioDataTable : DocumentDataTable {
 
             internal CurrentPortfolioDataTable() : 
@@ -40,7 +39,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CurrentPortfolioRow : DataRow {
 
             internal CurrentPortfolioRow(DataRowBuilder rb) : 
@@ -57,7 +55,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CPortfolioInstrumentsDataTable : DocumentDataTable {
 
             internal CPortfolioInstrumentsDataTable() : 
@@ -87,7 +84,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CPortfolioInstrumentsRow : DataRow {
 
             internal CPortfolioInstrumentsRow(DataRowBuilder rb) : 
@@ -108,7 +104,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CPortfolioInstrumentDataTable : DocumentDataTable {
 
             internal CPortfolioInstrumentDataTable() : 
@@ -147,7 +142,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class CPortfolioInstrumentRow : DataRow {
 
             internal CPortfolioInstrumentRow(DataRowBuilder rb) : 
@@ -174,7 +168,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BenchmarksDataTable : DocumentDataTable {
 
             internal BenchmarksDataTable() : 
@@ -196,7 +189,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BenchmarkDataTable : DocumentDataTable {
 
             internal BenchmarkDataTable() : 
@@ -227,7 +219,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BenchmarkRow : DataRow {
 
             internal BenchmarkRow(DataRowBuilder rb) : 
@@ -244,7 +235,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BPortfolioInstrumentsDataTable : DocumentDataTable {
 
             internal BPortfolioInstrumentsDataTable() : 
@@ -274,7 +264,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BPortfolioInstrumentsRow : DataRow {
 
             internal BPortfolioInstrumentsRow(DataRowBuilder rb) : 
@@ -295,7 +284,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BPortfolioInstrumentDataTable : DocumentDataTable {
 
             internal BPortfolioInstrumentDataTable() : 
@@ -334,7 +322,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class BPortfolioInstrumentRow : DataRow {
 
             internal BPortfolioInstrumentRow(DataRowBuilder rb) : 

@@ -9,7 +9,6 @@ namespace CyvaNo {
     /// </summary>
     public partial class Document : global::System.Data.DataSet {
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OptimizationDataTable : DocumentDataTable {
 
             internal OptimizationDataTable() : 
@@ -209,7 +208,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ConstraintsDataTable : DocumentDataTable {
 
             internal ConstraintsDataTable() : 
@@ -239,7 +237,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ConstraintsRow : DataRow {
 
             internal ConstraintsRow(DataRowBuilder rb) : 
@@ -263,7 +260,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupDefinitionsDataTable : DocumentDataTable {
 
             internal GroupDefinitionsDataTable() : 
@@ -301,7 +297,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupDefinitionsRow : DataRow {
 
             internal GroupDefinitionsRow(DataRowBuilder rb) : 
@@ -322,7 +317,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupDefinitionDataTable : DocumentDataTable {
 
             internal GroupDefinitionDataTable() : 
@@ -367,7 +361,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupDefinitionRow : DataRow {
 
             internal GroupDefinitionRow(DataRowBuilder rb) : 
@@ -407,7 +400,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetScalarDataTable : DocumentDataTable {
 
             internal AssetScalarDataTable() : 
@@ -442,7 +434,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetScalarRow : DataRow {
 
             internal AssetScalarRow(DataRowBuilder rb) : 
@@ -473,7 +464,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WeightsBoundsDataTable : DocumentDataTable {
 
             internal WeightsBoundsDataTable() : 
@@ -503,7 +493,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WeightsBoundsRow : DataRow {
 
             internal WeightsBoundsRow(DataRowBuilder rb) : 
@@ -511,7 +500,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WBConstraintDataTable : DocumentDataTable {
 
             internal WBConstraintDataTable() : 
@@ -536,7 +524,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class WBConstraintRow : DataRow {
 
             internal WBConstraintRow(DataRowBuilder rb) : 
@@ -544,7 +531,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioConstraintsDataTable : DocumentDataTable {
 
             internal PortfolioConstraintsDataTable() : 
@@ -574,7 +560,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioConstraintsRow : DataRow {
 
             internal PortfolioConstraintsRow(DataRowBuilder rb) : 
@@ -586,7 +571,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioConstraintDataTable : DocumentDataTable {
 
             internal PortfolioConstraintDataTable() : 
@@ -616,7 +600,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioConstraintRow : DataRow {
 
             internal PortfolioConstraintRow(DataRowBuilder rb) : 
@@ -653,7 +636,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetConstraintsDataTable : DocumentDataTable {
 
             internal AssetConstraintsDataTable() : 
@@ -683,7 +665,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetConstraintsRow : DataRow {
 
             internal AssetConstraintsRow(DataRowBuilder rb) : 
@@ -695,7 +676,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetConstraintDataTable : DocumentDataTable {
 
             internal AssetConstraintDataTable() : 
@@ -726,7 +706,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetConstraintRow : DataRow {
 
             internal AssetConstraintRow(DataRowBuilder rb) : 
@@ -768,7 +747,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupConstraintsDataTable : DocumentDataTable {
 
             internal GroupConstraintsDataTable() : 
@@ -798,7 +776,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupConstraintsRow : DataRow {
 
             internal GroupConstraintsRow(DataRowBuilder rb) : 
@@ -810,7 +787,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupConstraintDataTable : DocumentDataTable {
 
             internal GroupConstraintDataTable() : 
@@ -845,7 +821,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupConstraintRow : DataRow {
 
             internal GroupConstraintRow(DataRowBuilder rb) : 
@@ -890,7 +865,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupDataTable : DocumentDataTable {
 
             internal GroupDataTable() : 
@@ -917,7 +891,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class GroupRow : DataRow {
 
             internal GroupRow(DataRowBuilder rb) : 
@@ -939,7 +912,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OptimalPortfoliosDataTable : DocumentDataTable {
 
             internal OptimalPortfoliosDataTable() : 
@@ -969,7 +941,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OptimalPortfoliosRow : DataRow {
 
             internal OptimalPortfoliosRow(DataRowBuilder rb) : 
@@ -981,7 +952,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OptimalPortfolioDataTable : DocumentDataTable {
 
             internal OptimalPortfolioDataTable() : 
@@ -1015,7 +985,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OptimalPortfolioRow : DataRow {
 
             internal OptimalPortfolioRow(DataRowBuilder rb) : 
@@ -1023,7 +992,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OPortfolioInstrumentsDataTable : DocumentDataTable {
 
             internal OPortfolioInstrumentsDataTable() : 
@@ -1045,7 +1013,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class OPortfolioInstrumentDataTable : DocumentDataTable {
 
             internal OPortfolioInstrumentDataTable() : 

@@ -9,7 +9,6 @@ namespace CyvaNo {
     /// </summary>
     public partial class Document : global::System.Data.DataSet {
 
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioAnalysisDataTable : DocumentDataTable {
 
             internal PortfolioAnalysisDataTable() : 
@@ -37,7 +36,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioAnalysisRow : DataRow {
 
             internal PortfolioAnalysisRow(DataRowBuilder rb) : 
@@ -100,7 +98,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class HigherMomentPortfolioAnalysisRow : DataRow {
 
             internal HigherMomentPortfolioAnalysisRow(DataRowBuilder rb) : 
@@ -180,7 +177,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioLevelRiskAnalysisDataTable : DocumentDataTable {
 
             internal PortfolioLevelRiskAnalysisDataTable() : 
@@ -211,7 +207,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class PortfolioLevelRiskAnalysisRow : DataRow {
 
             internal PortfolioLevelRiskAnalysisRow(DataRowBuilder rb) : 
@@ -273,7 +268,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetLevelRiskAnalysisDataTable : DocumentDataTable {
 
             internal AssetLevelRiskAnalysisDataTable() : 
@@ -303,7 +297,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class AssetLevelRiskAnalysisRow : DataRow {
 
             internal AssetLevelRiskAnalysisRow(DataRowBuilder rb) : 
@@ -348,7 +341,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportsAnalysisDataTable : DocumentDataTable {
 
             internal ReportsAnalysisDataTable() : 
@@ -377,7 +369,6 @@ namespace CyvaNo {
             }
         }
         
-        [global::System.Diagnostics.DebuggerStepThroughAttribute()]
         public class ReportsAnalysisRow : DataRow {
 
             internal ReportsAnalysisRow(DataRowBuilder rb) : 
