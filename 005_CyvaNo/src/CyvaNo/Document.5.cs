@@ -253,6 +253,10 @@ namespace CyvaNo {
             }
         }
 
+        /// <summary>
+        /// The row and the action of a typed row-change event. The event classes below, one per
+        /// table whose events have a handler type, name it for their rows.
+        /// </summary>
         public class DocumentRowChangeEvent<TRow> : global::System.EventArgs where TRow : DataRow {
 
             private TRow eventRow;
