@@ -1,5 +1,4 @@
 using FlexCel.Core;
-using FlexCel.Charts;
 using FlexCel.Render;
 
 #if (MONOTOUCH || MONODROID || COCOA)

@@ -844,7 +844,7 @@ namespace FlexCel.Core
 		internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi,  TBaseAggregate f, TSubTotalInfo STotal)
 		{
 			object[] Values = new object[]{0, 0, 1, true, string.Empty};
-			return DoArguments(FTokenList, wi, FArgCount, ref Values, new TArgType[]{TArgType.Integer, TArgType.Integer, TArgType.Integer, TArgType.Boolean, TArgType.String}, false);
+			return DoArguments(FTokenList, wi, FArgCount, ref Values, new TArgType[]{TArgType.Int, TArgType.Int, TArgType.Int, TArgType.Boolean, TArgType.String}, false);
 
 		}
 

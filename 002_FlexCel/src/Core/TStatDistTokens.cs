@@ -397,7 +397,7 @@ namespace FlexCel.Core
 
         protected override object Calc(double x)
         {
-            return CalcCumulativeNormal(x);
+            return TStatDistToken.CalcCumulativeNormal(x);
         }
 
         internal static readonly TNormsDistToken Instance = new TNormsDistToken();

@@ -191,7 +191,7 @@ namespace FlexCel.Report
 		{
 			if (aRange != null)
 			{
-				if (aRange.Count == 1 && aRange[0].ValueType == TExpPartType.ptfExpString)
+				if (aRange.Count == 1 && aRange[0].ValueType == TValueType.Const)
 				{
 					CalcBounds(aRange);
 				}

@@ -134,7 +134,7 @@ namespace FlexCel.XlsAdapter
 					FSheetRecords.Add(R);
 				}
 			}
-			while (ThisBlockID != xlr.EOF);
+			while (ThisBlockID != (int)xlr.EOF);
 
 			sBOF = First;
 		}
