@@ -40,7 +40,8 @@ namespace FlexCel.XlsAdapter
 		internal TEscherBlipList Blip;
 		internal TEscherAnchorList AnchorList;
 		internal int MaxObjId;
-		internal TEscherDwgCache(int aMaxObjId, TEscherAnchorList aAnchorList, TEscherBlipList aBlip, object a4, object a5, object a6, object a7, TEscherRecord aPatriarch)
+		// 002 only makes an empty cache (all nulls); the four caches it never reads are not kept.
+		internal TEscherDwgCache(int aMaxObjId, TEscherAnchorList aAnchorList, TEscherBlipList aBlip, object aCache4, object aCache5, object aCache6, object aCache7, TEscherRecord aPatriarch)
 		{
 			MaxObjId = aMaxObjId; AnchorList = aAnchorList; Blip = aBlip; Patriarch = aPatriarch;
 		}
@@ -86,7 +87,13 @@ namespace FlexCel.XlsAdapter
 			return Self == null ? null : Self.DoCopyTo(RowOfs, ColOfs, NewDwgCache, NewDwgGroupCache, SheetInfo);
 		}
 		internal virtual void Load(ref TxBaseRecord aRecord, ref int aPos, bool HeaderImage) { }
-		internal virtual void SaveToStream(TOle2File DataStream, TBreakList BreakList) { }
+		/// <summary>Writes the 8-byte escher header (options, id, size); record breaks are not kept here.</summary>
+		internal virtual void SaveToStream(TOle2File DataStream, TBreakList BreakList)
+		{
+			DataStream.Write16((UInt16)Pre);
+			DataStream.Write16((UInt16)Id);
+			DataStream.Write32((UInt32)(TotalSizeNoSplit() - 8));
+		}
 		internal virtual bool WaitingClientData(ref TClientType ClientType) { return false; }
 		internal virtual void AssignClientData(TBaseClientData aClientData) { }
 		internal virtual bool HasExternRefs() { return false; }
@@ -95,11 +102,12 @@ namespace FlexCel.XlsAdapter
 		internal virtual void ArrangeMoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { }
 		internal virtual void ClearCopiedTo() { }
 		internal virtual TEscherRecord FindRec(Type RecClass) { return null; }
+		/// <summary>The top shape this record belongs to: its ancestor whose parent is the patriarch.</summary>
 		internal TEscherRecord FindRoot()
 		{
 			TEscherRecord Result = this;
-			while (Result.FParent != null && !(Result.FParent.FParent == null)) Result = Result.FParent;
-			return Result;
+			while (Result.FParent != null && Result.FParent != DwgCache.Patriarch) Result = Result.FParent;
+			return Result.FParent == null ? null : Result;
 		}
 	}
 
@@ -112,6 +120,11 @@ namespace FlexCel.XlsAdapter
 			Data = new byte[TotalDataSize];
 		}
 		internal override long TotalSizeNoSplit() { return base.TotalSizeNoSplit() + TotalDataSize; }
+		internal override void SaveToStream(TOle2File DataStream, TBreakList BreakList)
+		{
+			base.SaveToStream(DataStream, BreakList);
+			DataStream.Write(Data, TotalDataSize);
+		}
 		/// <summary>Copies the bytes of this record out of the BIFF records that hold it.</summary>
 		internal override void Load(ref TxBaseRecord aRecord, ref int aPos, bool HeaderImage)
 		{

@@ -162,20 +162,12 @@ namespace FlexCel.Core
 		internal TFmReturnType ReturnType;
 	}
 
-	/// <summary>The library's function table is not here: no function is known by index or name.</summary>
+	/// <summary>The library's function table is not here: no function is found, by index or by name.</summary>
 	internal static class TXlsFunction
 	{
-		internal static TCellFunctionData GetData(int index) { bool Found; return GetData(index, out Found); }
-		internal static TCellFunctionData GetData(int index, out bool Found)
-		{
-			Found = false;
-			TCellFunctionData Result = new TCellFunctionData();
-			Result.Index = index;
-			Result.Name = "FUNCTION" + index.ToString(CultureInfo.InvariantCulture);
-			Result.MaxArgCount = 255;
-			return Result;
-		}
-		internal static TCellFunctionData GetData(string name) { return null; }
+		internal static TCellFunctionData GetData(int index, out bool Found) { Found = false; return null; }
+		internal static TCellFunctionData GetData(int index) { throw new NotSupportedException("The function table is not here: function " + index.ToString(CultureInfo.InvariantCulture)); }
+		internal static TCellFunctionData GetData(string name) { throw new NotSupportedException("The function table is not here: " + name); }
 	}
 
 	/// <summary>Strings of a formula being written back to text.</summary>
@@ -196,14 +188,23 @@ namespace FlexCel.Core
 		protected abstract object LookupLinear(object[,] valArray, object SearchPattern, int index);
 		protected abstract object LookupBinary(ExcelFile Xls, int Sheet, int Row1, int Col1, int Row2, int Col2, object SearchPattern, int index, TSubTotalInfo STotal);
 		protected abstract object LookupBinary(object[,] valArray, object SearchPattern, int index);
-		internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi, TBaseAggregate f, TSubTotalInfo STotal) { return TFlxFormulaErrorValue.ErrNA; }
+		/// <summary>The lookup driver is not here: the arguments are skipped and the result is #N/A.</summary>
+		internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi, TBaseAggregate f, TSubTotalInfo STotal)
+		{
+			for (int i = 0; i < FArgCount; i++) FTokenList.Flush();
+			return TFlxFormulaErrorValue.ErrNA;
+		}
 	}
 
-	/// <summary>A function token 002 names but does not hold. Like TUnsupportedToken it gives #N/A.</summary>
+	/// <summary>A function token 002 names but does not hold: its arguments are skipped and, like TUnsupportedToken, it gives #N/A.</summary>
 	internal abstract class TMissingFunctionToken : TBaseParsedToken
 	{
 		internal TMissingFunctionToken(int aArgCount) : base(aArgCount) { }
-		internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi, TBaseAggregate f, TSubTotalInfo STotal) { return TFlxFormulaErrorValue.ErrNA; }
+		internal override object Evaluate(TParsedTokenList FTokenList, TWorkbookInfo wi, TBaseAggregate f, TSubTotalInfo STotal)
+		{
+			for (int i = 0; i < FArgCount; i++) FTokenList.Flush();
+			return TFlxFormulaErrorValue.ErrNA;
+		}
 	}
 
 	// Fixed-arity tokens keep their function's argument count; the others take the one they are given.
@@ -371,23 +372,14 @@ namespace FlexCel.Core
 		}
 	}
 
-	/// <summary>A criteria of the *IF functions. Only plain values (equality) are known here; comparison operators are not.</summary>
-	internal class TValueCriteria
+	/// <summary>A criteria of the *IF functions. The criteria matching is not here: making one raises NotSupportedException.</summary>
+	internal abstract class TValueCriteria
 	{
-		private object FValue;
-		private TValueCriteria(object aValue) { FValue = aValue; }
 		internal static TValueCriteria Create(object Criteria, int CompareOp, bool Dummy)
 		{
-			string s = Criteria as string;
-			if (s != null && s.Length > 0 && (s[0] == '<' || s[0] == '>' || s[0] == '='))
-				throw new NotSupportedException("Criteria with comparison operators are not supported: " + s);
-			return new TValueCriteria(Criteria);
+			throw new NotSupportedException("Criteria cannot be matched: " + Convert.ToString(Criteria, CultureInfo.InvariantCulture));
 		}
-		internal bool MeetsCriteria(object o)
-		{
-			if (FValue is string && o is string) return TWildcardMatch.Matches((string)FValue, (string)o);
-			return Equals(FValue, o);
-		}
+		internal abstract bool MeetsCriteria(object o);
 	}
 
 	/// <summary>The spreadsheet number formats are not here: formatting a value raises NotSupportedException.</summary>

@@ -11,12 +11,12 @@ namespace FlexCel.Core
 	public abstract class ExcelFile
 	{
 		internal List<TUnsupportedFormula> FUnsupportedFormulaList = new List<TUnsupportedFormula>();
-		public abstract string ActiveFileName { get; set; }
+		public abstract string ActiveFileName { get; }
 		public abstract int ActiveSheet { get; set; }
 		public abstract string ActiveSheetByName { get; set; }
 		public abstract string SheetName { get; set; }
 		public abstract int SheetCount { get; }
-		public abstract bool OptionsDates1904 { get; set; }
+		public abstract bool OptionsDates1904 { get; }
 		public abstract object GetCellValue(int row, int col);
 		public abstract object GetCellValueAndRecalc(int sheet, int row, int col, bool inSubTotal);
 		public abstract TFlxFont GetFont(int fontIndex);

@@ -84,8 +84,8 @@ namespace FlexCel.XlsAdapter
 		internal void Write16(UInt16 value) { FStream.WriteByte((byte)value); FStream.WriteByte((byte)(value >> 8)); }
 		internal void Write(byte[] data, int offset, int count) { FStream.Write(data, offset, count); }
 		internal void WriteString8(string s) { WriteByte((byte)s.Length); for (int i = 0; i < s.Length; i++) WriteByte((byte)s[i]); }
-		/// <summary>Pocket Excel has a palette of 16 colors: indexes past it are kept as they are.</summary>
-		internal static byte PxlColorIndex(int ColorIndex) { return (byte)ColorIndex; }
+		/// <summary>The pocket-excel palette is not here.</summary>
+		internal static byte PxlColorIndex(int ColorIndex) { throw new NotSupportedException("Pocket Excel colors are not here."); }
 	}
 
 	internal class TPxlSaveData
@@ -94,10 +94,11 @@ namespace FlexCel.XlsAdapter
 		internal TPxlSaveData(TWorkbookGlobals aGlobals) { Globals = aGlobals; }
 	}
 
+	/// <summary>No decryption is here: no password is accepted and nothing is decoded.</summary>
 	internal class TEncryptionEngine
 	{
-		internal virtual bool CheckHash(string password) { return false; }
-		internal virtual byte[] Decode(byte[] data, long streamPosition, int startPos, int count, int recordLen) { return data; }
+		internal bool CheckHash(string password) { return false; }
+		internal byte[] Decode(byte[] data, long streamPosition, int startPos, int count, int recordLen) { throw new NotSupportedException("Encrypted files cannot be read."); }
 	}
 
 	internal class TEncryptionData
@@ -152,11 +153,13 @@ namespace FlexCel.XlsAdapter
 		}
 	}
 
+	/// <summary>The workbook's EXTERNSHEET table is not here: asking it about a sheet raises NotSupportedException.</summary>
 	internal class TReferences
 	{
-		internal bool IsLocalSheet(int externSheet) { return true; }
-		internal int GetJustOneSheet(int externSheet) { return externSheet; }
-		internal TSheetRange GetAllSheets(int externSheet) { return new TSheetRange(); }
+		private static Exception NoTable() { return new NotSupportedException("The extern sheet table is not here."); }
+		internal bool IsLocalSheet(int externSheet) { throw NoTable(); }
+		internal int GetJustOneSheet(int externSheet) { throw NoTable(); }
+		internal TSheetRange GetAllSheets(int externSheet) { throw NoTable(); }
 	}
 
 	internal class TNameRecordList : TBaseRecordList, INameRecordList
@@ -252,7 +255,6 @@ namespace FlexCel.XlsAdapter
 	internal class TSheetSelection
 	{
 		private List<TSelectionRecord> FSelections = new List<TSelectionRecord>();
-		internal void Add(TSelectionRecord R) { FSelections.Add(R); }
 		internal static TSheetSelection Clone(TSheetSelection Self)
 		{
 			TSheetSelection Result = new TSheetSelection();
@@ -282,11 +284,28 @@ namespace FlexCel.XlsAdapter
 	{
 		internal TBoundSheetRecord(int aId, byte[] aData) : base(aId, aData) { }
 		internal TBoundSheetRecord(int aOptionFlags, string aSheetName) : base((int)TBiff8RecordType.BoundSheet, new byte[6]) { OptionFlags = aOptionFlags; SheetName = aSheetName; }
-		internal string SheetName;
+		/// <summary>BOUNDSHEET: stream position, options at 4, then the name as an 8-bit-length string at 6.</summary>
+		internal string SheetName
+		{
+			get { string s = null; long l = 0; StrOps.GetSimpleString(false, Data, 6, false, 0, ref s, ref l); return s; }
+			set
+			{
+				TExcelString es = new TExcelString(TStrLenLength.is8bits, value, null, false);
+				byte[] NewData = new byte[6 + es.TotalSize()];
+				Array.Copy(Data, 0, NewData, 0, 6);
+				es.CopyToPtr(NewData, 6);
+				Data = NewData;
+			}
+		}
 		internal int OptionFlags { get { return GetWord(4); } set { SetWord(4, value); } }
 		internal byte OptionFlags1 { get { return Data[4]; } set { Data[4] = value; } }
 	}
-	internal class TSupBookRecord : TxBaseRecord { internal TSupBookRecord(int aId, byte[] aData) : base(aId, aData) { } internal bool IsLocal; }
+	internal class TSupBookRecord : TxBaseRecord
+	{
+		internal TSupBookRecord(int aId, byte[] aData) : base(aId, aData) { }
+		/// <summary>The SUPBOOK of the workbook's own sheets is 4 bytes: the sheet count and 0x0401.</summary>
+		internal bool IsLocal { get { return Data.Length == 4 && GetWord(2) == 0x0401; } }
+	}
 	internal class THLinkRecord : TxBaseRecord
 	{
 		internal THLinkRecord(int aId, byte[] aData) : base(aId, aData) { }
@@ -341,8 +360,7 @@ namespace FlexCel.XlsAdapter
 		/// <summary>NAME: the sheet the name is local to (0 = global), at offset 8; the name text at 14.</summary>
 		internal int RangeSheet { get { return GetWord(8) - 1; } }
 		internal string Name { get { string s = null; long l = 0; StrOps.GetSimpleString(false, Data, 14, true, Data[3], ref s, ref l); return s; } }
-		/// <summary>Name formulas are not adjusted here.</summary>
-		internal void UpdateDeletedRanges(TDeletedRanges DeletedRanges) { }
+		internal void UpdateDeletedRanges(TDeletedRanges DeletedRanges) { throw TRangeEntry.NoEdits(); }
 	}
 	internal class TNoteRecord : TxBaseRecord { internal TNoteRecord(int aId, byte[] aData) : base(aId, aData) { } }
 	internal class TTXORecord : TxBaseRecord { internal TTXORecord(int aId, byte[] aData) : base(aId, aData) { } }
@@ -366,7 +384,6 @@ namespace FlexCel.XlsAdapter
 	internal class TFilePassRecord : TxBaseRecord
 	{
 		internal TFilePassRecord(int aId, byte[] aData, bool aIsNew) : base(aId, aData) { }
-		/// <summary>No decryption is here: the engine accepts no password.</summary>
 		internal TEncryptionEngine CreateEncryptionEngine(string password) { return new TEncryptionEngine(); }
 	}
 
@@ -453,25 +470,30 @@ namespace FlexCel.XlsAdapter
 		internal TRangeRecord(int aId, byte[] aData) : base(aId, aData) { }
 	}
 
-	internal class TRangeEntry
+	/// <summary>A list of range records of a sheet (such as its merged cells): kept, copied and saved as loaded; editing ranges is not here.</summary>
+	internal abstract class TRangeEntry
 	{
-		protected virtual TRangeEntry DoCopyTo(TSheetInfo SheetInfo) { return (TRangeEntry)MemberwiseClone(); }
+		internal static Exception NoEdits() { return new NotSupportedException("Editing cell ranges is not here."); }
+		private List<TRangeRecord> FRecords = new List<TRangeRecord>();
+		protected virtual TRangeEntry DoCopyTo(TSheetInfo SheetInfo)
+		{
+			TRangeEntry Result = (TRangeEntry)MemberwiseClone();
+			Result.FRecords = new List<TRangeRecord>();
+			foreach (TRangeRecord r in FRecords) Result.FRecords.Add((TRangeRecord)TBaseRecord.Clone(r, SheetInfo));
+			return Result;
+		}
 		internal static TRangeEntry Clone(TRangeEntry Self, TSheetInfo SheetInfo) { return Self == null ? null : Self.DoCopyTo(SheetInfo); }
-		internal virtual void LoadFromStream(TRecordLoader RecordLoader, TRangeRecord First) { }
-		internal virtual void SaveToStream(TOle2File DataStream) { }
-		internal virtual void SaveRangeToStream(TOle2File DataStream, TXlsCellRange CellRange) { }
-		internal virtual long TotalSize() { return 0; }
-		internal virtual long TotalRangeSize(TXlsCellRange CellRange) { return 0; }
-		internal virtual void InsertAndCopyRange(TXlsCellRange SourceRange, int DestRow, int DestCol, int aRowCount, int aColCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { }
-		internal virtual void DeleteRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { }
-		internal virtual void MoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { }
+		internal void LoadFromStream(TRecordLoader RecordLoader, TRangeRecord First) { FRecords.Add(First); }
+		internal void SaveToStream(TOle2File DataStream) { foreach (TRangeRecord r in FRecords) r.SaveToStream(DataStream, 0); }
+		internal void SaveRangeToStream(TOle2File DataStream, TXlsCellRange CellRange) { throw NoEdits(); }
+		internal long TotalSize() { long Result = 0; foreach (TRangeRecord r in FRecords) Result += r.TotalSize(); return Result; }
+		internal long TotalRangeSize(TXlsCellRange CellRange) { throw NoEdits(); }
+		internal void InsertAndCopyRange(TXlsCellRange SourceRange, int DestRow, int DestCol, int aRowCount, int aColCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { throw NoEdits(); }
+		internal void DeleteRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { throw NoEdits(); }
+		internal void MoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { throw NoEdits(); }
 	}
 
-	internal class TMergedCells : TRangeEntry
-	{
-		private List<TRangeRecord> FRecords = new List<TRangeRecord>();
-		internal override void LoadFromStream(TRecordLoader RecordLoader, TRangeRecord First) { FRecords.Add(First); }
-	}
+	internal class TMergedCells : TRangeEntry { }
 
 	internal class TNoteList { }
 	internal class TColInfoList { }
@@ -504,9 +526,9 @@ namespace FlexCel.XlsAdapter
 			for (int i = CellRange.Top; i <= CellRange.Bottom && i < FList.Count; i++) if (FList[i] != null) Result += FList[i].TotalSize();
 			return Result;
 		}
-		internal void InsertAndCopyRows(int First, int Last, int DestRow, int aCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { }
-		internal void DeleteRows(int aRow, int aCount, TSheetInfo SheetInfo) { }
-		internal void MoveRows(TXlsCellRange CellRange, int NewRow, TSheetInfo SheetInfo) { }
+		internal void InsertAndCopyRows(int First, int Last, int DestRow, int aCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void DeleteRows(int aRow, int aCount, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void MoveRows(TXlsCellRange CellRange, int NewRow, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
 	}
 
 	/// <summary>Cell records by row; also gives formulas the names and sheets of the workbook they belong to.</summary>
@@ -534,26 +556,29 @@ namespace FlexCel.XlsAdapter
 		}
 		internal long TotalSize() { long Result = 0; foreach (TCellRecordList l in FList) Result += l.TotalSize; return Result; }
 		internal long TotalRangeSize(TXlsCellRange CellRange) { return TotalSize(); }
+		// Empty rows are kept; editing cell ranges is not here.
 		internal void DeleteEmptyRowRecords(int DefaultRowHeight, int DefaultFlags, TNoteList Notes) { }
-		internal void InsertAndCopyRange(TXlsCellRange SourceRange, int DestRow, int DestCol, int aRowCount, int aColCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { }
-		internal void DeleteRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { }
-		internal void MoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { }
-		internal void ClearRange(TXlsCellRange CellRange) { }
-		internal void ArrangeInsertRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { }
-		internal void ArrangeMoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { }
-		internal void ArrangeInsertSheet(TSheetInfo SheetInfo) { }
+		internal void InsertAndCopyRange(TXlsCellRange SourceRange, int DestRow, int DestCol, int aRowCount, int aColCount, TRangeCopyMode CopyMode, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void DeleteRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void MoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void ClearRange(TXlsCellRange CellRange) { throw TRangeEntry.NoEdits(); }
+		internal void ArrangeInsertRange(TXlsCellRange CellRange, int aRowCount, int aColCount, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void ArrangeMoveRange(TXlsCellRange CellRange, int NewRow, int NewCol, TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
+		internal void ArrangeInsertSheet(TSheetInfo SheetInfo) { throw TRangeEntry.NoEdits(); }
 
+		// The workbook object and its sheet, name and extern tables are not reachable from here.
 		internal ExcelFile GetWorkbook { get { return null; } }
 		internal TNameRecordList NameTable { get { return null; } }
-		internal string GetSheetName(int ExternSheet) { return string.Empty; }
-		internal string GetSheetNameFromNameIndex(int ExternSheet, int NameIndex) { return string.Empty; }
-		internal string GetName(int ExternSheet, int NameIndex) { return string.Empty; }
-		internal bool FindSheet(string SheetName, out int SheetIndex) { SheetIndex = -1; return false; }
-		internal int AddExternSheet(int Sheet1, int Sheet2) { return 0; }
-		internal int AddExternSheetFromExternFile(string FileName, string Sheet1Name, string Sheet2Name) { return 0; }
-		internal int EnsureExternName(int ExternSheet, string ExternName) { return 0; }
-		internal byte[] ArrayFormula(int Row, int Col) { return null; }
-		internal byte[] TableFormula(int Row, int Col) { return null; }
+		private static Exception NoTables() { return new NotSupportedException("The workbook's sheet and name tables are not here."); }
+		internal string GetSheetName(int ExternSheet) { throw NoTables(); }
+		internal string GetSheetNameFromNameIndex(int ExternSheet, int NameIndex) { throw NoTables(); }
+		internal string GetName(int ExternSheet, int NameIndex) { throw NoTables(); }
+		internal bool FindSheet(string SheetName, out int SheetIndex) { throw NoTables(); }
+		internal int AddExternSheet(int Sheet1, int Sheet2) { throw NoTables(); }
+		internal int AddExternSheetFromExternFile(string FileName, string Sheet1Name, string Sheet2Name) { throw NoTables(); }
+		internal int EnsureExternName(int ExternSheet, string ExternName) { throw NoTables(); }
+		internal byte[] ArrayFormula(int Row, int Col) { throw NoTables(); }
+		internal byte[] TableFormula(int Row, int Col) { throw NoTables(); }
 	}
 }
 
@@ -699,10 +724,10 @@ namespace FlexCel.XlsAdapter
 		internal static bool Is_tk_Operand(byte t) { return t >= 0x20 && t < 0x80 && (t & 0x1F) != 0x01 && (t & 0x1F) != 0x02 && (t & 0x1F) != 0x09; }
 	}
 
-	/// <summary>The formula reference shifting on inserts is not here: the formula bytes are left as they are.</summary>
+	/// <summary>Shifting formula references on inserts is not here.</summary>
 	internal static class TXlsInsertTokenArray
 	{
-		internal static void ArrangeInsertAndCopyRange(byte[] Data, int Start, int End, TXlsCellRange CellRange, int aRowCount, int aColCount, int CopyRowOffset, int CopyColOffset, TSheetInfo SheetInfo, bool AllowedAbsolute, object Bounds) { }
+		internal static void ArrangeInsertAndCopyRange(byte[] Data, int Start, int End, TXlsCellRange CellRange, int aRowCount, int aColCount, int CopyRowOffset, int CopyColOffset, TSheetInfo SheetInfo, bool AllowedAbsolute, object Bounds) { throw TRangeEntry.NoEdits(); }
 	}
 
 	/// <summary>A cell record loaded from a sheet that is kept but not understood.</summary>

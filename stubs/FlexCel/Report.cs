@@ -12,8 +12,8 @@ using FlexCel.Core;
 
 namespace FlexCel.Expressions
 {
-	/// <summary>A parsed report expression: a list of its tokens.</summary>
-	internal class TTokenList : List<object> { }
+	/// <summary>A parsed report expression.</summary>
+	internal class TTokenList { }
 }
 
 namespace FlexCel.Report
