@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.IO;
 using RENDALIN;
-using RENDALINOutlook;
 
 namespace CyvaNo
 {
