@@ -9,7 +9,7 @@ using VelroRia;
 
 namespace AlnoBex
 {
-	public partial class FormDefineTaxes : System.Windows.Forms.Form
+	public unsafe partial class FormDefineTaxes : System.Windows.Forms.Form
 	{
 		public static FormDefineTaxes.BaseModuleFormDefineTaxes m_bm_form_define_taxes = null;
 		/// <summary>
@@ -197,23 +197,23 @@ namespace AlnoBex
 			 * Check the way that we were handling tax: advanced vs basic...
 			 */
 			m_is_loading_from_document = true;
-		    // Calculated maps to LoadOldIniValues and UserDefined to LoadIniOverrideOldIniValue.
-		    // Any other value falls back to Calculated. This mapping must match
+		    // The stored effective tax method is an EFFECTIVE_TAX_MODE. Any other value falls back
+		    // to Calculated. This mapping must match
 		    // DoOnEffectiveTaxRateInputModeChanged.
-		    switch(BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().portfolio_enum)
+		    switch((EFFECTIVE_TAX_MODE)BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_effective_tax_method)
 			{
-				case OUTPUT_FOR_REBALANCED_FCN.LoadOldIniValues:
+				case EFFECTIVE_TAX_MODE.Calculated:
 					m_rdb_calculate_effective_tax_rates.Checked = true;
 					break;
 
-				case OUTPUT_FOR_REBALANCED_FCN.LoadIniOverrideOldIniValue:
+				case EFFECTIVE_TAX_MODE.UserDefined:
 					m_rdb_user_effective_tax_rates.Checked = true;
 					break;
 
 				default:
 					m_rdb_calculate_effective_tax_rates.Checked = true;
 					break;
-			} // end switch( BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().portfolio_enum)...
+			} // end switch( BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_effective_tax_method)...
 
 			m_is_loading_from_document = false;
 			Repopulate();
@@ -301,7 +301,7 @@ namespace AlnoBex
 				}
 				catch(Exception /*exception*/)
 				{}
-				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().user_defined_federal_tax_rate			= new_dbl;
+				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_federal_tax_rate			= new_dbl;
 				// True only from the Initialize Defaults button. Spinner changes update the
 				// document but leave per-instrument grid values alone.
 				if(is_populate_default)
@@ -323,7 +323,7 @@ namespace AlnoBex
 				}
 				catch(Exception /*exception*/)
 				{}
-				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().user_defined_state_tax_rate			= new_dbl;
+				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_state_tax_rate			= new_dbl;
 				if(is_populate_default)
 				{
 					PopulateDataTableColumnDefaultValues(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.State, new_dbl);
@@ -343,7 +343,7 @@ namespace AlnoBex
 				}
 				catch(Exception /*exception*/)
 				{}
-				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().user_defined_qualified_tax_rate		= new_dbl;
+				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_qualified_dividend_federal_tax_rate		= new_dbl;
 				DoOnTaxParametersChanged();
 			} // end if not loading from document...
 		}
@@ -359,7 +359,7 @@ namespace AlnoBex
 				}
 				catch(Exception /*exception*/)
 				{}
-				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().user_defined_capital_gains_tax_rate	= new_dbl;
+				BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_capital_gains_tax_rate	= new_dbl;
 				DoOnTaxParametersChanged();
 			} // end if not loading from document...
 		}
@@ -484,7 +484,7 @@ namespace AlnoBex
 						m_grp_default_values.Enabled = true;
 						// Persisting the mode lets DoOnActivate restore the same radio button next
 						// time.
-						BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().portfolio_enum = OUTPUT_FOR_REBALANCED_FCN.LoadOldIniValues;
+						BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_effective_tax_method = (int)EFFECTIVE_TAX_MODE.Calculated;
 						break;
 
 					case (int)EFFECTIVE_TAX_RATE_INPUT_MODE.UserDefined:
@@ -511,7 +511,7 @@ namespace AlnoBex
 						 */
 						m_grp_default_values.Enabled = false;
 
-						BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct().portfolio_enum = OUTPUT_FOR_REBALANCED_FCN.LoadIniOverrideOldIniValue;
+						BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_effective_tax_method = (int)EFFECTIVE_TAX_MODE.UserDefined;
 						break;
 				}
 				Repopulate();

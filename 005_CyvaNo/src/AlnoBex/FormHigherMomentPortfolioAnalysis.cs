@@ -577,9 +577,9 @@ namespace AlnoBex
                 // NumericUpDown throws ArgumentOutOfRangeException for a value outside Minimum and
                 // Maximum. Stored values must therefore fall inside the ranges set in
                 // DoOnFormActivate.
-                m_nmr_portfolio_value.Value = Convert.ToDecimal(hm_analysis->portfolio_value);
-                m_nmr_threshold.Value = Convert.ToDecimal(hm_analysis->pol_threshold);
-                m_nmr_var_threshold.Value = Convert.ToDecimal(hm_analysis->var_loss_threshold);
+                m_nmr_portfolio_value.Value = Convert.ToDecimal(hm_analysis->m_portfolio_value);
+                m_nmr_threshold.Value = Convert.ToDecimal(hm_analysis->m_threshold);
+                m_nmr_var_threshold.Value = Convert.ToDecimal(hm_analysis->m_var_threshold);
             }
 
             this.m_loading_from_document = false;

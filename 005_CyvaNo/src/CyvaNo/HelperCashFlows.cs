@@ -4,7 +4,7 @@ using H = CyvaNo;
 
 namespace CyvaNo
 {
-   public partial class HelperCashFlows : DocumentObserver
+   public unsafe partial class HelperCashFlows : DocumentObserver
    {
       #region Properties
       //**************************** Strict singleton *******************************//
@@ -44,7 +44,7 @@ namespace CyvaNo
          {
             // The shared structure is updated in place, so fields whose column is null in the
             // document keep their earlier values rather than being reset.
-            BinaryDocumentMirror.CashFlowAnalysisRowStruct cashflow_analysis_row_struct = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct();
+            BinaryDocumentMirror.CashFlowAnalysisRowStruct* cashflow_analysis_row_struct = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct();
             if (cashflow_analysis_row_struct == null)
             { // create the structure
                // The structure is created on first use and then read back from the mirror, so the
@@ -54,113 +54,113 @@ namespace CyvaNo
             }
             if (!row.Ism_cashflow_frequencyNull())
             {
-               cashflow_analysis_row_struct.m_cashflow_frequency = (int)row.m_cashflow_frequency;
+               cashflow_analysis_row_struct->cashflow_frequency = (int)row.m_cashflow_frequency;
             }
             if (!row.Ism_confidenceNull())
             {
-               cashflow_analysis_row_struct.m_confidence = row.m_confidence;
+               cashflow_analysis_row_struct->target_date_confidence = row.m_confidence;
             }
             if (!row.Ism_disperse_rateNull())
             {
-               cashflow_analysis_row_struct.m_disperse_rate = row.m_disperse_rate;
+               cashflow_analysis_row_struct->disperse_rate = row.m_disperse_rate;
             }
             if (!row.Ism_growth_rateNull())
             {
-               cashflow_analysis_row_struct.m_growth_rate = row.m_growth_rate;
+               cashflow_analysis_row_struct->growth_rate = row.m_growth_rate;
             }
             if (!row.Ism_horizonNull())
             {
-               cashflow_analysis_row_struct.m_target_horizon = row.m_target_horizon;
+               cashflow_analysis_row_struct->annuity_horizon = row.m_target_horizon;
             }
             if (!row.Ism_inflation_rateNull())
             {
-               cashflow_analysis_row_struct.m_inflation_rate = row.m_inflation_rate;
+               cashflow_analysis_row_struct->the_inflation_rate = row.m_inflation_rate;
             }
             if (!row.Ism_effective_tax_rateNull())
             {
-               cashflow_analysis_row_struct.m_effective_tax_rate = row.m_effective_tax_rate;
+               cashflow_analysis_row_struct->effective_total_tax_rate = row.m_effective_tax_rate;
             }
             if (!row.Ism_interest_rateNull())
             {
-               cashflow_analysis_row_struct.m_interest_rate = row.m_interest_rate;
+               cashflow_analysis_row_struct->target_date_interest_rate = row.m_interest_rate;
             }
             if (!row.Ism_is_cashflow_beginmonthNull())
             {
-               cashflow_analysis_row_struct.m_is_cashflow_beginmonth = row.m_is_cashflow_beginmonth;
+               cashflow_analysis_row_struct->is_cashflow_beginmonth = row.m_is_cashflow_beginmonth;
             }
             if (!row.Ism_is_cashflow_constantgrowthNull())
             {
-               cashflow_analysis_row_struct.m_is_cashflow_constantgrowth = row.m_is_cashflow_constantgrowth;
+               cashflow_analysis_row_struct->is_cashflow_constantgrowth = row.m_is_cashflow_constantgrowth;
             }
             if (!row.Ism_is_cashflow_realNull())
             {
-               cashflow_analysis_row_struct.m_is_cashflow_real = row.m_is_cashflow_real;
+               cashflow_analysis_row_struct->is_cashflow_real = row.m_is_cashflow_real;
             }
             if (!row.Ism_remainderNull())
             {
-               cashflow_analysis_row_struct.m_remainder = row.m_remainder;
+               cashflow_analysis_row_struct->target_date_wealth_remainder = row.m_remainder;
             }
             if (!row.Ism_horizonNull())
             {
                // Each remaining column is copied only when the document holds a value for it. A
                // null column leaves that field untouched.
-               cashflow_analysis_row_struct.m_horizon = row.m_horizon;
+               cashflow_analysis_row_struct->investment_horizon = row.m_horizon;
             }
             if (!row.Ism_target_horizonNull())
             {
-               cashflow_analysis_row_struct.m_target_horizon = row.m_target_horizon;
+               cashflow_analysis_row_struct->annuity_horizon = row.m_target_horizon;
             }
             if (!row.Ism_target_wealthNull())
             {
-               cashflow_analysis_row_struct.m_target_wealth = row.m_target_wealth;
+               cashflow_analysis_row_struct->target_date_wealth = row.m_target_wealth;
             }
             if (!row.Ism_target_incomeNull())
             {
-               cashflow_analysis_row_struct.m_target_income = row.m_target_income;
+               cashflow_analysis_row_struct->target_annuity_wealth = row.m_target_income;
             }
             if (!row.Ism_start_dateNull())
             {
-               cashflow_analysis_row_struct.m_start_date = row.m_start_date;
+               cashflow_analysis_row_struct->start_date = row.m_start_date;
             }
             if (!row.Ism_end_dateNull())
             {
-               cashflow_analysis_row_struct.m_end_date = row.m_end_date;
+               cashflow_analysis_row_struct->end_date = row.m_end_date;
             }
             // Take the portfolio value from the document.
-            cashflow_analysis_row_struct.m_portfolio_value = H.HelperPortfolioLevelRiskAnalysis.Instance().GetPortfolioValueFromDocument();
+            cashflow_analysis_row_struct->initial_wealth = H.HelperPortfolioLevelRiskAnalysis.Instance().GetPortfolioValueFromDocument();
             if (!row.Ism_annuity_tax_rateNull())
             {
-               cashflow_analysis_row_struct.m_annuity_tax_rate = row.m_annuity_tax_rate;
+               cashflow_analysis_row_struct->target_annuity_tax_rate = row.m_annuity_tax_rate;
             }
             if (!row.Ism_transition_tax_rateNull())
             {
-               cashflow_analysis_row_struct.m_transition_tax_rate = row.m_transition_tax_rate;
+               cashflow_analysis_row_struct->transition_tax_rate = row.m_transition_tax_rate;
             }
             if (!row.Ism_selected_portfolioNull())
             {
                // Portfolio names that are unknown or null become None, stored as its integer
                // value.
-               cashflow_analysis_row_struct.m_selected_portfolio = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio);
+               cashflow_analysis_row_struct->selected_portfolio1_index = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio);
             }
             if (!row.Ism_selected_portfolio2Null())
             {
-               cashflow_analysis_row_struct.m_selected_portfolio_2 = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio2);
+               cashflow_analysis_row_struct->selected_portfolio2_index = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio2);
             }
             if (!row.Ism_selected_portfolio3Null())
             {
-               cashflow_analysis_row_struct.m_selected_portfolio_3 = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio3);
+               cashflow_analysis_row_struct->selected_portfolio3_index = (int)this.GetSelectedPortfolioTypeFromString(row.m_selected_portfolio3);
             }
             if (!row.Ism_display_orderNull())
             {
-               cashflow_analysis_row_struct.m_selected_portfolio_display_order = (int)row.m_display_order;
+               cashflow_analysis_row_struct->selected_portfolio1_display_order = (int)row.m_display_order;
             }
             if (!row.Ism_display_order2Null())
             {
-               cashflow_analysis_row_struct.m_selected_portfolio_2_display_order = (int)row.m_display_order2;
+               cashflow_analysis_row_struct->selected_portfolio2_display_order = (int)row.m_display_order2;
             }
             if (!row.Ism_display_order3Null())
             {
-               cashflow_analysis_row_struct.m_selected_portfolio_3_display_order = (int)row.m_display_order3;
+               cashflow_analysis_row_struct->selected_portfolio3_display_order = (int)row.m_display_order3;
             }
             result = true;
          }
@@ -237,7 +237,7 @@ namespace CyvaNo
       }
       public String GetInvestmentEndDateStringFromInvestmentHorizon(decimal horizon, int format_frequency)
       {
-         int cashflow_frequency = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_cashflow_frequency;
+         int cashflow_frequency = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->cashflow_frequency;
          // Subtracting 1 gives the date of the last period rather than the first period after the
          // horizon. For example, 10 years at frequency 12 gives 119 periods, so the result is 119
          // months after the start date.
@@ -245,7 +245,7 @@ namespace CyvaNo
                               new decimal(cashflow_frequency) -
                               new decimal(1);
          // The start date is held as an OLE Automation date, which is a double number of days.
-         DateTime start_date = DateTime.FromOADate(BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_start_date);
+         DateTime start_date = DateTime.FromOADate(BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->start_date);
          return Instance().GetDateStringFromStartDate(ref start_date,
                                                       num_period,
                                                       cashflow_frequency,
@@ -257,17 +257,17 @@ namespace CyvaNo
       public String GetInvestmentEndDateStringFromInvestmentHorizon(decimal horizon)
       {
          return GetInvestmentEndDateStringFromInvestmentHorizon(horizon,
-                                                                BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_cashflow_frequency);
+                                                                BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->cashflow_frequency);
       }
       public String GetAnnuityEndDateStringFromHorizons(decimal investment_horizon,
                                                         decimal annuity_horizon)
       {
-         int cashflow_frequency = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_cashflow_frequency;
+         int cashflow_frequency = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->cashflow_frequency;
          // The annuity starts a full investment horizon after the start date, with no minus 1. For
          // example, 10 years at frequency 4 gives 40 periods of 3 months, which is 120 months.
          decimal date_horizon = investment_horizon *
                                 new decimal(cashflow_frequency);
-         DateTime start_date = DateTime.FromOADate(BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_start_date);
+         DateTime start_date = DateTime.FromOADate(BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->start_date);
          DateTime annuity_start_date = GetDateFromStartDate(ref start_date,
                                                             date_horizon,
                                                             cashflow_frequency);
@@ -308,13 +308,13 @@ namespace CyvaNo
          switch (number)
          {
             case 1:
-               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio;
+               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio1_index;
                break;
             case 2:
-               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_2;
+               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio2_index;
                break;
             case 3:
-               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_3;
+               result = (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio3_index;
                break;
          }
          return result;
@@ -332,13 +332,13 @@ namespace CyvaNo
          switch (number)
          {
             case 1:
-               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_display_order;
+               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio1_display_order;
                break;
             case 2:
-               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_2_display_order;
+               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio2_display_order;
                break;
             case 3:
-               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_3_display_order;
+               result = BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio3_display_order;
                break;
          }
          return result;
@@ -378,13 +378,13 @@ namespace CyvaNo
          switch (number)
          {
             case 1:
-               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_display_order);
+               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio1_index, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio1_display_order);
                break;
             case 2:
-               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_2, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_2_display_order);
+               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio2_index, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio2_display_order);
                break;
             case 3:
-               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_3, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct().m_selected_portfolio_3_display_order);
+               H.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(output, (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio3_index, BinaryDocumentMirror.Instance().GetCashFlowAnalysisRowStruct()->selected_portfolio3_display_order);
                break;
          }
          return false;

@@ -1,7 +1,4 @@
 using System.Xml.XPath;
-using RENDALINDataRegistry;
-using MatlabAnalyticEngineDataModel;
-using MatlabAnalyticEngine;
 
 namespace CyvaNo
 {

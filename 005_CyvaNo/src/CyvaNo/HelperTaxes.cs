@@ -4,7 +4,7 @@ using H = CyvaNo;
 
 namespace CyvaNo
 {
-   public partial class HelperTaxes : DocumentObserver
+   public unsafe partial class HelperTaxes : DocumentObserver
    {
       #region Properties
       //**************************** Strict singleton *******************************//
@@ -46,27 +46,27 @@ namespace CyvaNo
             }
             // The structure is read back after any creation so that updates go to the instance the
             // mirror holds. Null columns keep their earlier values.
-            BinaryDocumentMirror.TaxAnalysisRowStruct tax_analysis_row_struct = BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct();
+            BinaryDocumentMirror.TaxAnalysisRowStruct* tax_analysis_row_struct = BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct();
             if (!row.Ism_capital_gains_tax_rateNull())
             {
-               tax_analysis_row_struct.m_capital_gains_tax_rate = row.m_capital_gains_tax_rate;
+               tax_analysis_row_struct->m_capital_gains_tax_rate = row.m_capital_gains_tax_rate;
             }
             if (!row.Ism_federal_tax_rateNull())
             {
-               tax_analysis_row_struct.m_federal_tax_rate = row.m_federal_tax_rate;
+               tax_analysis_row_struct->m_federal_tax_rate = row.m_federal_tax_rate;
             }
             if (!row.Ism_qualified_dividend_federal_tax_rateNull())
             {
-               tax_analysis_row_struct.m_qualified_dividend_federal_tax_rate = row.m_qualified_dividend_federal_tax_rate;
+               tax_analysis_row_struct->m_qualified_dividend_federal_tax_rate = row.m_qualified_dividend_federal_tax_rate;
             }
             if (!row.Ism_state_tax_rateNull())
             {
-               tax_analysis_row_struct.m_state_tax_rate = row.m_state_tax_rate;
+               tax_analysis_row_struct->m_state_tax_rate = row.m_state_tax_rate;
             }
 			if (!row.Ism_effective_tax_modeNull())
 			{
 			   // Unknown mode names are stored as 0.
-			   tax_analysis_row_struct.m_effective_tax_method = (int)GetEffectiveTaxModeTypeFromString(row.m_effective_tax_mode);
+			   tax_analysis_row_struct->m_effective_tax_method = (int)GetEffectiveTaxModeTypeFromString(row.m_effective_tax_mode);
 			}
             result = true;
          }
