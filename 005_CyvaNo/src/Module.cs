@@ -603,8 +603,9 @@ internal partial class Module
     /// Copies the engine array at offset 0x18 into the three result slots at offsets 0, 8 and 0x10,
     /// so afterwards all four slots hold the same data.
     /// </summary>
-    public static unsafe void FillFromLastResult(AlnoBex.FormCashFlowAnalysis.ResultsHolder* results)
+    public static unsafe void FillFromLastResult(AlnoBex.FormCashFlowAnalysis.ResultsHolder holder)
     {
+        mwArray* results = holder.display_results;
         mwArray* source = (mwArray*)((ulong)(int)results + (ulong)0x18);
         // This compares the source slot with the row base, which is also the first target slot, so
         // only a true self-copy is skipped.
