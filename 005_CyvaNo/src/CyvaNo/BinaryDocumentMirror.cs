@@ -601,10 +601,10 @@ namespace CyvaNo
 				s.AppendLine("  " + (RISK_ESTIMATION_TYPES)i + ": risk " + Dimensions(&m_risk_rows[i].m_risk) + ", correlation " + Dimensions(&m_risk_rows[i].m_corr));
 			}
 			s.AppendLine("Optimal portfolios: " + m_optimal_rows.Count);
-			foreach (IntPtr pointer in m_optimal_rows.Values)
+			foreach (KeyValuePair<long, IntPtr> entry in m_optimal_rows)
 			{
-				OptimalPortfolioRowStruct* row = (OptimalPortfolioRowStruct*)pointer;
-				s.AppendLine("  " + (OPTIMIZATION_PARAM_SOURCE_TYPES)row->m_param_source_type + " " + row->m_display_order
+				OptimalPortfolioRowStruct* row = (OptimalPortfolioRowStruct*)entry.Value;
+				s.AppendLine("  " + (OPTIMIZATION_PARAM_SOURCE_TYPES)(entry.Key >> 32) + " " + (int)entry.Key
 					+ ": weights " + Dimensions(&row->m_weights) + ", type " + row->m_optimization_type + ", utility " + row->m_utility);
 			}
 			s.AppendLine("Constraints: portfolio " + m_portfolio_constraints.Count + ", asset " + m_asset_constraints.Count
