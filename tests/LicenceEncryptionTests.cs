@@ -1,4 +1,5 @@
 using System.Linq;
+using AlnoBex;
 using RENDALIN;
 using Xunit;
 
@@ -22,6 +23,25 @@ namespace Tests
 		{
 			byte[] data = { 0, 255, 1, 128, 77, 9, 200 };
 			Assert.Equal(data, Base32Encoder.Decode(Base32Encoder.Encode(data, data.Length)));
+		}
+	
+		// The licence check refuses an unlock code that does not decrypt, and one whose 15 bytes fail the checksum.
+		[Fact]
+		public void UnlockCodeThatDoesNotDecryptOrFailsTheChecksumIsRefused()
+		{
+			WPALicenseInstance licence = new WPALicenseInstance();
+			Assert.False(licence.InitFromEncryptedString("0123456789ABCDEFGHJKMNPQRS"));
+			Assert.False(licence.InitFromEncryptedString(""));
+
+			byte[] plain = new byte[15];
+			plain[0] = 0x20;
+			plain[14] = (byte)(Checksum(plain) + 1);
+			Assert.False(licence.InitFromEncryptedString(new TripleDESEncryption().EncryptToString(plain)));
+		}
+
+		static byte Checksum(byte[] key)
+		{
+			return new System.Security.Cryptography.SHA256Managed().ComputeHash(key, 0, 13)[0];
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace AlnoBex
 		bool   m_lock_to_mac_address;
 		string m_mac_address;
 
-		dg     m_feature_list;
+		BitArray m_feature_list;
 
 		const int NUMBER_OF_ENCRYPTED_BYTES = 13;
 		const int TOTAL_BYTES_WITH_CHECKSUM = NUMBER_OF_ENCRYPTED_BYTES + 2;
