@@ -1,0 +1,320 @@
+// Stands in for Janus.Windows.UI.Dock, the docking panels of the Janus WinForms controls: panels
+// and panel groups are WinForms panels that a group lays out as tiles or as tabs.
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using Janus.Windows.UI;
+
+namespace Janus.Windows.UI.Dock
+{
+	public enum CaptionDoubleClickAction { None }
+	public enum PanelCaptionStyle { Flat }
+	public enum PanelDockState { Docked, AutoHide }
+	public enum PanelDockStyle { Fill }
+	public enum PanelGroupStyle { HorizontalTiles, VerticalTiles, Tab }
+	public enum PanelInnerAreaStyle { ContainerPanel }
+
+	public delegate void PanelActionEventHandler(object sender, PanelActionEventArgs e);
+
+	public class PanelActionEventArgs : EventArgs
+	{
+	}
+
+	public class PanelSettings
+	{
+		public bool AutoHideButtonVisible { get; set; }
+		public CaptionDoubleClickAction CaptionDoubleClickAction { get; set; }
+		public PanelCaptionStyle CaptionStyle { get; set; }
+		public bool CloseButtonVisible { get; set; }
+		public bool UseActiveCaptionStyle { get; set; }
+	}
+
+	/// <summary>A panel or group; a closed one is hidden and its group lays out the others.</summary>
+	public class UIPanelBase : Panel, ISupportInitialize
+	{
+		private bool m_closed;
+
+		public Guid Id { get; set; }
+		public bool AutoHide { get; set; }
+		public PanelDockState DockState { get; set; }
+		public InheritableBoolean AllowPanelDrag { get; set; }
+		public InheritableBoolean AllowPanelDrop { get; set; }
+		public InheritableBoolean AllowResize { get; set; }
+		public InheritableBoolean BorderPanel { get; set; }
+		public InheritableBoolean CaptionVisible { get; set; }
+		public InheritableBoolean UseActiveCaptionStyle { get; set; }
+		public CaptionDoubleClickAction CaptionDoubleClickAction { get; set; }
+
+		public bool Closed
+		{
+			get { return m_closed; }
+			set
+			{
+				m_closed = value;
+				Visible = !value;
+				if (Parent != null) Parent.PerformLayout();
+			}
+		}
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+		}
+	}
+
+	public class UIPanelInnerContainer : Panel
+	{
+	}
+
+	public class UIPanel : UIPanelBase
+	{
+		private UIPanelInnerContainer m_inner_container;
+
+		public PanelInnerAreaStyle InnerAreaStyle { get; set; }
+
+		public UIPanelInnerContainer InnerContainer
+		{
+			get { return m_inner_container; }
+			set
+			{
+				m_inner_container = value;
+				value.Dock = DockStyle.Fill;
+				Controls.Add(value);
+			}
+		}
+	}
+
+	public class UIPanelCollection
+	{
+		private Control m_owner;
+		private ArrayList m_list = new ArrayList();
+
+		internal UIPanelCollection(Control owner)
+		{
+			m_owner = owner;
+		}
+
+		internal Control Owner { get { return m_owner; } set { m_owner = value; } }
+		internal int Count { get { return m_list.Count; } }
+		internal UIPanelBase this[int index] { get { return (UIPanelBase)m_list[index]; } }
+
+		public void Add(UIPanelBase panel)
+		{
+			m_list.Add(panel);
+			if (m_owner != null)
+			{
+				m_owner.Controls.Add(panel);
+				m_owner.PerformLayout();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Lays out its open panels as horizontal tiles (stacked, each keeping its height), vertical
+	/// tiles (side by side, each keeping its width) or tabs (a row of tab buttons over the
+	/// selected panel); the last tile takes the space left.
+	/// </summary>
+	public class UIPanelGroup : UIPanelBase
+	{
+		private UIPanelCollection m_panels;
+		private PanelGroupStyle m_group_style;
+		private UIPanel m_selected_panel;
+		private FlowLayoutPanel m_tab_strip;
+
+		public event PanelActionEventHandler SelectedPanelChanged;
+
+		public UIPanelGroup()
+		{
+			m_panels = new UIPanelCollection(this);
+		}
+
+		public UIPanelCollection Panels { get { return m_panels; } }
+		public bool StaticGroup { get; set; }
+
+		public PanelGroupStyle GroupStyle
+		{
+			get { return m_group_style; }
+			set { m_group_style = value; PerformLayout(); }
+		}
+
+		public UIPanel SelectedPanel
+		{
+			get { return m_selected_panel; }
+			set
+			{
+				if (m_selected_panel == value) return;
+				m_selected_panel = value;
+				PerformLayout();
+				if (SelectedPanelChanged != null)
+				{
+					SelectedPanelChanged(this, new PanelActionEventArgs());
+				}
+			}
+		}
+
+		protected override void OnLayout(LayoutEventArgs e)
+		{
+			base.OnLayout(e);
+			if (m_panels == null) return;
+			Rectangle area = DisplayRectangle;
+			if (m_group_style == PanelGroupStyle.Tab)
+			{
+				LayoutTabs(ref area);
+			}
+			else if (m_tab_strip != null)
+			{
+				m_tab_strip.Visible = false;
+			}
+			ArrayList open = new ArrayList();
+			for (int i = 0; i < m_panels.Count; i++)
+			{
+				if (!m_panels[i].Closed) open.Add(m_panels[i]);
+			}
+			for (int i = 0; i < open.Count; i++)
+			{
+				UIPanelBase panel = (UIPanelBase)open[i];
+				bool last = i == open.Count - 1;
+				if (m_group_style == PanelGroupStyle.Tab)
+				{
+					panel.Visible = panel == m_selected_panel;
+					panel.Bounds = area;
+				}
+				else if (m_group_style == PanelGroupStyle.HorizontalTiles)
+				{
+					panel.Visible = true;
+					int height = last ? area.Height : Math.Min(panel.Height, area.Height);
+					panel.Bounds = new Rectangle(area.X, area.Y, area.Width, height);
+					area = new Rectangle(area.X, area.Y + height, area.Width, area.Height - height);
+				}
+				else
+				{
+					panel.Visible = true;
+					int width = last ? area.Width : Math.Min(panel.Width, area.Width);
+					panel.Bounds = new Rectangle(area.X, area.Y, width, area.Height);
+					area = new Rectangle(area.X + width, area.Y, area.Width - width, area.Height);
+				}
+			}
+		}
+
+		private void LayoutTabs(ref Rectangle area)
+		{
+			if (m_tab_strip == null)
+			{
+				m_tab_strip = new FlowLayoutPanel();
+				m_tab_strip.Height = 24;
+				Controls.Add(m_tab_strip);
+			}
+			m_tab_strip.Controls.Clear();
+			UIPanel first = null;
+			for (int i = 0; i < m_panels.Count; i++)
+			{
+				UIPanel panel = m_panels[i] as UIPanel;
+				if (panel == null || panel.Closed) continue;
+				if (first == null) first = panel;
+				Button tab = new Button();
+				tab.Text = panel.Text;
+				tab.AutoSize = true;
+				tab.FlatStyle = panel == m_selected_panel ? FlatStyle.Standard : FlatStyle.Flat;
+				tab.Click += delegate { SelectedPanel = panel; };
+				m_tab_strip.Controls.Add(tab);
+			}
+			if ((m_selected_panel == null || m_selected_panel.Closed) && first != null)
+			{
+				m_selected_panel = first;
+			}
+			m_tab_strip.Visible = true;
+			m_tab_strip.Bounds = new Rectangle(area.X, area.Y, area.Width, m_tab_strip.Height);
+			area = new Rectangle(area.X, area.Y + m_tab_strip.Height, area.Width, area.Height - m_tab_strip.Height);
+		}
+	}
+
+	/// <summary>
+	/// Puts its panels on the container control, filling it. Of the designer's panel info only
+	/// the groups' styles are used; sizes come from the panels and nothing floats.
+	/// </summary>
+	public class UIPanelManager : Component, ISupportInitialize
+	{
+		private ContainerControl m_container_control;
+		private UIPanelCollection m_panels = new UIPanelCollection(null);
+		private PanelSettings m_default_panel_settings = new PanelSettings();
+		private Hashtable m_group_styles = new Hashtable();
+
+		public UIPanelManager(IContainer container)
+		{
+			container.Add(this);
+		}
+
+		public bool AllowPanelDrag { get; set; }
+		public bool AllowPanelDrop { get; set; }
+		public PanelSettings DefaultPanelSettings { get { return m_default_panel_settings; } }
+		public UIPanelCollection Panels { get { return m_panels; } }
+
+		public ContainerControl ContainerControl
+		{
+			get { return m_container_control; }
+			set { m_container_control = value; m_panels.Owner = value; }
+		}
+
+		public void BeginPanelInfo()
+		{
+		}
+
+		public void EndPanelInfo()
+		{
+			for (int i = 0; i < m_panels.Count; i++)
+			{
+				m_panels[i].Dock = DockStyle.Fill;
+				ApplyGroupStyles(m_panels[i]);
+			}
+		}
+
+		private void ApplyGroupStyles(UIPanelBase panel)
+		{
+			UIPanelGroup group = panel as UIPanelGroup;
+			if (group == null) return;
+			if (m_group_styles.ContainsKey(group.Id))
+			{
+				group.GroupStyle = (PanelGroupStyle)m_group_styles[group.Id];
+			}
+			for (int i = 0; i < group.Panels.Count; i++)
+			{
+				ApplyGroupStyles(group.Panels[i]);
+			}
+		}
+
+		public void AddDockPanelInfo(Guid id, PanelGroupStyle group_style, PanelDockStyle dock_style, bool visible, Size size, bool flag)
+		{
+			m_group_styles[id] = group_style;
+		}
+
+		public void AddDockPanelInfo(Guid id, Guid parent_id, int size, bool visible)
+		{
+		}
+
+		public void AddDockPanelInfo(Guid id, Guid parent_id, PanelGroupStyle group_style, bool visible, int size, bool flag)
+		{
+			m_group_styles[id] = group_style;
+		}
+
+		public void AddFloatingPanelInfo(Guid id, PanelGroupStyle group_style, bool visible, Point location, Size size, bool flag)
+		{
+		}
+
+		public void AddFloatingPanelInfo(Guid id, Point location, Size size, bool visible)
+		{
+		}
+
+		public void BeginInit()
+		{
+		}
+
+		public void EndInit()
+		{
+		}
+	}
+}
