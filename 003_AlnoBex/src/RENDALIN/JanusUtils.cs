@@ -1,7 +1,6 @@
 using System.Security.Cryptography;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
-using Janus.Windows.GridEX;
 
 
 namespace RENDALIN

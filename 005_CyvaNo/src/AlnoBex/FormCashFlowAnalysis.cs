@@ -7,10 +7,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 
-using Janus.Windows.Common;
-using Janus.Windows.UI;
-using Janus.Windows.UI.Dock;
-using Janus.Windows.GridEX;
 
 using Xceed.Chart.Core;
 

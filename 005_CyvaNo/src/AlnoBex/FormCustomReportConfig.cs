@@ -5,13 +5,8 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Data;
 using Janus.Windows.UI.Dock;
-using Janus.Windows.ExplorerBar;
-using Janus.Windows.UI.CommandBars;
-using Janus.Windows.UI.Tab;
 using Janus.Windows.EditControls;
-using Janus.Windows.UI;
 using Janus.Windows.GridEX;
-using Janus.Windows.GridEX.EditControls;
 using VelroRia;
 
 

@@ -9,10 +9,6 @@ namespace AlnoBex
     using System.Runtime.InteropServices;
     using System.IO;
 
-	using Janus.Windows.ExplorerBar;
-    using Janus.Windows.ButtonBar;
-	using Janus.Windows.GridEX;
-	using Janus.Windows.GridEX.EditControls;
 	using Xceed.Chart;
 	using Xceed.Chart.Core;
 	using System.Collections.Generic;

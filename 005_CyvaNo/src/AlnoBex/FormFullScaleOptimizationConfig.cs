@@ -1,10 +1,6 @@
 using System.Windows.Forms;
 using System.Drawing.Imaging;
 
-using Janus.Windows.UI.Dock;
-using Janus.Windows.GridEX;
-using Janus.Windows.EditControls;
-using Janus.Windows.CalendarCombo;
 
 using RENDALINCommon;
 using RENDALINIcons;

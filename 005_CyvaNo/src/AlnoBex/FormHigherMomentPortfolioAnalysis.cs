@@ -6,15 +6,9 @@ using Futureware.MantisConnect;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
-using Janus.Windows.ButtonBar;
-using Janus.Windows.CalendarCombo;
-using Janus.Windows.Common.Layouts;
 using Janus.Windows.EditControls;
-using Janus.Windows.ExplorerBar;
 using Janus.Windows.GridEX;
-using Janus.Windows.GridEX.Export;
 using Janus.Windows.UI.Dock;
-using Janus.Windows.UI.Tab;
 
 using RENDALIN;
 using CyvaNo;

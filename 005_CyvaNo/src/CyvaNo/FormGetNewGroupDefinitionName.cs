@@ -4,9 +4,6 @@ namespace CyvaNo
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using Janus.Windows.EditControls;
-	using Janus.Windows.ExplorerBar;
-	using Janus.Windows.GridEX;
 	using Xceed.Chart;
 	using Xceed.Chart.Core;
 	using System.Runtime.InteropServices;

@@ -1,7 +1,6 @@
 namespace CyvaNo
 {
     using Futureware.MantisConnect;
-    using Janus.Windows.ButtonBar;
     using Janus.Windows.ExplorerBar;
     using Janus.Windows.UI.Dock;
     using System;

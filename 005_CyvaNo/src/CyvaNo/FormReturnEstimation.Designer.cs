@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using Janus.Windows.GridEX;
 using Janus.Windows.UI.Dock;
 
 #endregion Using directives

@@ -5,10 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using AlnoBex;
 using RENDALIN;
-using Janus.Windows.GridEX;
-using Janus.Windows.ExplorerBar;
-using Janus.Windows.CalendarCombo;
-using Janus.Windows.ButtonBar;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
 

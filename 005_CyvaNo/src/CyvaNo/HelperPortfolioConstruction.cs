@@ -1,11 +1,6 @@
 using System;
 using System.Collections;
 using System.Windows.Forms;
-using Janus.Windows.UI.Dock;
-using Janus.Windows.UI.Tab;
-using Janus.Windows.ExplorerBar;
-using Janus.Windows.GridEX;
-using Janus.Windows.CalendarCombo;
 using System.Xml.XPath;
 using CyvaNo.Input_Forms;
 using CyvaNo.UI_Controller;

@@ -1,4 +1,3 @@
-using Janus.Windows.UI;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.UI.StatusBar;
 using System.Windows.Forms;
