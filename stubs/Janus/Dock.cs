@@ -35,6 +35,8 @@ namespace Janus.Windows.UI.Dock
 	public class UIPanelBase : Panel, ISupportInitialize
 	{
 		private bool m_closed;
+		private bool m_in_group_layout;
+		private Size m_tile_size;
 
 		public Guid Id { get; set; }
 		public bool AutoHide { get; set; }
@@ -56,6 +58,23 @@ namespace Janus.Windows.UI.Dock
 				Visible = !value;
 				if (Parent != null) Parent.PerformLayout();
 			}
+		}
+
+		/// <summary>The size given to the panel itself, which its group keeps for the tile.</summary>
+		internal Size TileSize { get { return m_tile_size; } }
+
+		/// <summary>Places the panel as its group's tile without taking that as its own size.</summary>
+		internal void SetTileBounds(Rectangle bounds)
+		{
+			m_in_group_layout = true;
+			Bounds = bounds;
+			m_in_group_layout = false;
+		}
+
+		protected override void OnSizeChanged(EventArgs e)
+		{
+			base.OnSizeChanged(e);
+			if (!m_in_group_layout) m_tile_size = Size;
 		}
 
 		public void BeginInit()
@@ -182,20 +201,20 @@ namespace Janus.Windows.UI.Dock
 				if (m_group_style == PanelGroupStyle.Tab)
 				{
 					panel.Visible = panel == m_selected_panel;
-					panel.Bounds = area;
+					panel.SetTileBounds(area);
 				}
 				else if (m_group_style == PanelGroupStyle.HorizontalTiles)
 				{
 					panel.Visible = true;
-					int height = last ? area.Height : Math.Min(panel.Height, area.Height);
-					panel.Bounds = new Rectangle(area.X, area.Y, area.Width, height);
+					int height = last ? area.Height : Math.Min(panel.TileSize.Height, area.Height);
+					panel.SetTileBounds(new Rectangle(area.X, area.Y, area.Width, height));
 					area = new Rectangle(area.X, area.Y + height, area.Width, area.Height - height);
 				}
 				else
 				{
 					panel.Visible = true;
-					int width = last ? area.Width : Math.Min(panel.Width, area.Width);
-					panel.Bounds = new Rectangle(area.X, area.Y, width, area.Height);
+					int width = last ? area.Width : Math.Min(panel.TileSize.Width, area.Width);
+					panel.SetTileBounds(new Rectangle(area.X, area.Y, width, area.Height));
 					area = new Rectangle(area.X + width, area.Y, area.Width - width, area.Height);
 				}
 			}

@@ -48,6 +48,7 @@ namespace Janus.Windows.GridEX
 		private GridEXTable m_root_table;
 		private EditMode m_edit_mode = EditMode.EditOn;
 		private SelectionMode m_selection_mode = SelectionMode.SingleSelection;
+		private Control m_editor;
 		private ComboBox m_drop_down_editor;
 		private bool m_replacing_column;
 
@@ -250,10 +251,11 @@ namespace Janus.Windows.GridEX
 			}
 		}
 
+		/// <summary>An edited value that differs from the cell's is about to be written to it.</summary>
 		protected override void OnCellValidating(DataGridViewCellValidatingEventArgs e)
 		{
 			base.OnCellValidating(e);
-			if (IsCurrentCellDirty && UpdatingCell != null)
+			if (IsCurrentCellInEditMode && UpdatingCell != null && !Equals(e.FormattedValue, CurrentCell.FormattedValue))
 			{
 				UpdatingCell(this, new UpdatingCellEventArgs());
 			}
@@ -265,15 +267,6 @@ namespace Janus.Windows.GridEX
 			if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && CellUpdated != null)
 			{
 				CellUpdated(this, new ColumnActionEventArgs(m_root_table.Columns.Find(Columns[e.ColumnIndex])));
-			}
-		}
-
-		protected override void OnCurrentCellDirtyStateChanged(EventArgs e)
-		{
-			base.OnCurrentCellDirtyStateChanged(e);
-			if (IsCurrentCellDirty && CellValueChanged != null)
-			{
-				CellValueChanged(this, new ColumnActionEventArgs(CurrentColumn));
 			}
 		}
 
@@ -316,14 +309,29 @@ namespace Janus.Windows.GridEX
 		protected override void OnEditingControlShowing(DataGridViewEditingControlShowingEventArgs e)
 		{
 			base.OnEditingControlShowing(e);
+			if (m_editor != null)
+			{
+				m_editor.TextChanged -= OnEditorTextChanged;
+			}
 			if (m_drop_down_editor != null)
 			{
 				m_drop_down_editor.DropDown -= OnEditorDropDown;
 			}
+			m_editor = e.Control;
+			m_editor.TextChanged += OnEditorTextChanged;
 			m_drop_down_editor = e.Control as ComboBox;
 			if (m_drop_down_editor != null)
 			{
 				m_drop_down_editor.DropDown += OnEditorDropDown;
+			}
+		}
+
+		/// <summary>The value in the cell's editor changed, as the user types or picks it.</summary>
+		private void OnEditorTextChanged(object sender, EventArgs e)
+		{
+			if (IsCurrentCellInEditMode && CellValueChanged != null)
+			{
+				CellValueChanged(this, new ColumnActionEventArgs(CurrentColumn));
 			}
 		}
 
@@ -523,6 +531,7 @@ namespace Janus.Windows.GridEX
 			if (drop_down != (m_column is DataGridViewComboBoxColumn))
 			{
 				DataGridViewColumn column = drop_down ? (DataGridViewColumn)new DataGridViewComboBoxColumn() : new DataGridViewTextBoxColumn();
+				if (drop_down) column.CellTemplate = new GridEXValueListCell();
 				column.Name = m_column.Name;
 				column.DataPropertyName = m_column.DataPropertyName;
 				m_grid.ReplaceColumn(m_column, column);
@@ -531,9 +540,11 @@ namespace Janus.Windows.GridEX
 			DataGridViewComboBoxColumn combo = m_column as DataGridViewComboBoxColumn;
 			if (combo != null)
 			{
-				combo.DataSource = new ArrayList(m_value_list);
-				combo.ValueMember = "Value";
-				combo.DisplayMember = "Text";
+				combo.Items.Clear();
+				foreach (GridEXValueListItem item in m_value_list)
+				{
+					combo.Items.Add(item.Text);
+				}
 			}
 			m_column.HeaderText = Caption;
 			m_column.Visible = m_visible;
@@ -602,6 +613,36 @@ namespace Janus.Windows.GridEX
 
 		protected override void OnInsertComplete(int index, object value) { m_column.Apply(); }
 		protected override void OnClearComplete() { m_column.Apply(); }
+
+		internal GridEXValueListItem Find(object value, bool by_text)
+		{
+			foreach (GridEXValueListItem item in List)
+			{
+				if (by_text ? Equals(item.Text, value) : Equals(item.Value, value)) return item;
+			}
+			return null;
+		}
+	}
+
+	/// <summary>A drop-down cell that shows the text of the value-list item holding its value and stores the value of the text picked.</summary>
+	internal class GridEXValueListCell : DataGridViewComboBoxCell
+	{
+		private GridEXValueListItemCollection ValueList
+		{
+			get { return ((GridEX)DataGridView).RootTable.Columns.Find(OwningColumn).ValueList; }
+		}
+
+		protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle, TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+		{
+			GridEXValueListItem item = ValueList.Find(value, false);
+			return item != null ? item.Text : value == null ? "" : value.ToString();
+		}
+
+		public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle, TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+		{
+			GridEXValueListItem item = ValueList.Find(formattedValue, true);
+			return item != null ? item.Value : formattedValue;
+		}
 	}
 
 	public class GridEXColumnSet
