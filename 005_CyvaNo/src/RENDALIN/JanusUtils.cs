@@ -39,7 +39,7 @@ namespace RENDALIN
 				{
 					if (columns[c].Visible) text.Append(columns[c].Caption).Append('\t');
 				}
-				text.Append("\r\n");
+				EndLine(text);
 			}
 			foreach (Janus.Windows.GridEX.GridEXRow row in grd.GetRows())
 			{
@@ -47,10 +47,16 @@ namespace RENDALIN
 				{
 					if (columns[c].Visible) text.Append(row.Cells[c].Text).Append('\t');
 				}
-				text.Append("\r\n");
+				EndLine(text);
 			}
 			CopyToClipboardThreadSafe(text.ToString());
 			return true;
+		}
+
+		private static void EndLine(StringBuilder text)
+		{
+			if (text.Length > 0 && text[text.Length - 1] == '\t') text.Length--;
+			text.Append("\r\n");
 		}
 
 		/// <summary>
