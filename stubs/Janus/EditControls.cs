@@ -54,7 +54,7 @@ namespace Janus.Windows.EditControls
 
 	public class UIComboItem
 	{
-		public UIComboItem(object value, string text)
+		internal UIComboItem(object value, string text)
 		{
 			Value = value;
 			Text = text;

@@ -391,7 +391,7 @@ namespace Janus.Windows.GridEX
 		public int Count { get { return m_list.Count; } }
 		public GridEXColumn this[int index] { get { return (GridEXColumn)m_list[index]; } }
 
-		public GridEXColumn this[string key]
+		internal GridEXColumn this[string key]
 		{
 			get
 			{
