@@ -5,15 +5,9 @@ using System.Windows.Forms;
 using ICSharpCode.SharpZipLib;
 using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
-using Janus.Windows.ButtonBar;
-using Janus.Windows.CalendarCombo;
-using Janus.Windows.Common.Layouts;
 using Janus.Windows.EditControls;
-using Janus.Windows.ExplorerBar;
 using Janus.Windows.GridEX;
-using Janus.Windows.GridEX.Export;
 using Janus.Windows.UI.Dock;
-using Janus.Windows.UI.Tab;
 
 using RENDALIN;
 using CyvaNo;

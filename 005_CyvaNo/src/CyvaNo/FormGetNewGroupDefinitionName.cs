@@ -4,9 +4,6 @@ namespace CyvaNo
 	using System.Drawing;
 	using System.ComponentModel;
 	using System.Windows.Forms;
-	using Janus.Windows.EditControls;
-	using Janus.Windows.ExplorerBar;
-	using Janus.Windows.GridEX;
 	using System.Runtime.InteropServices;
 	
 	public class FormGetNewGroupDefinitionName : System.Windows.Forms.Form
