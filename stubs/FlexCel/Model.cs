@@ -12,6 +12,7 @@ namespace FlexCel.Core
 	{
 		internal List<TUnsupportedFormula> FUnsupportedFormulaList = new List<TUnsupportedFormula>();
 		public abstract string ActiveFileName { get; }
+		public abstract void Open(string fileName);
 		public abstract int ActiveSheet { get; set; }
 		public abstract string ActiveSheetByName { get; set; }
 		public abstract string SheetName { get; set; }
@@ -90,6 +91,15 @@ namespace FlexCel.Core
 		public string Name;
 		public int SheetIndex;
 		public int NameSheetIndex;
+		public int OptionFlags;
+		public string RangeFormula;
+		public TXlsNamedRange() { }
+		/// <summary>A range of sheet aSheetIndex named aName; aNameSheetIndex is the sheet it is local to (0: the workbook).</summary>
+		public TXlsNamedRange(string aName, int aSheetIndex, int aNameSheetIndex, int aTop, int aLeft, int aBottom, int aRight, int aOptionFlags, string aRangeFormula)
+			: base(aTop, aLeft, aBottom, aRight)
+		{
+			Name = aName; SheetIndex = aSheetIndex; NameSheetIndex = aNameSheetIndex; OptionFlags = aOptionFlags; RangeFormula = aRangeFormula;
+		}
 	}
 
 	public struct TRTFRun
@@ -144,7 +154,8 @@ namespace FlexCel.Core
 {
 	public enum TXlsSheetVisible { Visible, Hidden, VeryHidden }
 	public enum TRangeCopyMode { All, OnlyFormulas, OnlyFormulasAndNoObjects, None }
-	public enum TPaperSize { Undefined = 0 }
+	/// <summary>Paper sizes by their number in the file's page setup; the values run 0, 1, 2 … in order.</summary>
+	public enum TPaperSize { Undefined, Letter, LetterSmall, Tabloid, Ledger, Legal, Statement, Executive, A3, A4, A4Small, A5, B4, B5 }
 	public enum TXlsImgType { Unknown }
 	public enum TSheetType { Other, Worksheet, Chart }
 	[Flags] public enum TPrintOptions { None = 0 }
