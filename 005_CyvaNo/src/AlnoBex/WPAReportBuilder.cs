@@ -138,7 +138,7 @@ namespace AlnoBex
 				// This is cleared first so that a failed build returns null, not the report from
 				// an earlier call.
 				m_generated_report = null;
-				Form current_form = CyvaNo.FormFlowControlManager.Instance().GetCurrentForm();
+				CyvaNo.FormFlowControlManager.FLOW_CONTROL_MANAGER current_form = CyvaNo.FormFlowControlManager.Instance().GetCurrentForm();
 				
 				// The thread is not started here. It goes to the status window, which owns running
 				// it while the message is on screen.
