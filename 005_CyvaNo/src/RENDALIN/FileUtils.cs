@@ -11,7 +11,7 @@ namespace RENDALIN
 		}
 		public static String FindFlexCelTemplatePath()
 		{           
-            return @"C:\dev\optimizer\WCMBOptimizer1.0\WPAReports\FlxCelTemplates";
+            return System.IO.Path.Combine(Application.StartupPath, "ReportTemplates");
         }
 		
 		/// <summary>
