@@ -44,11 +44,23 @@ namespace FlexCel.Report
 			{
 				xls.ActiveSheet = sheet;
 				deletes.Clear();
+				// Rows added so far, by the template row they were added at: a range in a tag is
+				// in template rows and moves down by the rows added above it.
+				List<int[]> inserts = new List<int[]>();
+				int added = 0;
 				for (int row = 1; row <= xls.GetRowCount(sheet); row++)
 				{
-					row += FillRow(xls, sheet, row, Path.GetDirectoryName(Path.GetFullPath(templateFileName)), deletes);
+					int n = FillRow(xls, sheet, row, Path.GetDirectoryName(Path.GetFullPath(templateFileName)), deletes);
+					if (n > 0) inserts.Add(new int[] { row - added, n });
+					added += n;
+					row += n;
 				}
-				foreach (TXlsCellRange r in deletes) xls.DeleteRange(r, TFlxInsertMode.NoneDown);
+				foreach (TXlsCellRange r in deletes)
+				{
+					int shift = 0;
+					foreach (int[] ins in inserts) if (ins[0] < r.Top) shift += ins[1];
+					xls.DeleteRange(new TXlsCellRange(r.Top + shift, r.Left, Math.Min(r.Bottom + shift, 65536), r.Right), TFlxInsertMode.NoneDown);
+				}
 			}
 			xls.ActiveSheet = 1;
 			xls.Save(outFileName);

@@ -254,7 +254,7 @@ namespace FlexCel.XlsAdapter
 			IName name = m_workbook.CreateName();
 			name.NameName = rangeData.Name;
 			if (rangeData.NameSheetIndex > 0) name.SheetIndex = rangeData.NameSheetIndex - 1;
-			name.RefersToFormula = "'" + GetSheetName(refers) + "'!" + new CellRangeAddress(rangeData.Top - 1, rangeData.Bottom - 1, rangeData.Left - 1, rangeData.Right - 1).FormatAsString(null, true);
+			name.RefersToFormula = RangeFormula(new TXlsNamedRange(rangeData.Name, refers, 0, rangeData.Top, rangeData.Left, rangeData.Bottom, rangeData.Right, 0, null));
 		}
 
 		public override int NamedRangeCount { get { return m_workbook.NumberOfNames; } }
@@ -300,12 +300,31 @@ namespace FlexCel.XlsAdapter
 			if (insertMode == TFlxInsertMode.ShiftRowDown || insertMode == TFlxInsertMode.ShiftRangeDown)
 			{
 				if (destRow - 1 <= Sheet.LastRowNum) Sheet.ShiftRows(destRow - 1, Sheet.LastRowNum, rows, true, false);
+				ShiftNamedRanges(destRow, rows);
 			}
 			else if (insertMode != TFlxInsertMode.NoneDown && insertMode != TFlxInsertMode.NoneRight)
 				throw new NotSupportedException("Shifting columns is not supported.");
 			if (copyMode == TRangeCopyMode.None) return;
 			for (int k = 0; k < destCount; k++)
 				CopyCells(src, from, sourceRange, Sheet, destRow + k * sourceRange.RowCount, destCol);
+		}
+
+		/// <summary>Moves the named ranges of the active sheet down by rows inserted at row; a range that spans row grows.</summary>
+		private void ShiftNamedRanges(int row, int rows)
+		{
+			for (int i = 1; i <= NamedRangeCount; i++)
+			{
+				TXlsNamedRange r = GetNamedRange(i);
+				if (r.SheetIndex != m_active_sheet || r.Bottom < row) continue;
+				if (r.Top >= row) r.Top += rows;
+				r.Bottom += rows;
+				m_workbook.GetNameAt(i - 1).RefersToFormula = RangeFormula(r);
+			}
+		}
+
+		private string RangeFormula(TXlsNamedRange r)
+		{
+			return "'" + GetSheetName(r.SheetIndex) + "'!" + new CellRangeAddress(r.Top - 1, r.Bottom - 1, r.Left - 1, r.Right - 1).FormatAsString(null, true);
 		}
 
 		public override void InsertAndCopyRange(TXlsCellRange sourceRange, int destRow, int destCol, int destCount, TFlxInsertMode insertMode, TRangeCopyMode copyMode)
