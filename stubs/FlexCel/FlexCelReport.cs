@@ -50,7 +50,7 @@ namespace FlexCel.Report
 				int added = 0;
 				for (int row = 1; row <= xls.GetRowCount(sheet); row++)
 				{
-					int n = FillRow(xls, sheet, row, Path.GetDirectoryName(Path.GetFullPath(templateFileName)), deletes);
+					int n = FillRow(xls, sheet, row, Path.GetDirectoryName(Path.GetFullPath(templateFileName.Replace('\\', Path.DirectorySeparatorChar))), deletes);
 					if (n > 0) inserts.Add(new int[] { row - added, n });
 					added += n;
 					row += n;
