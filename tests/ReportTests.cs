@@ -12,16 +12,20 @@ namespace Tests
 	// tables its handlers hand over and writes Output; the composite report pulls each page's output
 	// into a sheet of its own. Paths are built as the report classes build them, under a folder of
 	// the test's instead of the exe's.
-	public class ReportTests
+	public class ReportTests : IDisposable
 	{
 		static readonly string TemplateDir = Path.Combine(Path.GetDirectoryName(typeof(WPAReportsBaseClass).Assembly.Location), "ReportTemplates");
+		readonly string m_dir = Path.Combine(Path.GetTempPath(), "ReportTests" + Guid.NewGuid().ToString("N"));
 
-		static string NewReportFolder()
+		public ReportTests()
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "ReportTests" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Path.Combine(dir, "ReportTemplates", "Working"));
-			Directory.CreateDirectory(Path.Combine(dir, "ReportTemplates", "Output"));
-			return dir;
+			Directory.CreateDirectory(Path.Combine(m_dir, "ReportTemplates", "Working"));
+			Directory.CreateDirectory(Path.Combine(m_dir, "ReportTemplates", "Output"));
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(m_dir, true);
 		}
 
 		class DistributionMetricsReport : FlxRptDistributionMetrics
@@ -72,7 +76,7 @@ namespace Tests
 		[Fact]
 		public void ReportFillsTheTemplateWithItsValuesAndOneRowPerTableRow()
 		{
-			DistributionMetricsReport rpt = new DistributionMetricsReport(NewReportFolder());
+			DistributionMetricsReport rpt = new DistributionMetricsReport(m_dir);
 			rpt.SetOnDataInitializeHandler(FillDistributionMetrics);
 			rpt.OnDataInitialize();
 			rpt.RunFlexCelReport();
@@ -94,11 +98,10 @@ namespace Tests
 		[Fact]
 		public void CustomReportGivesEachPageASheetNamedForItAndHoldingThePageOutput()
 		{
-			string dir = NewReportFolder();
-			CustomReport root = new CustomReport(dir);
+			CustomReport root = new CustomReport(m_dir);
 			for (int i = 0; i < 2; i++)
 			{
-				DistributionMetricsReport page = new DistributionMetricsReport(dir);
+				DistributionMetricsReport page = new DistributionMetricsReport(m_dir);
 				page.SetOnDataInitializeHandler(FillDistributionMetrics);
 				root.AddSubReport(page);
 			}
