@@ -238,7 +238,7 @@ namespace FlexCel.XlsAdapter
 			{
 				cell.SetBlank();
 				int index = m_workbook.AddPicture(image, image.Length > 0 && image[0] == 0x89 ? PictureType.PNG : PictureType.JPEG);
-				IPicture picture = Sheet.CreateDrawingPatriarch().CreatePicture(new HSSFClientAnchor(0, 0, 0, 0, col - 1, row - 1, col + 1, row + 3), index);
+				Sheet.CreateDrawingPatriarch().CreatePicture(new HSSFClientAnchor(0, 0, 0, 0, col - 1, row - 1, col + 1, row + 3), index);
 				return;
 			}
 			SetCell(cell, value);
