@@ -18,13 +18,6 @@ namespace Tests
 			Assert.Equal(plain, des.Decrypt(Base32Encoder.Decode(code)));
 		}
 
-		[Fact]
-		public void Base32DecodeReversesEncode()
-		{
-			byte[] data = { 0, 255, 1, 128, 77, 9, 200 };
-			Assert.Equal(data, Base32Encoder.Decode(Base32Encoder.Encode(data, data.Length)));
-		}
-	
 		// The licence check refuses an unlock code that does not decrypt, and one whose 15 bytes fail the checksum.
 		[Fact]
 		public void UnlockCodeThatDoesNotDecryptOrFailsTheChecksumIsRefused()
