@@ -1,4 +1,5 @@
 using System.Linq;
+using Microsoft.Win32;
 using AlnoBex;
 using RENDALIN;
 using Xunit;
@@ -35,6 +36,20 @@ namespace Tests
 		static byte Checksum(byte[] key)
 		{
 			return new System.Security.Cryptography.SHA256Managed().ComputeHash(key, 0, 13)[0];
+		}
+	
+		// The start's licence check (WPALicenseManager.CheckAll): no code at all, then a code that is no licence.
+		[Fact]
+		public void WithoutAValidUnlockCodeTheLicenceCheckFails()
+		{
+			Registry.LocalMachine.DeleteSubKeyTree(@"Software\AlnoBexTests\Licence", false);
+			RegistryHelper.Init(Registry.LocalMachine.CreateSubKey(@"Software\AlnoBexTests\Licence"));
+			WPALicenseManager.InitFromRegistry();
+			Assert.Equal(WPALicenseManager.SHOW_FORM_REASON.NO_LICENSE_AT_ALL, WPALicenseManager.CheckAll());
+
+			RegistryHelper.SetValueAsString("UnlockCode", "AB-123456-7890AB-CDEFGH-JKMNPQ", null);
+			WPALicenseManager.InitFromRegistry();
+			Assert.Equal(WPALicenseManager.SHOW_FORM_REASON.INVALID_LICENSE, WPALicenseManager.CheckAll());
 		}
 	}
 }

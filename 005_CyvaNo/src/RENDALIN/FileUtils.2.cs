@@ -56,7 +56,7 @@ namespace RENDALIN
 						&max_component_length, &file_system_flags, new StringBuilder(256), 256))
 					serial_number = 0;
 			}
-			catch (DllNotFoundException)
+			catch (Exception e) when (e is DllNotFoundException || e is EntryPointNotFoundException)
 			{
 				serial_number = 0;
 			}
