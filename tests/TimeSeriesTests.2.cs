@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Data;
 using System.IO;
 using CyvaNo;
 using Xunit;
@@ -89,6 +90,44 @@ namespace Tests
 			Assert.Equal(manager.GetLocalCustomTimeSeries(), manager.GetCustomTimeSeriesInfo().m_path);
 			Assert.Null(HelperTimeSeries.Instance().GetSummaryRowByTimeSeriesKey(fx));
 			manager.SetAlternativeCustomTimeSeries("", true);
+		}
+
+		[Fact]
+		public void ReducedDateListKeepsTheDatesOnWhichTheBaseCurrencyConversionHasValues()
+		{
+			LoadShippedSeries();
+			DocumentManager.SetBaseDirectory(s_base_dir);
+			Document doc = DocumentManager.Instance();
+			DataTable instruments = doc.Tables["Instrument"];
+			DocumentManager.DeleteAllRows(instruments.Rows);
+			string[] names = { "US Large Cap Equity", "Europe Equity" };
+			for (int i = 0; i < names.Length; i++) {
+				Document.InstrumentRow row = (Document.InstrumentRow)instruments.NewRow();
+				row.m_display_order = i + 1;
+				row.m_instrument_id = row.m_time_series_name = row.m_name = names[i];
+				row.m_zenrifen_supplied = true;
+				row.SetParentRow(HelperPortfolioConstruction.Instance().GetActiveInstrumentsRow());
+				instruments.Rows.Add(row);
+			}
+			HelperAssetSelection.Instance().RefreshNumberOfInstruments();
+			BinaryDocumentMirror.Instance().SetDataFrequency(DATA_FREQUENCY.Monthly);
+			// The complete dates run from 01/2000; Europe Equity has no values before 01/2002, EUR/USD and US CPI have all.
+			ArrayList complete = new ArrayList(TSDocumentManager.Instance().GetTimeSeriesDocumentIndex().GetIndexByFrequency(TIME_SERIES_DATA_FREQUENCY.Monthly).m_observation_dates);
+			BinaryDocumentMirror.Instance().SetCompleteTimeSeriesDateList(complete);
+			HelperPortfolioConstruction construction = HelperPortfolioConstruction.Instance();
+			ArrayList reduced = null;
+
+			construction.SetRealReturns(false);
+			construction.SetBaseCurrency("EUR");
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(complete.Count, reduced.Count);
+			// Real returns in EUR need a EUR inflation series, which the file does not have; in USD they use US CPI.
+			construction.SetRealReturns(true);
+			Assert.False(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			construction.SetBaseCurrency("USD");
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(complete.Count, reduced.Count);
+			construction.SetRealReturns(false);
 		}
 	}
 }

@@ -225,6 +225,8 @@ namespace CyvaNo
 			Changed();
 		}
 
+		public ArrayList GetCompleteTimeSeriesDateList() { return m_complete_date_list; }
+
 		public void SetReducedTimeSeriesDateList(ArrayList dates)
 		{
 			m_reduced_date_list = dates;

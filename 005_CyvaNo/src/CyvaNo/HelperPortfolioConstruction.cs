@@ -1,16 +1,6 @@
 using System;
 using System.Collections;
-using System.Windows.Forms;
 using System.Xml.XPath;
-using CyvaNo.Input_Forms;
-using CyvaNo.UI_Controller;
-using CyvaNo.Reporting;
-using CyvaNo.Datafeed;
-using CyvaNo.Wizard;
-using ExcelModelEngine;
-using Com.AlviNex.WM.WPA.Generic;
-using Com.AlviNex.WM.WPA.Charts;
-using Com.AlviNex.WM.WPA.Engine;
 
 namespace CyvaNo
 {

@@ -1,6 +1,4 @@
-using System;
 using CyvaNo;
-using RENDALIN;
 
 namespace CyvaNo
 {
