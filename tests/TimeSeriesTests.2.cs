@@ -93,40 +93,38 @@ namespace Tests
 		}
 
 		[Fact]
-		public void ReducedDateListKeepsTheDatesOnWhichTheBaseCurrencyConversionHasValues()
+		public void SelectedAssetsBecomeInstrumentsAndTheReducedDatesTheirCommonRangeWithConversionValues()
 		{
 			LoadShippedSeries();
 			DocumentManager.SetBaseDirectory(s_base_dir);
-			Document doc = DocumentManager.Instance();
-			DataTable instruments = doc.Tables["Instrument"];
-			DocumentManager.DeleteAllRows(instruments.Rows);
-			string[] names = { "US Large Cap Equity", "Europe Equity" };
-			for (int i = 0; i < names.Length; i++) {
-				Document.InstrumentRow row = (Document.InstrumentRow)instruments.NewRow();
-				row.m_display_order = i + 1;
-				row.m_instrument_id = row.m_time_series_name = row.m_name = names[i];
-				row.m_zenrifen_supplied = true;
-				row.SetParentRow(HelperPortfolioConstruction.Instance().GetActiveInstrumentsRow());
-				instruments.Rows.Add(row);
-			}
-			HelperAssetSelection.Instance().RefreshNumberOfInstruments();
-			BinaryDocumentMirror.Instance().SetDataFrequency(DATA_FREQUENCY.Monthly);
-			// The complete dates run from 01/2000; Europe Equity has no values before 01/2002, EUR/USD and US CPI have all.
-			ArrayList complete = new ArrayList(TSDocumentManager.Instance().GetTimeSeriesDocumentIndex().GetIndexByFrequency(TIME_SERIES_DATA_FREQUENCY.Monthly).m_observation_dates);
-			BinaryDocumentMirror.Instance().SetCompleteTimeSeriesDateList(complete);
+			DocumentManager.Instance();
+			DataTable selected = new DataTable();
+			for (int i = 0; i < (int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.COUNT; i++)
+				selected.Columns.Add();
+			// US Large Cap Equity has values 01/2000-12/2009, Europe Equity from 01/2002; EUR/USD and US CPI all along.
+			selected.Rows.Add("US Large Cap Equity", "US", "", "Asset", "Zenrifen", "", "Monthly", 1, false, 0);
+			selected.Rows.Add("Europe Equity", "Europe", "", "Asset", "Zenrifen", "", "Monthly", 2, false, 0);
 			HelperPortfolioConstruction construction = HelperPortfolioConstruction.Instance();
-			ArrayList reduced = null;
-
 			construction.SetRealReturns(false);
+			construction.SetBaseCurrency("USD");
+
+			Assert.True(HelperAssetSelection.Instance().OnAssetSelectionFormDeactivate(selected));
+			Assert.Equal(2, DocumentNavigation.GetNumInstruments());
+			Assert.Equal("Europe Equity", construction.GetInstrumentRowByDisplayOrder(2).m_time_series_name);
+			ArrayList reduced = null;
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(new[] { "01/2002", "12/2009" }, new[] { ((HelperTimeSeries.TimeSeriesDate)reduced[0]).GetDateString(), ((HelperTimeSeries.TimeSeriesDate)reduced[reduced.Count - 1]).GetDateString() });
+			Assert.Equal(96, reduced.Count);
+
+			// Real returns in EUR need a EUR inflation series, which the file does not have; in USD they use US CPI.
 			construction.SetBaseCurrency("EUR");
 			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
-			Assert.Equal(complete.Count, reduced.Count);
-			// Real returns in EUR need a EUR inflation series, which the file does not have; in USD they use US CPI.
+			Assert.Equal(96, reduced.Count);
 			construction.SetRealReturns(true);
 			Assert.False(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
 			construction.SetBaseCurrency("USD");
 			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
-			Assert.Equal(complete.Count, reduced.Count);
+			Assert.Equal(96, reduced.Count);
 			construction.SetRealReturns(false);
 		}
 	}

@@ -242,6 +242,9 @@ namespace CyvaNo
 			return dates != null && dates.Count > 0;
 		}
 
+		public int GetCommonBeginDateIndex() { return m_common_begin_date_index; }
+		public int GetCommonEndDateIndex() { return m_common_end_date_index; }
+
 		public void SetCommonBeginDateIndex(int index)
 		{
 			m_common_begin_date_index = index;

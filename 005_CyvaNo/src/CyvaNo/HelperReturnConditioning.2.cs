@@ -59,9 +59,11 @@ namespace CyvaNo
 		}
 
 		/// <summary>
-		/// The reduced date list holds the dates of the complete list on which every conversion
-		/// the scenario needs has a value: the FX series of each instrument's currency, that of the
-		/// base currency, and the inflation series when real returns are asked for.
+		/// The reduced date list holds the dates of the complete list in its common range (from
+		/// the common begin to the common end index, on which every instrument's series has a
+		/// value; the whole list while they are not set) on which every conversion the scenario
+		/// needs has a value: the FX series of each instrument's currency, that of the base
+		/// currency, and the inflation series when real returns are asked for.
 		/// </summary>
 		public bool UpdateReducedTimeSeriesDateList()
 		{
@@ -72,8 +74,10 @@ namespace CyvaNo
 			Document.ScenarioRow scenario = HelperPortfolioConstruction.Instance().GetActiveScenarioRow();
 			bool real_returns = (scenario != null && !scenario.IsNull("m_real_returns") && scenario.m_real_returns);
 
+			int begin = BinaryDocumentMirror.Instance().GetCommonBeginDateIndex();
+			int end = BinaryDocumentMirror.Instance().GetCommonEndDateIndex();
 			ArrayList reduced = new ArrayList();
-			for(int t = 0; t < dates.Count; t++)
+			for(int t = Math.Max(begin, 0); t < dates.Count && (end < 0 || t <= end); t++)
 			{
 				bool complete = !double.IsNaN(usd_to_base[t]) && !(real_returns && double.IsNaN(inflation[t]));
 				for(int j = 0; complete && j < to_usd.Length; j++)
