@@ -110,7 +110,9 @@ namespace CyvaNo
 			bool common = (common_first != null && common_last != null);
 			BinaryDocumentMirror.Instance().SetCommonBeginDateIndex(common ? dates.BinarySearch(common_first) : -1);
 			BinaryDocumentMirror.Instance().SetCommonEndDateIndex(common ? dates.BinarySearch(common_last) : -1);
-			return UpdateHistoricalReturnMatricies(&matrix, dates);
+			bool updated = UpdateHistoricalReturnMatricies(&matrix, dates);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return updated;
 		}
 
 		// The dates of both series documents at the dates' frequency from first to last, in time

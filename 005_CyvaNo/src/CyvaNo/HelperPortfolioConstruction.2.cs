@@ -105,19 +105,25 @@ namespace CyvaNo
 				weights[i] = (row == null || row.IsNull("m_weight")) ? 0 : row.m_weight;
 			}
 			mwArray matrix = ToMatrix(weights);
-			return RefreshCurrentWeightsMatrix(&matrix);
+			bool refreshed = RefreshCurrentWeightsMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return refreshed;
 		}
 
 		unsafe public bool RefreshBenchmark1WeightsMatrix()
 		{
 			mwArray matrix = ToMatrix(GetBenchmarkWeightsFromDocument(BENCHMARK_TYPES.BENCHMARK1));
-			return RefreshBenchmark1WeightsMatrix(&matrix);
+			bool refreshed = RefreshBenchmark1WeightsMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return refreshed;
 		}
 
 		unsafe public bool RefreshBenchmark2WeightsMatrix()
 		{
 			mwArray matrix = ToMatrix(GetBenchmarkWeightsFromDocument(BENCHMARK_TYPES.BENCHMARK2));
-			return RefreshBenchmark2WeightsMatrix(&matrix);
+			bool refreshed = RefreshBenchmark2WeightsMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return refreshed;
 		}
 
 		unsafe public bool RefreshTransactionCostsMatrix()
@@ -129,14 +135,18 @@ namespace CyvaNo
 				costs[i] = (row == null || row.IsNull("m_transaction_cost")) ? 0 : row.m_transaction_cost;
 			}
 			mwArray matrix = ToMatrix(costs);
-			return RefreshTransactionCostsMatrix(&matrix);
+			bool refreshed = RefreshTransactionCostsMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return refreshed;
 		}
 
 		unsafe public bool RefreshAssetTypeIndicatorMatrix()
 		{
 			mwArray matrix = ToMatrix(new double[0]);
 			GetAssetTypeIndicatorAsMatrixFromDocument(&matrix);
-			return RefreshAssetTypeIndicatorMatrix(&matrix);
+			bool refreshed = RefreshAssetTypeIndicatorMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
+			return refreshed;
 		}
 
 		private double[] GetBenchmarkWeightsFromDocument(BENCHMARK_TYPES type)
@@ -150,7 +160,7 @@ namespace CyvaNo
 			return weights;
 		}
 
-		// A column vector holding the values.
+		// A column vector holding the values; the caller releases it once the mirror has its copy.
 		unsafe private static mwArray ToMatrix(double[] values)
 		{
 			mwArray matrix = new mwArray();

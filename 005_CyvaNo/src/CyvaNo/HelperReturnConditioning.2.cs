@@ -32,6 +32,9 @@ namespace CyvaNo
 			BinaryDocumentMirror.Instance().SetSelectedConvertToUSDMatrix(&to_usd);
 			BinaryDocumentMirror.Instance().SetSelectedConvertUSDToBaseMatrix(&usd_to_base);
 			BinaryDocumentMirror.Instance().SetSelectedInflationMatrix(&inflation);
+			Library.NativeMethods.ref_count_obj_release(to_usd.m_pr);
+			Library.NativeMethods.ref_count_obj_release(usd_to_base.m_pr);
+			Library.NativeMethods.ref_count_obj_release(inflation.m_pr);
 		}
 
 		public unsafe bool UpdateCompleteConvertToUSDMatrix()
@@ -39,6 +42,7 @@ namespace CyvaNo
 			ArrayList dates = GetCompleteDates();
 			mwArray matrix = ToMatrix(ConvertToUSDColumns(dates), dates.Count);
 			BinaryDocumentMirror.Instance().SetCompleteConvertToUSDMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
 			return true;
 		}
 
@@ -47,6 +51,7 @@ namespace CyvaNo
 			ArrayList dates = GetCompleteDates();
 			mwArray matrix = ToMatrix(new double[][] { ConvertUSDToBaseColumn(dates) }, dates.Count);
 			BinaryDocumentMirror.Instance().SetCompleteConvertUSDToBaseMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
 			return true;
 		}
 
@@ -55,6 +60,7 @@ namespace CyvaNo
 			ArrayList dates = GetCompleteDates();
 			mwArray matrix = ToMatrix(new double[][] { InflationColumn(dates) }, dates.Count);
 			BinaryDocumentMirror.Instance().SetCompleteInflationMatrix(&matrix);
+			Library.NativeMethods.ref_count_obj_release(matrix.m_pr);
 			return true;
 		}
 
