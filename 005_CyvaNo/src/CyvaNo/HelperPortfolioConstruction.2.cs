@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Data;
 
@@ -12,7 +11,7 @@ namespace CyvaNo
 			m_hsh_display_order_to_asset_id = new Hashtable();
 			m_hsh_asset_id_to_display_name = new Hashtable();
 
-			// The report symbol of each base currency the series files name; others show "$".
+			// The report symbol of common base currencies; others show "$".
 			m_hsh_fx2symbol = new Hashtable();
 			m_hsh_fx2symbol["USD"] = "$";
 			m_hsh_fx2symbol["EUR"] = "\u20AC";
