@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Data;
 using System.IO;
 using CyvaNo;
 using Xunit;
@@ -89,6 +90,42 @@ namespace Tests
 			Assert.Equal(manager.GetLocalCustomTimeSeries(), manager.GetCustomTimeSeriesInfo().m_path);
 			Assert.Null(HelperTimeSeries.Instance().GetSummaryRowByTimeSeriesKey(fx));
 			manager.SetAlternativeCustomTimeSeries("", true);
+		}
+
+		[Fact]
+		public void SelectedAssetsBecomeInstrumentsAndTheReducedDatesTheirCommonRangeWithConversionValues()
+		{
+			LoadShippedSeries();
+			DocumentManager.SetBaseDirectory(s_base_dir);
+			DocumentManager.Instance();
+			DataTable selected = new DataTable();
+			for (int i = 0; i < (int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.COUNT; i++)
+				selected.Columns.Add();
+			// US Large Cap Equity has values 01/2000-12/2009, Europe Equity from 01/2002; EUR/USD and US CPI all along.
+			selected.Rows.Add("US Large Cap Equity", "US", "", "Asset", "Zenrifen", "", "Monthly", 1, false, 0);
+			selected.Rows.Add("Europe Equity", "Europe", "", "Asset", "Zenrifen", "", "Monthly", 2, false, 0);
+			HelperPortfolioConstruction construction = HelperPortfolioConstruction.Instance();
+			construction.SetRealReturns(false);
+			construction.SetBaseCurrency("USD");
+
+			Assert.True(HelperAssetSelection.Instance().OnAssetSelectionFormDeactivate(selected));
+			Assert.Equal(2, DocumentNavigation.GetNumInstruments());
+			Assert.Equal("Europe Equity", construction.GetInstrumentRowByDisplayOrder(2).m_time_series_name);
+			ArrayList reduced = null;
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(new[] { "01/2002", "12/2009" }, new[] { ((HelperTimeSeries.TimeSeriesDate)reduced[0]).GetDateString(), ((HelperTimeSeries.TimeSeriesDate)reduced[reduced.Count - 1]).GetDateString() });
+			Assert.Equal(96, reduced.Count);
+
+			// Real returns in EUR need a EUR inflation series, which the file does not have; in USD they use US CPI.
+			construction.SetBaseCurrency("EUR");
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(96, reduced.Count);
+			construction.SetRealReturns(true);
+			Assert.False(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			construction.SetBaseCurrency("USD");
+			Assert.True(BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref reduced));
+			Assert.Equal(96, reduced.Count);
+			construction.SetRealReturns(false);
 		}
 	}
 }

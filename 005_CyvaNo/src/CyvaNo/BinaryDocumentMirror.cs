@@ -225,6 +225,8 @@ namespace CyvaNo
 			Changed();
 		}
 
+		public ArrayList GetCompleteTimeSeriesDateList() { return m_complete_date_list; }
+
 		public void SetReducedTimeSeriesDateList(ArrayList dates)
 		{
 			m_reduced_date_list = dates;
@@ -239,6 +241,9 @@ namespace CyvaNo
 			dates = m_reduced_date_list;
 			return dates != null && dates.Count > 0;
 		}
+
+		public int GetCommonBeginDateIndex() { return m_common_begin_date_index; }
+		public int GetCommonEndDateIndex() { return m_common_end_date_index; }
 
 		public void SetCommonBeginDateIndex(int index)
 		{
