@@ -2,8 +2,6 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 
 
-using RENDALINCommon;
-using RENDALINIcons;
 using CyvaNo;
 
 namespace AlnoBex

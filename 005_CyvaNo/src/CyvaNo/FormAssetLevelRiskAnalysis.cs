@@ -12,7 +12,6 @@ using Janus.Windows.UI.Dock;
 using VelroRia;
 using CynoVan;
 using WPAReports;
-using HelperPortfolioAnalysis = AlnoBex.HelperPortfolioAnalysis;
 using Xceed.Chart;
 
 namespace CyvaNo

@@ -7,9 +7,7 @@ namespace CyvaNo
 	using System.Drawing;
 	using System.Windows.Forms;
 	using WPAReports;
-	using BackupMirror;
 	using RENDALIN;
-	using Observer;
 
 	public partial class FormPortfolioConstruction: System.Windows.Forms.Form
 	{

@@ -1,11 +1,5 @@
 using System;
 using System.Xml.XPath;
-using Guardsmark.FastXPath;
-using Document = WCMBECLREngineDataModel.WCMBECLREngineDataModel;
-using FileTools;
-using MatlabAnalyticEngineDataModel;
-using MatlabAnalyticEngine;
-using RENDALINDataRegistry;
 using System.Reflection;
 
 namespace CyvaNo

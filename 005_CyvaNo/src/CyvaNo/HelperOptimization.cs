@@ -1,10 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Xml.XPath;
-using Lorritia.Garmelia.Data.MatlabExchangeData;
-using Lorritia.Garmelia.Shared.AppFramework;
-using Lorritia.Garmelia.Data.OptimizationData;
-using Lorritia.Garmelia.Data.AfEntity;
 
 namespace CyvaNo
 {	

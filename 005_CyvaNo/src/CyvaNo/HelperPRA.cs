@@ -1,10 +1,4 @@
 using System.Xml.XPath;
-using Guardsmark.FastXPath;
-using Document = WCMBECLREngineDataModel.WCMBECLREngineDataModel;
-using FileTools;
-using MatlabAnalyticEngineDataModel;
-using MatlabAnalyticEngine;
-using RENDALINDataRegistry;
 
 namespace CyvaNo
 {

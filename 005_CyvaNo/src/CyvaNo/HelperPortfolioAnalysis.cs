@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Runtime.InteropServices;
 using System.Xml.XPath;
-using Lorritia.Garmelia.Shared.AppFramework;
-using Lorritia.Garmelia.Data.AfEntity;
-using Lorritia.Garmelia.Data.MatlabExchangeData;
 
 namespace CyvaNo
 {

@@ -1,9 +1,5 @@
 using System;
 using System.Xml.XPath;
-using Document = WCMBECLREngineDataModel.WCMBECLREngineDataModel;
-using RENDALINDataRegistry;
-using MatlabAnalyticEngineDataModel;
-using MatlabAnalyticEngine;
 
 namespace CyvaNo
 {
