@@ -232,7 +232,7 @@ namespace CyvaNo
         {
         }
 
-        public void SelectDisplayForEfficentPortfolios(WPAReports.EFFICIENT_PORTFOLIO_DISPLAY_TYPE type)
+        public void SelectDisplayForEfficentPortfolios(EFFICIENT_PORTFOLIO_DISPLAY_TYPE type)
         {
         }
         
@@ -555,7 +555,7 @@ namespace CyvaNo
                         // Tag must hold the enum value as an integer string. A null Tag throws a
                         // NullReferenceException, and non-numeric text makes Convert.ToInt16 throw
                         // a FormatException.
-                        HelperPortfolioAnalysis.Instance().SetSelectedPortfolio((WPAReports.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)Convert.ToInt16(obj.ToString()));
+                        HelperPortfolioAnalysis.Instance().SetSelectedPortfolio((PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO)Convert.ToInt16(obj.ToString()));
                         RepopulateForm();
                     }
                 }

@@ -100,26 +100,26 @@ namespace CyvaNo
             bool ret_value = false;
             switch (type)
             {
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.CurrentPortfolio:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current:
                     ret_value = BinaryDocumentMirror.Instance().GetActiveCurrentWeightsMatrix(output);
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark1Portfolio:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark1:
                     ret_value = BinaryDocumentMirror.Instance().GetActiveBenchmark1WeightsMatrix(output);
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2Portfolio:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2:
                     ret_value = BinaryDocumentMirror.Instance().GetActiveBenchmark2WeightsMatrix(output);
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalUserDefinedParams:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal:
                     // User-defined and full-scale optimal portfolios use fixed indices, 1 for max
                     // risk-adjusted expected return and 2 for max risk reduction, while
                     // incremented ones use the caller's display order.
                     ret_value = HelperOptimization.Instance().GetOptimalPortfolio(output, OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalIncrementedParams:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative:
                     // Display orders start at 1, so 0 (the default when none is stored) returns
                     // false without querying the optimizer.
                     if (display_order >= 1)
@@ -132,11 +132,11 @@ namespace CyvaNo
                     }
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScaleOptimalMaxRiskAdjustedExpReturn:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale:
                     ret_value = HelperOptimization.Instance().GetOptimalPortfolio(output, OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
                     break;
 
-                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScaleOptimalMaxRiskReduction:
+                case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScaleMeanVariance:
                     ret_value = HelperOptimization.Instance().GetOptimalPortfolio(output, OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 2);
                     break;
             }

@@ -138,10 +138,10 @@ namespace CyvaNo
 				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2:
 					ret = (BinaryDocumentMirror.Instance()).GetActiveBenchmark2WeightsMatrix( output );
 					break;
-				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalNoCostPenalty:
+				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal:
 					ret = HelperOptimization.Instance().GetOptimalPortfolio( output, OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1 );
 					break;
-				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal:
+				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative:
 					// Increment portfolios are numbered from 1, so zero or the -1 "unset" order
 					// finds nothing and returns false.
 					if( display_order >= 1 )
@@ -150,11 +150,11 @@ namespace CyvaNo
 					}
 					break;
 				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale:
-					// FullScale is read at display order 1 and FullScale2 at order 2 of the same
+					// FullScale is read at display order 1 and FullScaleMeanVariance at order 2 of the same
 					// source.
 					ret = HelperOptimization.Instance().GetOptimalPortfolio( output, OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1 );
 					break;
-				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale2:
+				case PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScaleMeanVariance:
 					ret = HelperOptimization.Instance().GetOptimalPortfolio( output, OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 2 );
 					break;
 			} 

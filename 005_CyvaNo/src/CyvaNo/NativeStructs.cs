@@ -90,6 +90,15 @@ namespace CyvaNo
 		/// Six doubles and a flag byte at 0x30, as Module.CopyConstruct copies them.
 		/// </summary>
 		[System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Size = 0x38)]
-		public struct PortfolioAnalytics { }
+		public struct PortfolioAnalytics
+		{
+			public double m_return;
+			public double m_risk;
+			public double m_relative_return;
+			public double m_relative_risk;
+			public double m_relative_return2;
+			public double m_relative_risk2;
+			public byte m_calculated;
+		}
 	}
 }
