@@ -6,7 +6,7 @@ namespace CyvaNo
     /// Registers with medium observer priority; every document notification is currently a no-op
     /// for this helper.
     /// </summary>
-    public class HelperInvestmentPerformanceMetrics : DocumentObserver
+    public partial class HelperInvestmentPerformanceMetrics : DocumentObserver
     {
         private static HelperInvestmentPerformanceMetrics m_instance = null;
 
