@@ -1,0 +1,78 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Windows.Forms;
+using AlnoBex;
+using CyvaNo;
+using FlexCel.XlsAdapter;
+using WPAReports;
+using Xunit;
+
+namespace Tests
+{
+	// The report step: the print dialog lists the sections the licence's features allow, and the
+	// custom report is built from the sections the user chose, in the order chosen. No unlock code
+	// is given, so no feature is licensed.
+	public class ReportConfigTests
+	{
+		static DataTable GridTable(Control form, string grid_name)
+		{
+			return (DataTable)((Janus.Windows.GridEX.GridEX)form.Controls.Find(grid_name, true)[0]).DataSource;
+		}
+
+		static List<string> Column(DataTable tbl, int column)
+		{
+			List<string> values = new List<string>();
+			foreach (DataRow row in tbl.Rows)
+				values.Add(row[column].ToString());
+			return values;
+		}
+
+		// Without the planner or wealth-and-income features the cash-flow, wealth and income rows
+		// are left out; higher moments and risk budgets stay; each row carries its combined type.
+		[Fact]
+		public void PrintListFollowsTheLicencesFeatures()
+		{
+			WPALicenseManager.InitFromString(null, null, null);
+			using (FormPrintReports form = new FormPrintReports())
+			{
+				DataTable list = GridTable(form, "m_grd_reportlist");
+				List<string> names = Column(list, (int)FormPrintReports.FORMLIST_COLUMN.NAME);
+				Assert.Equal(17, names.Count);
+				Assert.Contains("Higher Moments", names);
+				Assert.Contains("Risk Budgets", names);
+				Assert.DoesNotContain("Cash Flows Setup", names);
+				Assert.DoesNotContain("Wealth Distribution", names);
+				Assert.Equal((int)COMBINED_REPORT_TYPE.RISK, (int)list.Rows[names.IndexOf("Expected Risk")][(int)FormPrintReports.FORMLIST_COLUMN.FCM_TYPE]);
+			}
+		}
+
+		// The chosen sections show in the report list and leave the available list, which also
+		// lacks the unlicensed wealth sections; the report has one page per chosen section, in order.
+		[Fact]
+		public void CustomReportIsBuiltFromTheChosenSections()
+		{
+			WPALicenseManager.InitFromString(null, null, null);
+			BinaryDocumentMirror.CustomReportSettingsRowStruct settings = BinaryDocumentMirror.Instance().GetCustomReportSettingsRowStruct();
+			settings.Clear();
+			settings.m_list_sections.Add(CUSTOM_REPORT_SECTIONS.LEGAL_DISCLAIMER.ToString());
+			settings.m_list_sections.Add(CUSTOM_REPORT_SECTIONS.COVER_PAGE.ToString());
+			using (FormCustomReportConfig form = new FormCustomReportConfig())
+			{
+				form.OnFormActivate();
+				List<string> chosen = Column(GridTable(form, "m_grd_report_sections"), (int)FormCustomReportConfig.REPORT_SECTION_TABLE_COLUMNS.VALUES);
+				Assert.Equal(new[] { "LEGAL_DISCLAIMER", "COVER_PAGE" }, chosen);
+				List<string> available = Column(GridTable(form, "m_grd_available_sections"), (int)FormCustomReportConfig.REPORT_SECTION_TABLE_COLUMNS.VALUES);
+				Assert.Equal((int)CUSTOM_REPORT_SECTIONS.COUNT - 2 - 7 - 1, available.Count);
+				Assert.DoesNotContain("COVER_PAGE", available);
+				Assert.DoesNotContain("DISTRIBUTION_OF_WEALTH", available);
+			}
+
+			WPAReportsBaseClass rpt = new WPAReportBuilder().GenWFPCustomReport();
+			Assert.NotNull(rpt);
+			XlsFile xls = new XlsFile();
+			xls.Open(rpt.GetReportOutputPath());
+			Assert.Equal("Legal Disclaimer", xls.GetSheetName(1));
+			Assert.Equal("Cover Page", xls.GetSheetName(2));
+		}
+	}
+}
