@@ -7,7 +7,7 @@ using RENDALIN;
 
 namespace CyvaNo
 {
-	public class FormGetMarketWeights : System.Windows.Forms.Form
+	public partial class FormGetMarketWeights : System.Windows.Forms.Form
 	{
 	    /// <summary>
 	    /// Column indices into m_tbl_market_weights. They must match the table's column order,

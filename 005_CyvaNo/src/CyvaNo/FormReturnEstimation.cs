@@ -24,7 +24,7 @@ namespace CyvaNo
     public partial class FormReturnEstimation : Form
 	{
         #region Classes
-        public class BaseModuleFormReturnEstimation : BaseModuleControl
+        public partial class BaseModuleFormReturnEstimation : BaseModuleControl
         {
             public FormReturnEstimation    m_form_return_estimation;
 
@@ -353,10 +353,10 @@ namespace CyvaNo
             int num_instruments = DocumentNavigation.GetNumInstruments();
             double risk_free_local;
             double market_return_local = 0;
-            try { risk_free_local = Convert.ToDouble(m_nmr_market_return.Value); }
+            try { risk_free_local = Convert.ToDouble(m_nmr_risk_free.Value); }
             catch (Exception) { risk_free_local = 0; }
             *risk_free = risk_free_local;
-            try { market_return_local = Convert.ToDouble(m_nmr_risk_free.Value); }
+            try { market_return_local = Convert.ToDouble(m_nmr_market_return.Value); }
             catch (Exception) { market_return_local = 0; }
             *market_return = market_return_local;
         }
@@ -380,6 +380,7 @@ namespace CyvaNo
             {
                 decimal min_val = this.m_nmr_min_return.Value;
                 double local_min = Convert.ToDouble(min_val);
+                *anchor_value = local_min;
             }
             catch (Exception) { }
             // Stays NaN when no combo item's display name matches the typed text. The item Value
