@@ -28,6 +28,7 @@ namespace CyvaNo
 		// The inputs of an estimation, gathered on the UI thread for CalculateMLE.
 		private double m_in_market_return, m_in_risk_free, m_in_tau, m_in_risk_aversion, m_in_anchor_index, m_in_anchor_value;
 		private double[] m_in_views, m_in_confidence;
+		private bool m_in_use_mle;
 
 		#region Initialization
 		private void InitializeComponent()
@@ -453,10 +454,10 @@ namespace CyvaNo
 
 		protected void RecalculateReturns(RETURN_ESTIMATION_TYPES type)
 		{
-			if (BinaryDocumentMirror.Instance().IsEstimationsReadOnly())
+			if (m_loading_from_document || BinaryDocumentMirror.Instance().IsEstimationsReadOnly())
 				return;
 			bool after_tax = m_chk_is_aftertax.Checked;
-			if (!m_loading_from_document && after_tax != BinaryDocumentMirror.Instance().GetIsAfterTaxEstimates())
+			if (after_tax != BinaryDocumentMirror.Instance().GetIsAfterTaxEstimates())
 			{
 				BinaryDocumentMirror.Instance().SetIsAfterTaxEstimates(after_tax);
 				m_is_aftertax_changed = true;
@@ -561,6 +562,7 @@ namespace CyvaNo
 			m_in_risk_aversion = risk_aversion;
 			m_in_anchor_index = anchor_index;
 			m_in_anchor_value = anchor_value;
+			m_in_use_mle = m_rdb_use_mle.Checked;
 			int n = DocumentNavigation.GetNumInstruments();
 			m_in_views = new double[n];
 			m_in_confidence = new double[n];
@@ -588,7 +590,7 @@ namespace CyvaNo
 			try
 			{
 				m_mle_success = HelperReturns.Instance().CalculateReturnEstimates(m_in_market_return, m_in_risk_free, m_in_tau, m_in_risk_aversion,
-					m_in_anchor_index, m_in_anchor_value, m_in_views, m_in_confidence, m_rdb_use_mle.Checked, out m_betas, out m_premiums);
+					m_in_anchor_index, m_in_anchor_value, m_in_views, m_in_confidence, m_in_use_mle, out m_betas, out m_premiums);
 			}
 			catch (Exception e)
 			{

@@ -1,0 +1,88 @@
+using CyvaNo;
+using Xunit;
+
+namespace Tests
+{
+	// Return and risk estimation on three monthly dates of two instruments:
+	// r1 = .01 .03 .02, r2 = .02 .00 .04; annual (x 12) means .24 .24, variances .0012 .0048,
+	// covariance -.0012, so risks .0346 .0693 and correlation -.5.
+	public class EstimTests
+	{
+		private static readonly double[,] Returns = { { 0.01, 0.02 }, { 0.03, 0.00 }, { 0.02, 0.04 } };
+
+		[Fact]
+		public void ReturnEstimatesOfEachMethod()
+		{
+			double[] betas, premiums;
+			double[][] estimates = HelperReturns.EstimateReturns(Returns, 12, new double[] { 0.5, 0.5 },
+				0.08, 0.03, 0.05, 3, double.NaN, double.NaN, new double[] { 0.10, double.NaN }, new double[] { 0.5, double.NaN },
+				new double[0][], new double[0], new double[0], false, out betas, out premiums);
+
+			Assert.Equal(0.24, estimates[(int)RETURN_ESTIMATION_TYPES.Historical][0], 10);
+			Assert.Equal(0.24, estimates[(int)RETURN_ESTIMATION_TYPES.Historical][1], 10);
+			// The market portfolio's covariances are S w = (0, .0018), its variance .0009: betas 0 and 2.
+			Assert.Equal(0.0, betas[0], 10);
+			Assert.Equal(2.0, betas[1], 10);
+			Assert.Equal(0.03, estimates[(int)RETURN_ESTIMATION_TYPES.Beta][0], 10);
+			Assert.Equal(0.13, estimates[(int)RETURN_ESTIMATION_TYPES.Beta][1], 10);
+			Assert.Equal(0.0054, estimates[(int)RETURN_ESTIMATION_TYPES.Implied][1], 10);
+			// Half confidence: halfway between the view and the basis; no view keeps the basis.
+			Assert.Equal(0.17, estimates[(int)RETURN_ESTIMATION_TYPES.HistViews][0], 10);
+			Assert.Equal(0.24, estimates[(int)RETURN_ESTIMATION_TYPES.HistViews][1], 10);
+			Assert.Equal(0.065, estimates[(int)RETURN_ESTIMATION_TYPES.BetaViews][0], 10);
+			// Black-Litterman: at half confidence the view's variance equals the prior's (tau s^2),
+			// so the first instrument's posterior lies halfway between its CAPM prior and its view.
+			Assert.Equal(0.065, estimates[(int)RETURN_ESTIMATION_TYPES.BlackLitterman][0], 10);
+		}
+
+		[Fact]
+		public void AnchoredImpliedReturnsAndMissingData()
+		{
+			double[] betas, premiums;
+			// Anchoring instrument 2 at 9% scales the implied returns (0, .0054) to (0, .09).
+			double[][] estimates = HelperReturns.EstimateReturns(Returns, 12, new double[] { 0.5, 0.5 },
+				0.08, 0.03, 0.05, 3, 2, 0.09, null, null, null, null, null, false, out betas, out premiums);
+			Assert.Equal(0.09, estimates[(int)RETURN_ESTIMATION_TYPES.Implied][1], 10);
+
+			// With a date missing, the complete-data mean drops that date. The MLE keeps the full
+			// series' plain mean and fills the gap from the regression on it (r1 = r2 / 2 on the
+			// other dates, so 0 where r2 is 0): mean (.01 + 0 + .02) / 3.
+			double[,] gap = { { 0.01, 0.02 }, { double.NaN, 0.00 }, { 0.02, 0.04 } };
+			double[] mean;
+			double[,] cov;
+			HelperReturns.SampleMeanCovariance(HelperReturns.CompleteRows(gap), out mean, out cov);
+			Assert.Equal(0.03, mean[1], 10);
+			HelperReturns.MLEMeanCovariance(gap, out mean, out cov);
+			Assert.Equal(0.02, mean[1], 8);
+			Assert.Equal(0.01, mean[0], 8);
+		}
+
+		[Fact]
+		public void RiskEstimatesStoredForTheirType()
+		{
+			double[,] cov = HelperRisk.EstimateCovariance(Returns, 12, RISK_ESTIMATION_TYPES.Historical, 0.94, 0.75, 0.5, 1, "<", 0, false);
+			double[] risk;
+			double[,] correlation;
+			HelperRisk.ToRiskAndCorrelation(cov, out risk, out correlation);
+			Assert.Equal(System.Math.Sqrt(0.0012), risk[0], 10);
+			Assert.Equal(System.Math.Sqrt(0.0048), risk[1], 10);
+			Assert.Equal(-0.5, correlation[0, 1], 10);
+
+			// Threshold: only the dates on which instrument 1 returns more than 1.5% (the last two).
+			double[,] calm = HelperRisk.EstimateCovariance(Returns, 12, RISK_ESTIMATION_TYPES.Threshold, 0.94, 0.75, 0.5, 1, ">", 0.015, false);
+			Assert.Equal(0.0006, calm[0, 0], 10);
+			Assert.Equal(0.0096, calm[1, 1], 10);
+
+			HelperRisk.Instance().StoreRiskAndCorrelation(RISK_ESTIMATION_TYPES.Historical, risk, correlation);
+			unsafe
+			{
+				mwArray stored_risk = new mwArray(), stored_correlation = new mwArray();
+				stored_risk.m_pr = Library.NativeMethods.mclGetEmptyArray();
+				stored_correlation.m_pr = Library.NativeMethods.mclGetEmptyArray();
+				Assert.True(HelperRisk.Instance().GetPreTaxRiskAndCorrelation(&stored_risk, &stored_correlation, RISK_ESTIMATION_TYPES.Historical));
+				Assert.Equal(risk, HelperReturns.ReadValues(&stored_risk));
+				Assert.Equal(-0.5, HelperReturns.ReadValues(&stored_correlation)[2], 10);
+			}
+		}
+	}
+}
