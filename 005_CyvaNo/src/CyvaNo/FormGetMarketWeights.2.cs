@@ -29,7 +29,6 @@ namespace CyvaNo
 			this.m_grd_market_returns = new Janus.Windows.GridEX.GridEX();
 			this.m_grd_market_returns.Dock = DockStyle.Fill;
 			this.m_grd_market_returns.ContextMenu = this.m_ctx_get_market_weights;
-			this.m_grd_market_returns.DataSource = this.m_tbl_market_weights;
 
 			this.m_btn_ok = new Janus.Windows.EditControls.UIButton();
 			this.m_btn_ok.Text = "OK";
@@ -47,6 +46,7 @@ namespace CyvaNo
 
 			this.Controls.Add(this.m_grd_market_returns);
 			this.Controls.Add(this.panel1);
+			this.m_grd_market_returns.DataSource = this.m_tbl_market_weights;
 			this.ClientSize = new Size(380, 300);
 			this.Text = "Market Portfolio Weights";
 			this.AcceptButton = this.m_btn_ok;

@@ -28,8 +28,6 @@ namespace CyvaNo
 			this.m_grd_views = new Janus.Windows.GridEX.GridEX();
 			this.m_grd_views.Dock = DockStyle.Fill;
 			this.m_grd_views.ContextMenu = this.m_ctx_get_views_confidence;
-			this.m_grd_views.DataSource = this.m_tbl_views;
-			this.m_grd_views.RetrieveStructure();
 			this.m_grd_views.CellValueChanged += new Janus.Windows.GridEX.ColumnActionEventHandler(this.m_grd_views_CellValueChanged);
 
 			this.m_btn_ok = new Janus.Windows.EditControls.UIButton();
@@ -47,6 +45,9 @@ namespace CyvaNo
 
 			this.Controls.Add(this.m_grd_views);
 			this.Controls.Add(this.panel1);
+			// Bound once the grid is on the form, whose binding context generates its columns.
+			this.m_grd_views.DataSource = this.m_tbl_views;
+			this.m_grd_views.RetrieveStructure();
 			this.ClientSize = new Size(380, 300);
 			this.Text = "Views and Confidence";
 			this.Activated += new System.EventHandler(this.OnFormActivate);

@@ -109,8 +109,6 @@ namespace CyvaNo
 			m_grd_risk = new GridEX();
 			m_grd_risk.Dock = DockStyle.Left;
 			m_grd_risk.Width = 300;
-			m_grd_risk.DataSource = m_tbl_risk;
-			m_grd_risk.RetrieveStructure();
 			m_grd_risk.CellUpdated += new ColumnActionEventHandler(OnRiskCellUpdated);
 			m_grd_correlation = new GridEX();
 			m_grd_correlation.Dock = DockStyle.Fill;
@@ -119,6 +117,9 @@ namespace CyvaNo
 			Controls.Add(m_grd_correlation);
 			Controls.Add(m_grd_risk);
 			Controls.Add(top);
+			// Bound once the grid is on the form, whose binding context generates its columns.
+			m_grd_risk.DataSource = m_tbl_risk;
+			m_grd_risk.RetrieveStructure();
 			ClientSize = new Size(800, 520);
 			Text = "Risk Estimation";
 		}
@@ -235,10 +236,12 @@ namespace CyvaNo
 					row[j + 1] = correlations[j * n + i];
 				m_tbl_correlation.Rows.Add(row);
 			}
+			m_grd_correlation.DataSource = null;
 			m_grd_correlation.DataSource = m_tbl_correlation;
 			m_grd_correlation.RetrieveStructure();
 			m_grd_risk.Refetch();
-			m_grd_risk.RootTable.Columns[(int)COLUMNS.RISK].EditType = IsEstimated(type) || BinaryDocumentMirror.Instance().IsEstimationsReadOnly() ? EditType.NoEdit : EditType.TextBox;
+			if (m_grd_risk.RootTable.Columns.Count > (int)COLUMNS.RISK)
+				m_grd_risk.RootTable.Columns[(int)COLUMNS.RISK].EditType = IsEstimated(type) || BinaryDocumentMirror.Instance().IsEstimationsReadOnly() ? EditType.NoEdit : EditType.TextBox;
 			m_loading = false;
 		}
 
