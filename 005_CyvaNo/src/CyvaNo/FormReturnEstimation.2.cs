@@ -509,7 +509,7 @@ namespace CyvaNo
 				if (from_dialog)
 					m_tbl_returns.Rows[i][(int)DATA_COLUMNS.VIEWS] = Value(m_tbl_views.Rows[i][(int)FormGetViewsConfidence.COLUMNS.VIEWS]);
 				else
-					m_tbl_views.Rows[i][(int)FormGetViewsConfidence.COLUMNS.VIEWS] = m_tbl_returns.Rows[i][(int)DATA_COLUMNS.VIEWS];
+					m_tbl_views.Rows[i][(int)FormGetViewsConfidence.COLUMNS.VIEWS] = m_tbl_returns.Rows[i][(int)DATA_COLUMNS.VIEWS].ToString();
 			}
 			RecalculateReturns();
 		}
