@@ -785,22 +785,22 @@ namespace AlnoBex
 		{
 			switch(type)
 			{
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.WEALTH_DISTRIBUTION:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.WealthDistribution:
 					m_rdb_wealthdistribution.Checked = true;
 					break;
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.TARGET_WEALTH_PROBABILITY:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.TargetWealthProbability:
 					m_rdb_targetwealthpol.Checked = true;
 					break;
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.WEALTH_POTENTIAL:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.WealthPotential:
 					m_rdb_wealthpotential.Checked = true;
 					break;
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.DISTRIBUTION_OF_INCOME:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.IncomeDistribution:
 					m_rdb_incomedistribution.Checked = true;
 					break;
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.TARGET_INCOME_PROBABILITY:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.TargetIncomeProbability:
 					m_rdb_targetincomepol.Checked = true;
 					break;
-				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.INCOME_POTENTIAL:
+				case CyvaNo.CASH_FLOW_ANALYSIS_TYPE.IncomePotential:
 					m_rdb_incomepotential.Checked = true;
 					break;
 				default:
