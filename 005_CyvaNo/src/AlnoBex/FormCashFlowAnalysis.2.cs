@@ -205,7 +205,6 @@ namespace AlnoBex
 			this.m_xcd_prtarget.ContextMenu = this.m_ctx_xceed;
 			this.m_grd_data.Dock = DockStyle.Fill;
 			this.m_grd_data.ColumnAutoResize = true;
-			this.m_grd_data.DataSource = this.m_tbl_data_distribution;
 			this.m_grd_data.EditMode = Janus.Windows.GridEX.EditMode.EditOff;
 			this.m_pnl_wealthdistribution.Text = "Wealth Distribution";
 			this.m_pnl_wealthdistribution.InnerContainer = this.m_pnl_wealthdistributionContainer;
@@ -227,6 +226,7 @@ namespace AlnoBex
 			this.Controls.Add(this.m_pnl_bottom);
 			this.Controls.Add(this.panel1);
 			this.Controls.Add(this.m_grd_attributes);
+			this.m_grd_data.DataSource = this.m_tbl_data_distribution;
 			this.ClientSize = new Size(840, 600);
 			this.Text = "Cash Flow Analysis";
 

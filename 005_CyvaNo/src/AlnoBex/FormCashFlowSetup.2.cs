@@ -108,12 +108,13 @@ namespace AlnoBex
 
             this.m_grd_cashflows.Dock = DockStyle.Fill;
             this.m_grd_cashflows.ContextMenu = this.m_ctx_gridex;
-            this.m_grd_cashflows.DataSource = this.m_tbl_cashflows;
             this.m_grd_cashflows.ColumnAutoResize = true;
 
             this.Controls.Add(this.m_grd_cashflows);
             this.Controls.Add(this.m_lbl_info);
             this.Controls.Add(this.panel1);
+            // Bound once the grid sits on the form, so its columns are made at once.
+            this.m_grd_cashflows.DataSource = this.m_tbl_cashflows;
             this.ClientSize = new Size(720, 480);
             this.Text = "Cash Flow Setup";
 
