@@ -40,13 +40,15 @@ namespace CyvaNo
 		}
 
 		/// <summary>
-		/// Keeps the first count periods and drops the rest.
+		/// Keeps the first count periods and drops the rest; the notes go with the contributions.
 		/// </summary>
 		public void SetNumCashFlows(int count, bool is_disbursement)
 		{
 			ArrayList list = m_cashflow_amounts[is_disbursement ? 1 : 0];
 			if (list.Count > count)
 				list.RemoveRange(count, list.Count - count);
+			if (!is_disbursement && m_cashflow_notes.Count > count)
+				m_cashflow_notes.RemoveRange(count, m_cashflow_notes.Count - count);
 			Changed();
 		}
 	}

@@ -36,8 +36,9 @@ namespace CyvaNo
 		public static readonly double[] DISTRIBUTION_PERCENTILES = { 0.05, 0.25, 0.50, 0.75, 0.95 };
 		public const int SIMULATION_SEED = 12345;
 
+		// The method and path count of the last Run; until one, those the document stores.
 		private SIMULATION_METHOD m_simulation_method = SIMULATION_METHOD.MONTE_CARLO;
-		private int m_simulation_paths = 1000;
+		private int m_simulation_paths = 0;
 		// The wealth distribution of the last CalculateWealthMatrix run: nominal [0], real [1].
 		private double[][,] m_wealth_matrix = new double[2][,];
 
@@ -150,10 +151,11 @@ namespace CyvaNo
 			mirror.SetNumCashFlows(0, is_disbursement);
 			foreach (DataRow flow in row.GetChildRows("CashFlowAnalysis_CashFlows"))
 			{
-				if (flow.IsNull("m_period") || flow.IsNull("m_is_disbursement") || (bool)flow["m_is_disbursement"] != is_disbursement)
+				// A case file read back may hold the values as text, hence the conversions.
+				if (flow.IsNull("m_period") || flow.IsNull("m_is_disbursement") || Convert.ToBoolean(flow["m_is_disbursement"]) != is_disbursement)
 					continue;
-				int period = (int)flow["m_period"];
-				mirror.SetCashFlow(period, flow.IsNull("m_value") ? 0.0 : (double)flow["m_value"], is_disbursement);
+				int period = Convert.ToInt32(flow["m_period"]);
+				mirror.SetCashFlow(period, flow.IsNull("m_value") ? 0.0 : Convert.ToDouble(flow["m_value"], System.Globalization.CultureInfo.InvariantCulture), is_disbursement);
 				if (!is_disbursement && !flow.IsNull("m_note"))
 					mirror.SetCashFlowNote(period, flow["m_note"]);
 			}
@@ -168,7 +170,7 @@ namespace CyvaNo
 			DataTable table = GetCashFlowsTable(row);
 			foreach (DataRow flow in row.GetChildRows("CashFlowAnalysis_CashFlows"))
 			{
-				if (!flow.IsNull("m_is_disbursement") && (bool)flow["m_is_disbursement"] == is_disbursement)
+				if (!flow.IsNull("m_is_disbursement") && Convert.ToBoolean(flow["m_is_disbursement"]) == is_disbursement)
 					flow.Delete();
 			}
 			BinaryDocumentMirror mirror = BinaryDocumentMirror.Instance();
@@ -212,8 +214,15 @@ namespace CyvaNo
 			m_simulation_paths = paths;
 		}
 
-		public SIMULATION_METHOD GetSimulationMethod() { return m_simulation_method; }
-		public int GetSimulationPaths() { return m_simulation_paths; }
+		public SIMULATION_METHOD GetSimulationMethod()
+		{
+			return (m_simulation_paths > 0) ? m_simulation_method : HelperSimulation.Instance().GetSimulationMethodFromDocument();
+		}
+
+		public int GetSimulationPaths()
+		{
+			return (m_simulation_paths > 0) ? m_simulation_paths : Math.Max(1, HelperSimulation.Instance().GetNumberOfSimulationPathsFromDocument());
+		}
 		#endregion
 
 		#region Wealth calculation
@@ -334,17 +343,17 @@ namespace CyvaNo
 		private double[][] SimulatePeriodReturns(double[] weights, int f, int periods)
 		{
 			BinaryDocumentMirror mirror = BinaryDocumentMirror.Instance();
-			if (m_simulation_method == SIMULATION_METHOD.BOOTSTRAP)
+			if (GetSimulationMethod() == SIMULATION_METHOD.BOOTSTRAP)
 			{
 				double[] history = PortfolioHistory(weights);
 				if (history == null || history.Length == 0)
 					return null;
-				return BootstrapPeriodReturns(history, mirror.GetDataFrequency(), f, periods, m_simulation_paths, SIMULATION_SEED);
+				return BootstrapPeriodReturns(history, mirror.GetDataFrequency(), f, periods, GetSimulationPaths(), SIMULATION_SEED);
 			}
 			double mean, risk;
 			if (!PortfolioMeanAndRisk(weights, out mean, out risk))
 				return null;
-			return NormalPeriodReturns(mean, risk, f, periods, m_simulation_paths, SIMULATION_SEED);
+			return NormalPeriodReturns(mean, risk, f, periods, GetSimulationPaths(), SIMULATION_SEED);
 		}
 
 		// Annual expected return w'mu and risk sqrt(w' D C D w) from the active estimates; without a
