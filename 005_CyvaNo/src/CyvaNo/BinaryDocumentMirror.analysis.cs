@@ -5,8 +5,6 @@ namespace CyvaNo
 	/// </summary>
 	public unsafe partial class BinaryDocumentMirror
 	{
-		public bool GetActiveReturnMatrix(mwArray* output) { return GetMatrix(MATRIX.ActiveReturn, output); }
-		public bool GetReturnsMatrix(mwArray* output) { return GetMatrix(MATRIX.Returns, output); }
 		public bool GetCompleteHistoricalReturnsMatrix(mwArray* output) { return GetMatrix(MATRIX.CompleteHistoricalReturns, output); }
 	}
 }

@@ -48,8 +48,5 @@ namespace CyvaNo
 			Changed();
 		}
 
-		public bool GetActiveReturnMatrix(mwArray* output) { return GetMatrix(MATRIX.ActiveReturn, output); }
-		public bool GetActiveRiskMatrix(mwArray* output) { return GetMatrix(MATRIX.ActiveRisk, output); }
-		public bool GetActiveCorrelationMatrix(mwArray* output) { return GetMatrix(MATRIX.ActiveCorrelation, output); }
 	}
 }
