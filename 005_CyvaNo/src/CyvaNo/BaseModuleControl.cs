@@ -6,7 +6,7 @@ using WPAReports;
 
 namespace CyvaNo
 {
-	public class BaseModuleControl
+	public partial class BaseModuleControl
 	{
 		protected static ArrayList m_frm_collection = null;
 

@@ -4,7 +4,7 @@ using RENDALIN;
 
 namespace CyvaNo
 {
-	public class WPAStartupExceptionHandler
+	public partial class WPAStartupExceptionHandler
 	{
 		/// <summary>
 		/// Values rise with launch order and leave gaps so new stages can be slotted between
