@@ -278,6 +278,11 @@ namespace CyvaNo
 		/// </summary>
 		public void UpdateForLicenseInformation()
 		{
+			// A form closed by a refused licence has no steps left to update.
+			if (this.IsDisposed)
+			{
+				return;
+			}
 			EnableDisableForLicense(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION, WPALicenseManager.WPA_LICENSE_FEATURES_MAPPING.PARAMETRIC_OPTIMIZATION);
 			EnableDisableForLicense(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_FSO_OPTIMIZATION, WPALicenseManager.WPA_LICENSE_FEATURES_MAPPING.FULL_SCALE_OPTIMIZATION);
 			m_mnu_portfolio_analysis.Enabled = EnableDisableForLicense(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RPT_PORTFOLIO_ANALYSIS, WPALicenseManager.WPA_LICENSE_FEATURES_MAPPING.RPT_PORTFOLIO_ANALYSIS);

@@ -146,6 +146,11 @@ namespace CyvaNo
             this.UpdateTitleBar();
             // The licence check can call Close while the form is still loading.
             this.PerformLicenseCheck(false);
+            // A refused licence has closed and disposed the form already, so nothing is left to load.
+            if (this.IsDisposed)
+            {
+                return;
+            }
             this.UpdateForLicenseInformation();
 
             // The workspace is undocked and shrunk to 2×2 while the forms load. It is docked to
@@ -543,6 +548,7 @@ namespace CyvaNo
                 FormSplash.CloseSplash();
                 if (System.Windows.Forms.MessageBox.Show(err_txt, err_cap, System.Windows.Forms.MessageBoxButtons.OKCancel) != System.Windows.Forms.DialogResult.OK)
                 {
+                    this.Close();
                     return;
                 }
             }

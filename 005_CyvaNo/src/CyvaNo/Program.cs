@@ -32,8 +32,38 @@ namespace CyvaNo
 			WPAStartupExceptionHandler.Create(true, Path.Combine(Path.GetTempPath(), "AlnoBex-startup.log"));
 			WPAStartupExceptionHandler.SetStartupState(STATE.WIN_MAIN);
 
-			// The registry must be set up before anything reads the licence or the time series.
-			RegistryKey product_key = Registry.LocalMachine.CreateSubKey(PRODUCT_REGISTRY_KEY);
+			// The data files are in the Document folder next to the program.
+			StartUp(Registry.LocalMachine.CreateSubKey(PRODUCT_REGISTRY_KEY), Application.StartupPath, args);
+
+			// A main form closed by the exception dialog's relaunch is made again; the case in
+			// memory is kept, so its unsaved changes are back in the new form.
+			do
+			{
+				m_restart_main_form = false;
+				FormMain form_main = new FormMain();
+				WPAStartupExceptionHandler.SetStartupState(STATE.FORM_MAIN_CREATED);
+				WPAStartupExceptionHandler.SetStartupState(STATE.FORM_EXCEPTION_HANDLER_CREATED);
+				Application.ThreadException -= new ThreadExceptionEventHandler(OnThreadException);
+				Application.ThreadException += new ThreadExceptionEventHandler(OnThreadException);
+				WPAStartupExceptionHandler.SetStartupState(STATE.THREAD_EXCEPTION_CREATED);
+
+				Application.Run(form_main);
+				WPAStartupExceptionHandler.SetStartupState(STATE.POST_APPLICATION_RUN);
+				WPAStartupExceptionHandler.SetStartupState(STATE.POST_CHECK_IF_NEED_RESTART);
+			}
+			while (m_restart_main_form);
+
+			WPAStartupExceptionHandler.SetStartupState(STATE.PRIOR_TO_DELETE_DOCUMENT_MANAGER);
+			WPAStartupExceptionHandler.SetStartupState(STATE.FINAL_LINE_BEFORE_APP_EXIT);
+		}
+
+		/// <summary>
+		/// Everything the main form needs, from the registry to the case: the registry must be set
+		/// up before anything reads the licence or the time series, and the licence read before any
+		/// form is made. The case template and the time series are found under base_dir.
+		/// </summary>
+		internal static void StartUp(RegistryKey product_key, string base_dir, string[] args)
+		{
 			RENDALIN.FileHistory.Init(product_key.CreateSubKey(FILE_HISTORY_REGISTRY_KEY), MAX_RECENT_FILES);
 			WPAStartupExceptionHandler.SetStartupState(STATE.REGISTRY_FOUND_FILE_HISTORY_INIT);
 			RENDALIN.RegistryHelper.Init(product_key);
@@ -42,7 +72,6 @@ namespace CyvaNo
 			m_version_string = "Version " + FileVersionInfo.GetVersionInfo(Application.ExecutablePath).FileVersion;
 			WPAStartupExceptionHandler.SetStartupState(STATE.APP_VERSION_SET);
 
-			// Every form reads the licence, so it is read before any form is made.
 			WPALicenseManager.InitFromRegistry();
 			WPAStartupExceptionHandler.SetStartupState(STATE.LICENSE_MANAGER_INIT);
 
@@ -62,15 +91,13 @@ namespace CyvaNo
 			Application.DoEvents();
 			WPAStartupExceptionHandler.SetStartupState(STATE.DO_EVENTS);
 
-			// The case template and its schema are in the Document folder next to the program.
-			DocumentManager.SetBaseDirectory(Application.StartupPath);
+			DocumentManager.SetBaseDirectory(base_dir);
 			WPAStartupExceptionHandler.SetStartupState(STATE.DOCUMENT_MANAGER_CREATED);
 			WPAStartupExceptionHandler.SetStartupState(DocumentManager.XmlInstance() != null ? STATE.DOCUMENT_MANAGER_XML_INSTANCE_SUCCESS : STATE.DOCUMENT_MANAGER_XML_INSTANCE_FAIL);
 
-			// The time series are in Document/TimeSeries next to the program.
 			TSDocumentManager ts_manager = TSDocumentManager.Instance();
 			WPAStartupExceptionHandler.SetStartupState(STATE.TS_DOCUMENT_CREATED);
-			ts_manager.SetBaseDirectory(Application.StartupPath);
+			ts_manager.SetBaseDirectory(base_dir);
 			ts_manager.SetNameOfZenrifenFilename("tsdocument-cache.xml");
 			ts_manager.SetNameOfPropFilename("tsdocument-prop-cache.xml");
 			bool ts_loaded = ts_manager.LoadZenrifenTimeSeries();
@@ -126,38 +153,17 @@ namespace CyvaNo
 				WPAStartupExceptionHandler.SetStartupState(STATE.OPENED_CASE_FILE);
 			}
 			WPAStartupExceptionHandler.SetStartupState(STATE.FINISH_CHECK_OPEN_CASE_FILE);
-
-			// A main form closed by the exception dialog's relaunch is made again; the case in
-			// memory is kept, so its unsaved changes are back in the new form.
-			do
-			{
-				m_restart_main_form = false;
-				FormMain form_main = new FormMain();
-				WPAStartupExceptionHandler.SetStartupState(STATE.FORM_MAIN_CREATED);
-				WPAStartupExceptionHandler.SetStartupState(STATE.FORM_EXCEPTION_HANDLER_CREATED);
-				Application.ThreadException -= new ThreadExceptionEventHandler(OnThreadException);
-				Application.ThreadException += new ThreadExceptionEventHandler(OnThreadException);
-				WPAStartupExceptionHandler.SetStartupState(STATE.THREAD_EXCEPTION_CREATED);
-
-				Application.Run(form_main);
-				WPAStartupExceptionHandler.SetStartupState(STATE.POST_APPLICATION_RUN);
-				WPAStartupExceptionHandler.SetStartupState(STATE.POST_CHECK_IF_NEED_RESTART);
-			}
-			while (m_restart_main_form);
-
-			WPAStartupExceptionHandler.SetStartupState(STATE.PRIOR_TO_DELETE_DOCUMENT_MANAGER);
-			WPAStartupExceptionHandler.SetStartupState(STATE.FINAL_LINE_BEFORE_APP_EXIT);
 		}
 
 		/// <summary>
 		/// An exception on the UI thread opens the exception dialog, which can send a bug report
-		/// with the start-up log and relaunch the main form.
+		/// with the start-up log and relaunch the main form (unless that form has closed already).
 		/// </summary>
 		private static void OnThreadException(object sender, ThreadExceptionEventArgs e)
 		{
 			FormExceptionHandler handler = new FormExceptionHandler(FormMain.Instance(), e.Exception, m_version_string, WPAStartupExceptionHandler.GetLogFileName());
 			handler.ShowDialog();
-			if (handler.GetRestartMainForm())
+			if (handler.GetRestartMainForm() && !FormMain.Instance().IsDisposed)
 			{
 				m_restart_main_form = true;
 				FormMain.Instance().Close();

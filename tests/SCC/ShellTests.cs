@@ -1,0 +1,121 @@
+using System;
+using System.IO;
+using AlnoBex;
+using CyvaNo;
+using Microsoft.Win32;
+using Xunit;
+
+namespace Tests
+{
+	// The program started as Main starts it, from a test registry key that holds no licence, up
+	// to the main form; the form is not shown, so its licence check (which would open the
+	// licence dialog and close the program on Cancel) is not passed.
+	public class ShellFixture : IDisposable
+	{
+		public readonly FormMain Main;
+		public readonly string LogFile = Path.GetTempFileName();
+
+		public ShellFixture()
+		{
+			Registry.LocalMachine.DeleteSubKeyTree(@"Software\AlnoBexTests\Shell", false);
+			WPAStartupExceptionHandler.Create(true, LogFile);
+			Program.StartUp(Registry.LocalMachine.CreateSubKey(@"Software\AlnoBexTests\Shell"), Path.GetDirectoryName(typeof(Document).Assembly.Location), new string[0]);
+			Main = new FormMain();
+		}
+
+		public void Dispose()
+		{
+			FormSplash.CloseSplash();
+			File.Delete(LogFile);
+		}
+	}
+
+	public class ShellTests : IClassFixture<ShellFixture>
+	{
+		readonly ShellFixture m_shell;
+
+		public ShellTests(ShellFixture shell)
+		{
+			m_shell = shell;
+		}
+
+		// Start: every stage up to the main form is logged, the main form opens on the welcome
+		// step, and without an unlock code the licence stays refused.
+		[Fact]
+		public void StartReachesTheWelcomeStepWithTheLicenceRefused()
+		{
+			string[] log = File.ReadAllLines(m_shell.LogFile);
+			Assert.Contains("FINISH_CHECK_OPEN_CASE_FILE", log[log.Length - 1]);
+			Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN, FormFlowControlManager.Instance().GetCurrentForm());
+			Assert.Equal(WPALicenseManager.SHOW_FORM_REASON.NO_LICENSE_AT_ALL, WPALicenseManager.CheckAll());
+			Assert.False(WPALicenseManager.QueryFeatureOKToUse(WPALicenseManager.WPA_LICENSE_FEATURES_MAPPING.CUSTOM_REPORTS));
+		}
+
+		// Navigation: Next and Back pass over a step whose button is disabled.
+		[Fact]
+		public void NextAndBackSkipADisabledStep()
+		{
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			fcm.EnableDisableForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RISK_ESTIMATION, false, true);
+			try
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_DEFINE_TAXES);
+				fcm.DoHotButton(FormFlowControlManager.FLOW_CONTROL_MANAGER_HOT_BUTTONS.HB_NEXT);
+				Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RETURN_ESTIMATION, fcm.GetCurrentForm());
+				fcm.DoHotButton(FormFlowControlManager.FLOW_CONTROL_MANAGER_HOT_BUTTONS.HB_BACK);
+				Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_DEFINE_TAXES, fcm.GetCurrentForm());
+			}
+			finally
+			{
+				fcm.EnableDisableForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RISK_ESTIMATION, true, true);
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+			}
+		}
+
+		// Licence gating: without a licence the licensed steps cannot be opened.
+		[Fact]
+		public void WithoutALicenceTheCustomReportStepStaysClosed()
+		{
+			m_shell.Main.UpdateForLicenseInformation();
+			FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CUSTOM_REPORT_CONFIG);
+			Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN, FormFlowControlManager.Instance().GetCurrentForm());
+		}
+
+		// Save As: the new case is written under the name given, opens again, becomes the case in
+		// use (shown in the title) and the first recent file.
+		[Fact]
+		public void SaveAsWritesACaseThatOpensAgainAndNamesTheTitle()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "ShellTestsCase.xml");
+			try
+			{
+				Assert.False(DocumentManager.DoOnFileSaveClick());
+				Assert.True(DocumentManager.DoOnFileSaveAsClick(file));
+				m_shell.Main.UpdateTitleBar();
+				Assert.Contains("ShellTestsCase.xml", m_shell.Main.Text);
+				Assert.Equal(file, RENDALIN.FileHistory.GetRecentFile(1, true));
+
+				DocumentManager.DoOnFileOpenClick(file);
+				Assert.Equal(file, DocumentManager.GetDocumentInUse());
+				Assert.False(DocumentManager.IsDocumentInMemoryOnly());
+			}
+			finally
+			{
+				DocumentManager.DoOnCreateNewClick();
+				FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				File.Delete(file);
+			}
+		}
+
+		// Status log: a logged message is dated and kept in the log.
+		[Fact]
+		public void LoggedMessagesAreDatedInTheStatusLog()
+		{
+			RENDALIN.MessageLogger.Log_With_Date("Shell test message");
+			string[] lines = RENDALIN.MessageLogger.GetMessageLog().TrimEnd().Split('\n');
+			string last = lines[lines.Length - 1];
+			Assert.EndsWith("Shell test message", last.TrimEnd());
+			Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), last);
+		}
+	}
+}
