@@ -117,5 +117,19 @@ namespace Tests
 			Assert.EndsWith("Shell test message", last.TrimEnd());
 			Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), last);
 		}
+
+		// Report step: the case title, client and author the step shows are kept in the case when
+		// the step is left.
+		[Fact]
+		public void TheReportStepKeepsItsParametersInTheCase()
+		{
+			HelperPRA.Instance().SetReportsParameters("Shell case", "Shell client", "Shell author", false);
+			FormRptPortfolioAnalysis.m_bm_form_rpt_portfolio_analysis.OnFormActivate();
+			HelperPRA.Instance().SetReportsParameters("", "", "", false);
+			FormRptPortfolioAnalysis.m_bm_form_rpt_portfolio_analysis.OnFormDeActivate();
+			Assert.Equal("Shell case", HelperPRA.Instance().GetCaseTitle());
+			Assert.Equal("Shell client", HelperPRA.Instance().GetClientName());
+			Assert.Equal("Shell author", HelperPRA.Instance().GetAuthorName());
+		}
 	}
 }
