@@ -69,8 +69,7 @@ namespace CyvaNo
 		static string m_log_file_name= null;
 		static WPAStartupExceptionHandler m_instance = null;
 		/// <summary>
-		/// Never written in the shown code after construction, so it reads UNDEFINED (1) only once
-		/// the constructor has run, otherwise the enum default WIN_MAIN (0).
+		/// The last stage SetStartupState recorded; UNDEFINED (1) from Create until the first stage.
 		/// </summary>
 		static START_UP_STATES m_start_up_states; // track last stage before crash
 		static private System.IO.StreamWriter m_stream_writer = null;
@@ -82,7 +81,7 @@ namespace CyvaNo
 
 		public static WPAStartupExceptionHandler Instance()
 		{
-			// Returns null unless m_instance has been assigned; the shown code never assigns it.
+			// Returns null until Create has run.
 			return m_instance;
 		}
          

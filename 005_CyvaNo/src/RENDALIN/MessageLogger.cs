@@ -23,8 +23,8 @@ namespace RENDALIN
 		}
 
 		/// <summary>
-		/// Either initializer replaces the singleton and delegate; logging before one of them runs
-		/// fails on null.
+		/// Either initializer replaces the singleton and delegate; a message logged before one of
+		/// them runs is not shown.
 		/// </summary>
 		public static void Init(UIPanel panel, RichTextBox output)
 		{
