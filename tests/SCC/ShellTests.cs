@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using AlnoBex;
 using CyvaNo;
 using Microsoft.Win32;
@@ -8,11 +10,9 @@ using Xunit;
 namespace Tests
 {
 	// The program started as Main starts it, from a test registry key that holds no licence, up
-	// to the main form; the form is not shown, so its licence check (which would open the
-	// licence dialog and close the program on Cancel) is not passed.
+	// to the main form; the form is not shown, so its licence check is not passed.
 	public class ShellFixture : IDisposable
 	{
-		public readonly FormMain Main;
 		public readonly string LogFile = Path.GetTempFileName();
 
 		public ShellFixture()
@@ -20,7 +20,7 @@ namespace Tests
 			Registry.LocalMachine.DeleteSubKeyTree(@"Software\AlnoBexTests\Shell", false);
 			WPAStartupExceptionHandler.Create(true, LogFile);
 			Program.StartUp(Registry.LocalMachine.CreateSubKey(@"Software\AlnoBexTests\Shell"), Path.GetDirectoryName(typeof(Document).Assembly.Location), new string[0]);
-			Main = new FormMain();
+			new FormMain();
 		}
 
 		public void Dispose()
@@ -51,6 +51,42 @@ namespace Tests
 			Assert.False(WPALicenseManager.QueryFeatureOKToUse(WPALicenseManager.WPA_LICENSE_FEATURES_MAPPING.CUSTOM_REPORTS));
 		}
 
+		// Licence check: shown without a licence, the main form opens the licence dialog, and
+		// Cancel there and in the message that follows closes it.
+		[Fact]
+		public void WithoutALicenceCancelClosesTheMainForm()
+		{
+			FormMain main = new FormMain();
+			List<string> cancelled = new List<string>();
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						cancelled.Add(form.GetType().Name);
+						form.DialogResult = DialogResult.Cancel;
+						break;
+					}
+				}
+			};
+			timer.Start();
+			try
+			{
+				main.Show();
+			}
+			finally
+			{
+				timer.Stop();
+				new FormMain();
+			}
+			Assert.True(main.IsDisposed);
+			Assert.Equal("FormWPALicensing", cancelled[0]);
+			Assert.Equal(2, cancelled.Count);
+		}
+
 		// Navigation: Next and Back pass over a step whose button is disabled.
 		[Fact]
 		public void NextAndBackSkipADisabledStep()
@@ -76,7 +112,7 @@ namespace Tests
 		[Fact]
 		public void WithoutALicenceTheCustomReportStepStaysClosed()
 		{
-			m_shell.Main.UpdateForLicenseInformation();
+			FormMain.Instance().UpdateForLicenseInformation();
 			FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CUSTOM_REPORT_CONFIG);
 			Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN, FormFlowControlManager.Instance().GetCurrentForm());
 		}
@@ -91,8 +127,8 @@ namespace Tests
 			{
 				Assert.False(DocumentManager.DoOnFileSaveClick());
 				Assert.True(DocumentManager.DoOnFileSaveAsClick(file));
-				m_shell.Main.UpdateTitleBar();
-				Assert.Contains("ShellTestsCase.xml", m_shell.Main.Text);
+				FormMain.Instance().UpdateTitleBar();
+				Assert.Contains("ShellTestsCase.xml", FormMain.Instance().Text);
 				Assert.Equal(file, RENDALIN.FileHistory.GetRecentFile(1, true));
 
 				DocumentManager.DoOnFileOpenClick(file);

@@ -231,13 +231,25 @@ namespace CyvaNo
 			Controls.Add(m_pnl_status);
 			Controls.Add(m_statusBar);
 			m_pnl_main.BringToFront();
-			Menu = mainMenu1;
 			Name = "FormMain";
 			StartPosition = FormStartPosition.CenterScreen;
 			Text = "AlnoBex";
 			Load += new EventHandler(Form1_Load);
 			Closing += new System.ComponentModel.CancelEventHandler(OnFormClosing);
 			ResumeLayout(false);
+		}
+
+		/// <summary>
+		/// The menu is attached once the form has loaded: a form that the licence check closed
+		/// while loading has no window left to attach it to.
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			if (!IsDisposed)
+			{
+				Menu = mainMenu1;
+			}
 		}
 
 		private void AddButtonBarGroup(string text, string[] item_texts, FormFlowControlManager.FLOW_CONTROL_MANAGER[] forms)
