@@ -11,7 +11,9 @@ namespace AlnoBex
 	/// </summary>
 	public class FormUpdateTimeSeries : System.Windows.Forms.Form
 	{
-		private const string DEFAULT_ADDRESS = "http://www.timeseries-downloads.example/timeseries/V1.10/tsdocument-cache.xml";
+		// The vendor's download address is not part of the source: the user enters the location
+		// of the new file (an address or a file path).
+		private const string DEFAULT_ADDRESS = "";
 
 		private System.Windows.Forms.Label m_lbl_current;
 		private System.Windows.Forms.Label m_lbl_current_version;
