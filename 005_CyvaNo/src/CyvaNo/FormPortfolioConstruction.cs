@@ -499,7 +499,7 @@ namespace CyvaNo
 		}
 
 		// this class is provided to scope the events
-		public class BaseModuleFormPortfolioConstruction: WPAReports.BaseModuleControl
+		public class BaseModuleFormPortfolioConstruction: BaseModuleControl
 		{
 			public FormPortfolioConstruction m_form_portfolio_construction;
 			
