@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace AlnoBex
 {
-	public class FormTickerLookup :	System.Windows.Forms.Form
+	public partial class FormTickerLookup :	System.Windows.Forms.Form
 	{
 		public TickerNameResolver	tickerResolver = new TickerNameResolver();
 

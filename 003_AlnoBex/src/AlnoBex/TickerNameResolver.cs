@@ -11,7 +11,7 @@ internal interface IUpdateable
 
 namespace AlnoBex
 {
-    public class TickerNameResolver
+    public partial class TickerNameResolver
     {
 
         public DataTable lookupTable;
