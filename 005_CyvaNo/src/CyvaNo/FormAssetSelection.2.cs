@@ -79,6 +79,8 @@ namespace CyvaNo
 			this.m_pnl_top_filter.Dock = System.Windows.Forms.DockStyle.Top;
 			this.m_pnl_top_filter.Height = 64;
 			this.m_pnl_top_filter.InnerContainer = this.m_pnl_top_filterContainer;
+			this.m_cmb_data_frequency.Items.AddRange(Enum.GetNames(typeof(TIME_SERIES_DATA_FREQUENCY)));
+			this.m_cmb_data_frequency.SelectedIndex = (int)TIME_SERIES_DATA_FREQUENCY.Monthly;
 			System.Windows.Forms.ComboBox[] filters = new System.Windows.Forms.ComboBox[] {
 				this.m_cmb_data_frequency, this.m_cmb_asset_class, this.m_cmb_country, this.m_cmb_currency,
 				this.m_cmb_country_block, this.m_cmb_currency_block};
@@ -189,8 +191,6 @@ namespace CyvaNo
 		private void CustomInit()
 		{
 			m_bm_form_asset_selection = new BaseModuleFormAssetSelection(this);
-			m_cmb_data_frequency.Items.AddRange(Enum.GetNames(typeof(TIME_SERIES_DATA_FREQUENCY)));
-			m_cmb_data_frequency.SelectedIndex = (int)TIME_SERIES_DATA_FREQUENCY.Monthly;
 			UpdateLicenseInformation();
 		}
 
