@@ -122,6 +122,7 @@ namespace Tests
 		{
 			SelectTwoAssets();
 			BinaryDocumentMirror.Instance().SetTaxAnalysisRowStruct(new BinaryDocumentMirror.TaxAnalysisRowStruct());
+			Assert.True(HelperTaxes.Instance().LoadTaxVectorsFromDocument());
 			// Qualified dividends 15%, capital gains 20% (the defaults); state 5%.
 			SetTaxVector(HelperTaxes.FEDERAL_RATE, 0.35, 0.30);
 			SetTaxVector(HelperTaxes.STATE_RATE, 0.05, 0.05);

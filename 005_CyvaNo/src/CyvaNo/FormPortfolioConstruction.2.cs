@@ -208,8 +208,10 @@ namespace CyvaNo
 		protected unsafe void RepopulateForm()
 		{
 			m_loading_form = true;
-			// The currency handler does not look at m_loading_form, so it is detached meanwhile.
+			// The currency and real-returns handlers do not look at m_loading_form, so they are
+			// detached meanwhile.
 			m_cbx_base_currency.SelectedIndexChanged -= new System.EventHandler(this.OnSelectedBaseCurrencyChange);
+			m_ckb_nominal_real.CheckedChanged -= new System.EventHandler(this.OnRealReturnsChanged);
 
 			int num_instruments = DocumentNavigation.GetNumInstruments();
 			double[] current = GetMirrorVector(COLUMNS.CURRENT, num_instruments);
@@ -263,6 +265,7 @@ namespace CyvaNo
 			m_edt_portfolio3Name.Text = HelperPortfolioConstruction.Instance().GetCustomPortfolioName(3);
 			UpdateGUIPortfolioNames();
 
+			m_ckb_nominal_real.CheckedChanged += new System.EventHandler(this.OnRealReturnsChanged);
 			m_cbx_base_currency.SelectedIndexChanged += new System.EventHandler(this.OnSelectedBaseCurrencyChange);
 			m_loading_form = false;
 		}

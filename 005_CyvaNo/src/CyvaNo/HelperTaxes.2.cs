@@ -19,6 +19,9 @@ namespace CyvaNo
 		public const string CALCULATED_EFFECTIVE_TAX_RATE = "m_calculated_effective_tax_rate";
 		public const string USER_EFFECTIVE_TAX_RATE = "m_user_effective_tax_rate";
 
+		// The ids of the instruments the vectors were loaded for, in the same order.
+		public const string INSTRUMENT_ID = "m_instrument_id";
+
 		private static readonly string[] m_tax_vector_columns = {
 			FEDERAL_RATE, STATE_RATE, ORDINARY_INCOME, QUALIFIED_DIVIDENDS, CAPITAL_GAINS,
 			UNREALIZED_GAINS, CALCULATED_EFFECTIVE_TAX_RATE, USER_EFFECTIVE_TAX_RATE };
@@ -44,23 +47,25 @@ namespace CyvaNo
 			{
 				return false;
 			}
-			int num_instruments = DocumentNavigation.GetNumInstruments();
+			ArrayList ids = GetCurrentInstrumentIds();
 			foreach(string column in m_tax_vector_columns)
 			{
 				ArrayList values = new ArrayList();
-				for(int i = 0; i < num_instruments; i++)
+				foreach(string asset_id in ids)
 				{
-					DataRow row = GetInstrumentTaxRow(taxes, HelperPortfolioConstruction.Instance().GetAssetIdByDisplayOrder(i + 1));
+					DataRow row = GetInstrumentTaxRow(taxes, asset_id);
 					values.Add((row == null) ? DBNull.Value : row[column]);
 				}
 				BinaryDocumentMirror.Instance().SetTaxVector(column, values);
 			}
+			BinaryDocumentMirror.Instance().SetTaxVector(INSTRUMENT_ID, ids);
 			return true;
 		}
 
 		/// <summary>
-		/// Writes the mirror's vectors to one InstrumentTax row per instrument, adding the rows
-		/// that are missing. A vector shorter than the instrument list leaves the rest alone.
+		/// Writes the mirror's vectors to one InstrumentTax row per instrument they were loaded
+		/// for (without such a list, the instruments in display order), adding the rows that are
+		/// missing. A vector shorter than the list leaves the rest alone.
 		/// </summary>
 		public bool SaveTaxVectorsToDocument()
 		{
@@ -69,10 +74,14 @@ namespace CyvaNo
 			{
 				return false;
 			}
-			int num_instruments = DocumentNavigation.GetNumInstruments();
-			for(int i = 0; i < num_instruments; i++)
+			ArrayList ids = BinaryDocumentMirror.Instance().GetTaxVector(INSTRUMENT_ID);
+			if(ids == null)
 			{
-				string asset_id = HelperPortfolioConstruction.Instance().GetAssetIdByDisplayOrder(i + 1);
+				ids = GetCurrentInstrumentIds();
+			}
+			for(int i = 0; i < ids.Count; i++)
+			{
+				string asset_id = ids[i] as string;
 				if(asset_id == null)
 				{
 					continue;
@@ -146,6 +155,17 @@ namespace CyvaNo
 			}
 			BinaryDocumentMirror.Instance().SetTaxVector(CALCULATED_EFFECTIVE_TAX_RATE, effective);
 			return true;
+		}
+
+		private static ArrayList GetCurrentInstrumentIds()
+		{
+			ArrayList ids = new ArrayList();
+			int num_instruments = DocumentNavigation.GetNumInstruments();
+			for(int i = 0; i < num_instruments; i++)
+			{
+				ids.Add(HelperPortfolioConstruction.Instance().GetAssetIdByDisplayOrder(i + 1));
+			}
+			return ids;
 		}
 
 		private static double GetTaxVectorValue(string column, int index)
