@@ -560,7 +560,7 @@ namespace AlnoBex
 			// from this form.
 			switch(rpt.GetWPATemplateReportType())
 			{
-				case WPAReports.WPAReportsBaseClass.WPATemplateReportType.WPATemplateReportEffectiveTaxRates:
+				case WPAReports.WPAReportsBaseClass.WPATemplateReportType.EFFECTIVE_TAX_RATES:
 				{
 					rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(OnEffectiveTaxRatesDataInitializeHandler));
 					rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(OnEffectiveTaxRatesReportStartHandler));
