@@ -13,6 +13,9 @@ namespace CyvaNo
 {
 	public unsafe partial class FormAssetLevelRiskAnalysis
 	{
+		private ResultStruct* m_results_block = null;
+		private mwArray* m_weights_block = null;
+
 		// The document's portfolio slots, as BinaryDocumentMirror.GetPortfolioName numbers them.
 		public enum PORTFOLIO
 		{
@@ -43,6 +46,8 @@ namespace CyvaNo
 
 		private void InitializeComponent()
 		{
+			// CustomInit clears this; until then no handler writes back or repopulates.
+			this.m_loading_from_document = true;
 			this.components = new System.ComponentModel.Container();
 			this.m_tip_asset_risk_analysis = new ToolTip(this.components);
 			this.m_dts_results = new DataSet("Results");
@@ -158,11 +163,13 @@ namespace CyvaNo
 			this.m_grd_results_summary.Height = 100;
 			this.m_grd_results_summary.DataSource = m_dts_results;
 			this.m_grd_results_summary.DataMember = m_tbl_quick_summary.TableName;
+			AddColumns(this.m_grd_results_summary, m_tbl_quick_summary, "", "Absolute", "Relative (B1)", "Relative (B2)");
 			this.m_grd_results_summary.ContextMenu = m_ctx_results_summary;
 			this.m_grd_results = new GridEX();
 			this.m_grd_results.Dock = DockStyle.Fill;
 			this.m_grd_results.DataSource = m_dts_results;
 			this.m_grd_results.DataMember = m_tbl_results.TableName;
+			AddColumns(this.m_grd_results, m_tbl_results, "Name", "Result", "Weight", "Component");
 			this.m_grd_results.ContextMenu = m_ctx_results;
 			this.m_xcd_asset_risk_analysis = new Xceed.Chart.ChartControl();
 			this.m_xcd_asset_risk_analysis.Dock = DockStyle.Right;
@@ -185,6 +192,21 @@ namespace CyvaNo
 			rdb.Tag = tag.ToString();
 			rdb.Bounds = new Rectangle(8, top, 200, 20);
 			return rdb;
+		}
+
+		// The grid's columns, one per table column in order, so RootTable.Columns follows the
+		// column enum from the start.
+		private static void AddColumns(GridEX grid, DataTable table, params string[] captions)
+		{
+			grid.AutoGenerateColumns = false;
+			for (int i = 0; i < table.Columns.Count; i++)
+			{
+				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+				column.Name = table.Columns[i].ColumnName;
+				column.DataPropertyName = table.Columns[i].ColumnName;
+				column.HeaderText = captions[i];
+				grid.Columns.Add(column);
+			}
 		}
 
 		private static Label NewLabel(string text, int left, int top)
@@ -263,8 +285,9 @@ namespace CyvaNo
 			HelperAssetLevelRiskAnalysis helper = HelperAssetLevelRiskAnalysis.Instance();
 			bool old = m_loading_from_document;
 			m_loading_from_document = true;
-			SelectPortfolioUnderAnalysis(helper.GetSelectedPortfolio());
+			// The track bar checks the alternative portfolio when it moves, so the selection comes after it.
 			SelectOptimalPortfolioDisplayOrder(helper.GetOptimalPortfolioDisplayOrder());
+			SelectPortfolioUnderAnalysis(helper.GetSelectedPortfolio());
 			SelectRiskAnalysisPortfolios(type);
 			m_nmr_time_horizon.Value = Clamp(m_nmr_time_horizon, helper.GetTimeHorizonFromDocument());
 			m_nmr_portfolio_value.Value = Clamp(m_nmr_portfolio_value, helper.GetPortfolioValueFromDocument());
@@ -274,25 +297,22 @@ namespace CyvaNo
 
 			m_tbl_results.Rows.Clear();
 			m_tbl_quick_summary.Rows.Clear();
-			if (m_results == null)
+			// Activation clears the result and weight pointers; they point again at the blocks kept
+			// here for the form's lifetime.
+			if (m_results_block == null)
 			{
-				m_results = (ResultStruct*)Marshal.AllocHGlobal(sizeof(ResultStruct));
-				m_results->var_sensitivity = NewArray();
-				m_results->risk_budget = NewArray();
-				m_results->risk_budget_attribution = NewArray();
-				m_results->specific_risk_budget = NewArray();
-				m_results->portfolio = Double.NaN;
-			}
-			if (m_weights == null)
-			{
-				m_weights = mwCommon.CreatePointer();
-			}
-			if (m_inputs == null)
-			{
+				m_results_block = (ResultStruct*)Marshal.AllocHGlobal(sizeof(ResultStruct));
+				m_results_block->var_sensitivity = NewArray();
+				m_results_block->risk_budget = NewArray();
+				m_results_block->risk_budget_attribution = NewArray();
+				m_results_block->specific_risk_budget = NewArray();
+				m_weights_block = mwCommon.CreatePointer();
 				m_inputs = (HelperAssetLevelRiskAnalysis.CommonAssetLevelRiskInputs*)Marshal.AllocHGlobal(sizeof(HelperAssetLevelRiskAnalysis.CommonAssetLevelRiskInputs));
 				*m_inputs = new HelperAssetLevelRiskAnalysis.CommonAssetLevelRiskInputs();
 				m_portfolio_inputs = (HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs*)Marshal.AllocHGlobal(sizeof(HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs));
 			}
+			m_results = m_results_block;
+			m_weights = m_weights_block;
 			if (type == ASSET_LEVEL_RISK_ANALYSIS_TYPE.None || !helper.GetSelectedPortfolioAsMatrix(m_weights))
 			{
 				return;
@@ -347,6 +367,23 @@ namespace CyvaNo
 			m_tbl_results.Rows[portfolio_row][(int)RESULT_COLUMNS.RC_NAME] = "Portfolio";
 			m_tbl_results.Rows[portfolio_row][(int)RESULT_COLUMNS.RC_RESULT] = Double.IsNaN(m_results->portfolio) ? (object)DBNull.Value : m_results->portfolio;
 			PopulateQuickSummary();
+			PopulateChart(n);
+		}
+
+		// A bar per asset of the result column.
+		private void PopulateChart(int n)
+		{
+			Xceed.Chart.Core.Chart chart = m_xcd_asset_risk_analysis.Charts.GetAt(0);
+			Xceed.Chart.Core.BarSeries bars = new Xceed.Chart.Core.BarSeries();
+			chart.Series.Clear();
+			for (int i = 0; i < n; i++)
+			{
+				object value = m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_RESULT];
+				bars.Add((value == DBNull.Value) ? 0.0 : (double)value);
+				bars.Labels.Add(m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_NAME]);
+			}
+			chart.Series.Add(bars);
+			m_xcd_asset_risk_analysis.Invalidate();
 		}
 
 		// Return and risk of the portfolio, and over benchmarks 1 and 2 (relative figures).
@@ -365,6 +402,12 @@ namespace CyvaNo
 			{
 				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RETURN][(int)QUICK_SUMMARY_COLUMNS.QS_REL] = m_portfolio_inputs->relative_return;
 				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RISK][(int)QUICK_SUMMARY_COLUMNS.QS_REL] = m_portfolio_inputs->relative_risk;
+			}
+			double[] b2 = HelperPortfolioLevelRiskAnalysis.RelativeReturnAndRisk(m_weights, 2);
+			if (b2 != null)
+			{
+				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RETURN][(int)QUICK_SUMMARY_COLUMNS.QS_REL2] = b2[0];
+				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RISK][(int)QUICK_SUMMARY_COLUMNS.QS_REL2] = b2[1];
 			}
 		}
 

@@ -12,8 +12,13 @@ namespace CyvaNo
 {
 	public partial class FormPortfolioLevelRiskAnalysis
 	{
+		private IntPtr m_result_blocks = IntPtr.Zero;
+		unsafe private mwArray* m_weights_block;
+
 		private void InitializeComponent()
 		{
+			// CustomInit clears this; until then no handler writes back or repopulates.
+			this.m_loading_from_document = true;
 			this.components = new System.ComponentModel.Container();
 			this.m_tip_portfolio_risk_analysis = new ToolTip(this.components);
 			this.m_dts_results_summary = new DataSet("ResultsSummary");
@@ -144,11 +149,13 @@ namespace CyvaNo
 			this.m_grd_results_summary.Height = 90;
 			this.m_grd_results_summary.DataSource = m_dts_results_summary;
 			this.m_grd_results_summary.DataMember = m_tbl_results_summary.TableName;
+			AddColumns(this.m_grd_results_summary, m_tbl_results_summary, "", "Absolute", "Relative", "Joint", "Single");
 			this.m_grd_results_summary.ContextMenu = m_ctx_results_summary;
 			this.m_grd_attributes = new GridEX();
 			this.m_grd_attributes.Dock = DockStyle.Fill;
 			this.m_grd_attributes.DataSource = m_dts_results_summary;
 			this.m_grd_attributes.DataMember = m_tbl_allocations.TableName;
+			AddColumns(this.m_grd_attributes, m_tbl_allocations, "Name", "Allocation");
 			this.m_grd_attributes.ContextMenu = m_ctx_allocation_grid;
 			Panel grids = new Panel();
 			grids.Dock = DockStyle.Left;
@@ -156,6 +163,9 @@ namespace CyvaNo
 			grids.Controls.AddRange(new Control[] { m_grd_attributes, m_grd_results_summary });
 			this.m_xcd_portfolio_risk_analysis = new Xceed.Chart.ChartControl();
 			this.m_xcd_portfolio_risk_analysis.Charts.Add(new Xceed.Chart.Core.Chart());
+			Xceed.Chart.Core.Chart mesh_chart = this.m_xcd_portfolio_risk_analysis.Charts.GetAt(0);
+			mesh_chart.Axes.GetAxis(Xceed.Chart.Core.StandardAxis.PrimaryX).ConstLines.Add(new Xceed.Chart.Core.AxisConstLine());
+			mesh_chart.Axes.GetAxis(Xceed.Chart.Core.StandardAxis.Depth).ConstLines.Add(new Xceed.Chart.Core.AxisConstLine());
 			this.m_xcd_portfolio_risk_analysis.ContextMenu = m_ctx_xceed;
 			this.m_xcd_portfolio_risk_analysis.Dock = DockStyle.Fill;
 			this.panel6.Controls.AddRange(new Control[] { m_xcd_portfolio_risk_analysis, grids });
@@ -175,6 +185,21 @@ namespace CyvaNo
 			return rdb;
 		}
 
+		// The grid's columns, one per table column in order, so RootTable.Columns follows the
+		// column enum from the start.
+		private static void AddColumns(GridEX grid, DataTable table, params string[] captions)
+		{
+			grid.AutoGenerateColumns = false;
+			for (int i = 0; i < table.Columns.Count; i++)
+			{
+				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+				column.Name = table.Columns[i].ColumnName;
+				column.DataPropertyName = table.Columns[i].ColumnName;
+				column.HeaderText = captions[i];
+				grid.Columns.Add(column);
+			}
+		}
+
 		private static Label NewLabel(string text, int left, int top)
 		{
 			Label lbl = new Label();
@@ -191,8 +216,8 @@ namespace CyvaNo
 			nmr.Maximum = max;
 			nmr.DecimalPlaces = decimals;
 			nmr.Increment = increment;
-			nmr.ValueChanged += new EventHandler(this.OnLeaveRiskParamsChange);
-			nmr.Leave += new EventHandler(this.OnRiskParamsChange);
+			nmr.ValueChanged += new EventHandler(this.OnRiskParamsChange);
+			nmr.Leave += new EventHandler(this.OnLeaveRiskParamsChange);
 			return nmr;
 		}
 
@@ -225,8 +250,9 @@ namespace CyvaNo
 			HelperPortfolioLevelRiskAnalysis helper = HelperPortfolioLevelRiskAnalysis.Instance();
 			bool old = m_loading_from_document;
 			m_loading_from_document = true;
-			SelectPortfolioUnderAnalysis(helper.GetSelectedPortfolio());
+			// The track bar checks the alternative portfolio when it moves, so the selection comes after it.
 			SelectOptimalPortfolioDisplayOrder(helper.GetOptimalPortfolioDisplayOrder());
+			SelectPortfolioUnderAnalysis(helper.GetSelectedPortfolio());
 			SelectDisplayForEfficentPortfolios(type);
 			m_nmr_time_horizon.Value = Clamp(m_nmr_time_horizon, helper.GetTimeHorizonFromDocument());
 			m_nmr_portfolio_value.Value = Clamp(m_nmr_portfolio_value, helper.GetPortfolioValueFromDocument());
@@ -238,17 +264,18 @@ namespace CyvaNo
 
 			m_tbl_results_summary.Rows.Clear();
 			m_tbl_allocations.Rows.Clear();
-			if (m_weights == null)
+			// Activation clears the result and weight pointers; they point again at the blocks kept
+			// here for the form's lifetime.
+			if (m_result_blocks == IntPtr.Zero)
 			{
-				m_weights = mwCommon.CreatePointer();
+				m_result_blocks = Marshal.AllocHGlobal(sizeof(HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs) + sizeof(VaRResults) + sizeof(POLResults) + sizeof(JPOLResults));
+				m_weights_block = mwCommon.CreatePointer();
 			}
-			if (m_inputs == null)
-			{
-				m_inputs = (HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs*)Marshal.AllocHGlobal(sizeof(HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs));
-				m_var_results = (VaRResults*)Marshal.AllocHGlobal(sizeof(VaRResults));
-				m_pol_results = (POLResults*)Marshal.AllocHGlobal(sizeof(POLResults));
-				m_jpol_results = (JPOLResults*)Marshal.AllocHGlobal(sizeof(JPOLResults));
-			}
+			m_inputs = (HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs*)m_result_blocks;
+			m_var_results = (VaRResults*)(m_inputs + 1);
+			m_pol_results = (POLResults*)(m_var_results + 1);
+			m_jpol_results = (JPOLResults*)(m_pol_results + 1);
+			m_weights = m_weights_block;
 			if (type == PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE.None || !helper.GetSelectedPortfolioAsMatrix(m_weights))
 			{
 				return;
@@ -295,10 +322,86 @@ namespace CyvaNo
 			PopulateDataColumn(m_tbl_results_summary, (int)RESULTS_SUMMARY_COLS.RSC_ABSOLUTE, (int)RESULTS_SUMMARY_ROWS.RSR_WITHIN_HORIZON, within[0]);
 			PopulateDataColumn(m_tbl_results_summary, (int)RESULTS_SUMMARY_COLS.RSC_RELATIVE, (int)RESULTS_SUMMARY_ROWS.RSR_WITHIN_HORIZON, within[1]);
 			PopulateAllocations();
+			PopulateChart(type);
+		}
+
+		/// <summary>
+		/// VaR and POL: the absolute and relative figure against the horizon, in tenths of the
+		/// chosen horizon up to twice it (second chart). JPOL: the joint probability over loss
+		/// thresholds from 0 to twice the chosen ones (first chart; the mesh is kept in m_jpol_mesh
+		/// by m_mesh_index_x and m_mesh_index_z), with the planes the JPOL bar selects. The chart
+		/// shows the analytic figures.
+		/// </summary>
+		unsafe private void PopulateChart(PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE type)
+		{
+			const int points = 15;
+			HelperPortfolioLevelRiskAnalysis helper = HelperPortfolioLevelRiskAnalysis.Instance();
+			Xceed.Chart.Core.Chart mesh = m_xcd_portfolio_risk_analysis.Charts.GetAt(0);
+			Xceed.Chart.Core.Chart lines = m_xcd_portfolio_risk_analysis.Charts.GetAt(1);
+			mesh.Series.Clear();
+			lines.Series.Clear();
+			mesh.Visible = (type == PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE.JPOL);
+			lines.Visible = !mesh.Visible;
+			if (type == PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE.JPOL)
+			{
+				double[] values = new double[points * points];
+				double[] xs = new double[points];
+				double[] zs = new double[points];
+				Xceed.Chart.Core.PointSeries series = new Xceed.Chart.Core.PointSeries();
+				for (int i = 0; i < points; i++)
+				{
+					xs[i] = 2.0 * m_abs_loss * i / (points - 1);
+					zs[i] = 2.0 * m_rel_loss * i / (points - 1);
+				}
+				for (int i = 0; i < points; i++)
+				{
+					for (int j = 0; j < points; j++)
+					{
+						double p;
+						helper.CalculateJPOL(&p, m_weights, m_inputs, xs[i], zs[j]);
+						values[i + j * points] = p;
+						series.AddPoint(p, xs[i], zs[j], "");
+					}
+				}
+				HelperPortfolioLevelRiskAnalysis.WriteVector(m_jpol_mesh, values);
+				HelperPortfolioLevelRiskAnalysis.WriteVector(m_mesh_index_x, xs);
+				HelperPortfolioLevelRiskAnalysis.WriteVector(m_mesh_index_z, zs);
+				x_limit = points;
+				z_limit = points;
+				mesh.Series.Add(series);
+				int plane = (m_bbr_jpol_control.SelectedItem == null) ? 0 : m_bbr_jpol_control.SelectedItem.Index;
+				UpdateConstantPlanesOnJPOLChart(mesh, m_abs_loss, m_rel_loss, plane != 2, plane != 1);
+			}
+			else
+			{
+				HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs at = *m_inputs;
+				Xceed.Chart.Core.LineSeries abs = new Xceed.Chart.Core.LineSeries();
+				Xceed.Chart.Core.LineSeries rel = new Xceed.Chart.Core.LineSeries();
+				for (int k = 1; k <= 20; k++)
+				{
+					double a, r;
+					at.horizon = m_inputs->horizon * k / 10.0;
+					if (type == PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE.VAR)
+					{
+						helper.CalculateAbsVAR(&a, &at, at.horizon);
+						helper.CalculateRelVAR(&r, &at, at.horizon);
+					}
+					else
+					{
+						helper.CalculateAbsPOL(&a, &at, m_abs_loss);
+						helper.CalculateRelPOL(&r, &at, m_rel_loss);
+					}
+					abs.AddXY(at.horizon, a);
+					rel.AddXY(at.horizon, r);
+				}
+				lines.Series.Add(abs);
+				lines.Series.Add(rel);
+			}
+			m_xcd_portfolio_risk_analysis.Invalidate();
 		}
 
 		// The weights by instrument, a blank line, then the return and risk of the portfolio and
-		// over each benchmark (ALLOCATION_CONFIG rows).
+		// over each benchmark (ALLOCATION_CONFIG rows), and a blank line.
 		unsafe private void PopulateAllocations()
 		{
 			double[] w = HelperPortfolioLevelRiskAnalysis.ReadVector(m_weights);
@@ -314,8 +417,10 @@ namespace CyvaNo
 				PopulateDataColumn(m_tbl_allocations, (int)ALLOCATION_COLUMNS.ALLOCATION, i, w[i]);
 			}
 			int first = n + (int)ALLOCATION_CONFIG.ALLOC_NUM_BLANK_LINES - 1;
-			string[] titles = { "Absolute return", "Absolute risk", "Relative return", "Relative risk" };
-			double[] values = { m_inputs->portfolio_return, m_inputs->portfolio_risk, m_inputs->relative_return, m_inputs->relative_risk };
+			double[] b2 = HelperPortfolioLevelRiskAnalysis.RelativeReturnAndRisk(m_weights, 2);
+			string[] titles = { "Absolute return", "Absolute risk", "Relative return (benchmark 1)", "Relative risk (benchmark 1)", "Relative return (benchmark 2)", "Relative risk (benchmark 2)" };
+			double[] values = { m_inputs->portfolio_return, m_inputs->portfolio_risk, m_inputs->relative_return, m_inputs->relative_risk,
+				(b2 == null) ? Double.NaN : b2[0], (b2 == null) ? Double.NaN : b2[1] };
 			for (int k = 0; k < titles.Length; k++)
 			{
 				m_tbl_allocations.Rows[first + (int)ALLOCATION_CONFIG.ALLOC_ABS_RETURN + k][(int)ALLOCATION_COLUMNS.NAME] = titles[k];

@@ -242,9 +242,8 @@ namespace CyvaNo
 				order[k] = k;
 			double[] keys = figure.ToArray();
 			Array.Sort(keys, order);
-			int centre = (int)Math.Round(inputs->threshold * (order.Length - 1));
-			int half = Math.Max(1, order.Length / 200);
-			int from = Math.Max(0, centre - half), to = Math.Min(order.Length - 1, centre + half);
+			int from, to;
+			TailWindow(order.Length, inputs->threshold, out from, out to);
 			double[] c = new double[n];
 			for (int r = from; r <= to; r++)
 			{
@@ -275,13 +274,31 @@ namespace CyvaNo
 			return (ok && ends.Count > 0) ? ends.ToArray() : null;
 		}
 
+		// The sample VaR as the mean of the portfolio returns next to the alpha quantile (the same
+		// paths' window as the sample budgets), which keeps the difference quotient steady.
 		unsafe static double SampleVaR(double[][] ends, Vector<double> w, CommonAssetLevelRiskInputs* inputs)
 		{
 			double[] port = new double[ends.Length];
 			for (int k = 0; k < ends.Length; k++)
 				for (int i = 0; i < w.Count; i++)
 					port[k] += w[i] * ends[k][i];
-			return -inputs->portfolio_value * HelperPortfolioLevelRiskAnalysis.Quantile(port, inputs->threshold);
+			Array.Sort(port);
+			int from, to;
+			TailWindow(port.Length, inputs->threshold, out from, out to);
+			double sum = 0.0;
+			for (int r = from; r <= to; r++)
+				sum += port[r];
+			return -inputs->portfolio_value * sum / (to - from + 1);
+		}
+
+		// The ranks next to the alpha quantile of n sorted paths: half a percent of the paths on
+		// each side, at least one.
+		static void TailWindow(int n, double alpha, out int from, out int to)
+		{
+			int centre = (int)Math.Round(alpha * (n - 1));
+			int half = Math.Max(1, n / 200);
+			from = Math.Max(0, centre - half);
+			to = Math.Min(n - 1, centre + half);
 		}
 
 		#endregion

@@ -105,6 +105,20 @@ namespace CyvaNo
 			return true;
 		}
 
+		// Return and risk of w - b for benchmark 1 or 2 from the active estimates; null when
+		// something is missing.
+		unsafe internal static double[] RelativeReturnAndRisk(mwArray* weights, int benchmark)
+		{
+			double[] w = ReadVector(weights);
+			double[] b = ReadMirrorVector(benchmark == 1 ? 4 : 5);
+			double[] mu = ReadMirrorVector(0);
+			Matrix<double> cov = GetCovariance(RISK_ESTIMATION_TYPES.None);
+			if (w == null || b == null || mu == null || cov == null || b.Length != w.Length || mu.Length != w.Length || cov.RowCount != w.Length)
+				return null;
+			Vector<double> av = Vector<double>.Build.DenseOfArray(w) - Vector<double>.Build.DenseOfArray(b);
+			return new double[] { av * Vector<double>.Build.DenseOfArray(mu), Math.Sqrt(av * cov * av) };
+		}
+
 		#region Analytic measures
 
 		unsafe public Boolean CalculateAbsVAR(Double* output, CommonPortfolioLevelRiskInputs* inputs, Double horizon)
@@ -464,7 +478,7 @@ namespace CyvaNo
 		#region Matrices
 
 		// A matrix of the mirror: 0 active returns, 1 active risks, 2 active correlation,
-		// 3 historical returns, 4 benchmark 1 weights; null when it is empty.
+		// 3 historical returns, 4 and 5 benchmark 1 and 2 weights; null when it is empty.
 		unsafe internal static Matrix<double> ReadMirrorMatrix(int which)
 		{
 			mwArray* m = mwCommon.CreatePointer();
@@ -475,7 +489,8 @@ namespace CyvaNo
 				case 1: mirror.GetActiveRiskMatrix(m); break;
 				case 2: mirror.GetActiveCorrelationMatrix(m); break;
 				case 3: mirror.GetReturnsMatrix(m); break;
-				default: mirror.GetActiveBenchmark1WeightsMatrix(m); break;
+				case 4: mirror.GetActiveBenchmark1WeightsMatrix(m); break;
+				default: mirror.GetActiveBenchmark2WeightsMatrix(m); break;
 			}
 			Matrix<double> x = ReadMatrix(m);
 			Library.NativeMethods.ref_count_obj_release(m->m_pr);
