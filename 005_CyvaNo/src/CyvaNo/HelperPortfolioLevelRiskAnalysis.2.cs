@@ -342,8 +342,9 @@ namespace CyvaNo
 		/// Draws the paths of the simulation method in the document, the number of paths in the
 		/// document, from SIMULATION_SEED. Monte Carlo: steps of h/n years (n the data periods in
 		/// the horizon, at most MAX_MC_STEPS) with normal asset returns of mean mu*dt and
-		/// covariance S*dt. Bootstrap: one historical period per step (rows of series, drawn with
-		/// replacement). Returns false when the inputs for the method are missing.
+		/// covariance S*dt; the within-horizon figures watch the path at the step ends. Bootstrap:
+		/// one historical period per step (rows of series, drawn with replacement). Returns false
+		/// when the inputs for the method are missing.
 		/// </summary>
 		internal static bool SimulatePaths(double[] mu, Matrix<double> cov, Matrix<double> series, double horizon, double frequency, int n, PathHandler handler)
 		{
@@ -375,7 +376,11 @@ namespace CyvaNo
 					return false;
 				int n_steps = Math.Min(periods, MAX_MC_STEPS);
 				double dt = horizon / n_steps;
-				Matrix<double> chol = (cov * dt).Cholesky().Factor;
+				// A square root of the covariance from its eigenvalues, so that a riskless asset or
+				// perfectly correlated ones (a singular covariance) can be drawn too.
+				MathNet.Numerics.LinearAlgebra.Factorization.Evd<double> evd = (cov * dt).Evd(Symmetricity.Symmetric);
+				double[] roots = evd.EigenValues.Select(v => Math.Sqrt(Math.Max(v.Real, 0.0))).ToArray();
+				Matrix<double> root = evd.EigenVectors * Matrix<double>.Build.DenseOfDiagonalArray(roots);
 				Normal normal = new Normal(0.0, 1.0, rng);
 				double[,] steps = new double[n_steps, n];
 				double[] z = new double[n];
@@ -388,8 +393,8 @@ namespace CyvaNo
 						for (int i = 0; i < n; i++)
 						{
 							double s = mu[i] * dt;
-							for (int j = 0; j <= i; j++)
-								s += chol[i, j] * z[j];
+							for (int j = 0; j < n; j++)
+								s += root[i, j] * z[j];
 							steps[t, i] = s;
 						}
 					}
