@@ -260,47 +260,51 @@ namespace CyvaNo
 			return total / blocks;
 		}
 
+		private double Utility(double R, out double dU)
+		{
+			return EvaluateUtility(m_utility_type, m_gamma1, m_gamma2, m_theta, m_A, m_B, m_lambda1, m_lambda2, R, out dU);
+		}
+
 		/// <summary>
 		/// The utility of a scenario return and its derivative (see the class comment).
 		/// </summary>
-		internal double Utility(double R, out double dU)
+		internal static double EvaluateUtility(int utility_type, double gamma1, double gamma2, double theta, double A, double B, double lambda1, double lambda2, double R, out double dU)
 		{
-			double x = R - m_theta;
-			switch( (UTILITY_TYPES)m_utility_type )
+			double x = R - theta;
+			switch( (UTILITY_TYPES)utility_type )
 			{
 				case UTILITY_TYPES.BILINEAR:
-					dU = (x >= 0.0) ? m_gamma1 : m_gamma2;
+					dU = (x >= 0.0) ? gamma1 : gamma2;
 					return dU * x;
 				case UTILITY_TYPES.S_SHAPE:
-					return Shape(x, 0.0, 0.0, out dU);
+					lambda1 = 0.0;
+					lambda2 = 0.0;
+					break;
 				case UTILITY_TYPES.CUSTOM_UTILITY1:
 				case UTILITY_TYPES.CUSTOM_UTILITY2:
-					return Shape(x, m_lambda1, m_lambda2, out dU);
+					break;
 				default:
 				{
 					double wealth = Math.Max(1.0 + R, 1e-6);
-					if( Math.Abs(m_gamma1 - 1.0) < 1e-12 )
+					if( Math.Abs(gamma1 - 1.0) < 1e-12 )
 					{
 						dU = 1.0 / wealth;
 						return Math.Log(wealth);
 					}
-					dU = Math.Pow(wealth, -m_gamma1);
-					return (Math.Pow(wealth, 1.0 - m_gamma1) - 1.0) / (1.0 - m_gamma1);
+					dU = Math.Pow(wealth, -gamma1);
+					return (Math.Pow(wealth, 1.0 - gamma1) - 1.0) / (1.0 - gamma1);
 				}
 			}
-		}
-
-		private double Shape(double x, double l1, double l2, out double dU)
-		{
-			// A floor of 1e-9 on |x| keeps the power's derivative finite at the reference return.
+			// S-shape and custom: a floor of 1e-9 on |x| keeps the power's derivative finite at
+			// the reference return.
 			double ax = Math.Max(Math.Abs(x), 1e-9);
 			if( x >= 0.0 )
 			{
-				dU = l1 + m_A * m_gamma1 * Math.Pow(ax, m_gamma1 - 1.0);
-				return l1 * x + m_A * Math.Pow(ax, m_gamma1);
+				dU = lambda1 + A * gamma1 * Math.Pow(ax, gamma1 - 1.0);
+				return lambda1 * x + A * Math.Pow(ax, gamma1);
 			}
-			dU = l2 + m_B * m_gamma2 * Math.Pow(ax, m_gamma2 - 1.0);
-			return l2 * x - m_B * Math.Pow(ax, m_gamma2);
+			dU = lambda2 + B * gamma2 * Math.Pow(ax, gamma2 - 1.0);
+			return lambda2 * x - B * Math.Pow(ax, gamma2);
 		}
 
 		// The feasible portfolio nearest to y (least squares), or null when there is none.
