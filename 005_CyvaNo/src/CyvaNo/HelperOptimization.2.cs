@@ -291,7 +291,7 @@ namespace CyvaNo
 			int n = BinaryDocumentMirror.Instance().GetNumInstruments();
 			mwArray* m = mwCommon.CreatePointer();
 			mu = ReadVector(m, n, BinaryDocumentMirror.Instance().GetActiveReturnMatrix(m));
-			cov = ReadMatrix(m, n, n);
+			cov = null;
 			if( !BinaryDocumentMirror.Instance().GetActiveRiskMatrix(m) )
 				return false;
 			cov = ReadMatrix(m, n, n);

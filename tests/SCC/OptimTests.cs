@@ -1,0 +1,137 @@
+using System;
+using System.Threading;
+using CyvaNo;
+using Xunit;
+
+namespace Tests
+{
+	// The optimisations as the configuration form starts them: the parametric ones through
+	// HelperOptimization.InitiateOptimization on the case's settings and the mirror's estimates,
+	// the full-scale one through HelperFullScaleOptimization.Optimize on the historical returns.
+	public unsafe class OptimTests
+	{
+		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }
+
+		const double Mu1 = 0.08, Mu2 = 0.12, Sigma1 = 0.15, Sigma2 = 0.25, Rho = 0.2, Lambda = 3.0;
+
+		static mwArray* Matrix(int rows, int cols, params double[] column_major)
+		{
+			mwArray* matrix = mwCommon.CreatePointer();
+			Library.NativeMethods.ref_count_obj_release(matrix->m_pr);
+			matrix->m_pr = Library.NativeMethods.mclGetMatrix(rows, cols);
+			fixed (double* p = column_major)
+				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, column_major.Length);
+			return matrix;
+		}
+
+		static double[] Weights(OPTIMIZATION_PARAM_SOURCE_TYPES source, int display_order)
+		{
+			mwArray* output = mwCommon.CreatePointer();
+			Assert.True(HelperOptimization.Instance().GetOptimalPortfolio(output, source, display_order));
+			double[] w = new double[2];
+			fixed (double* p = w)
+				Assert.Equal(0, Library.NativeMethods.array_ref_get_numeric_mxDouble(output->m_pr, p, 2));
+			return w;
+		}
+
+		// Two assets, long-only bounds, no constraints but the budget.
+		static void SetUpTwoAssets()
+		{
+			Mirror.SetNumInstruments(2);
+			Mirror.SetActiveReturnMatrix(Matrix(2, 1, Mu1, Mu2));
+			Mirror.SetActiveRiskMatrix(Matrix(2, 1, Sigma1, Sigma2));
+			Mirror.SetActiveCorrelationMatrix(Matrix(2, 2, 1.0, Rho, Rho, 1.0));
+			Mirror.SetActiveTransactionCostsMatrix(Matrix(2, 1, 0.0, 0.0));
+			Mirror.ClearAllPortfolioConstraints();
+			Mirror.ClearAllAssetConstraints();
+			Mirror.ClearAllGroupConstraints();
+			mwArray min = *Matrix(2, 1, 0.0, 0.0);
+			mwArray max = *Matrix(2, 1, 1.0, 1.0);
+			HelperConstraints.Instance().RefreshActiveMinWeightsMatrix(ref min);
+			HelperConstraints.Instance().RefreshActiveMaxWeightsMatrix(ref max);
+
+			Document.OptimizationRow config = HelperOptimization.Instance().GetOptimizationConfig();
+			config.m_risk_aversion = Lambda;
+			config.m_increment = 0.5;
+			config.m_increment_type = OPTIMIZATION_INCREMENT_TYPES.None.ToString();
+			HelperOptimization.Instance().SetOptimizationType(OPTIMIZATION_OBJECTIVE_TYPES.MV);
+		}
+
+		[Fact]
+		public void MeanVarianceOptimumOfTwoAssetsIsTheClosedForm()
+		{
+			SetUpTwoAssets();
+
+			Assert.True(HelperOptimization.Instance().InitiateOptimization(null, null));
+
+			// Maximising w'mu - lambda/2 w'Sw with w1 + w2 = 1 gives
+			// w1 = (mu1 - mu2 + lambda (s2^2 - s12)) / (lambda (s1^2 + s2^2 - 2 s12)).
+			double s12 = Rho * Sigma1 * Sigma2;
+			double w1 = (Mu1 - Mu2 + Lambda * (Sigma2 * Sigma2 - s12)) / (Lambda * (Sigma1 * Sigma1 + Sigma2 * Sigma2 - 2 * s12));
+			double[] w = Weights(OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
+			Assert.Equal(w1, w[0], 6);
+			Assert.Equal(1.0 - w1, w[1], 6);
+		}
+
+		[Fact]
+		public void AMinimumPortfolioReturnBindsAndAnUnmeetableOneFails()
+		{
+			SetUpTwoAssets();
+			// The unconstrained optimum returns about 9.6%; at least 11% needs w2 = 0.75.
+			Mirror.AddPortfolioConstraint(QP_DLL_OPERATORS.LGEQ, 0.11, CONSTRAINT_TYPES.Return, 2, true);
+
+			Assert.True(HelperOptimization.Instance().InitiateOptimization(null, null));
+			double[] w = Weights(OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
+			Assert.Equal(0.25, w[0], 6);
+			Assert.Equal(0.75, w[1], 6);
+
+			// No long-only portfolio returns 13%.
+			Mirror.ClearAllPortfolioConstraints();
+			Mirror.AddPortfolioConstraint(QP_DLL_OPERATORS.LGEQ, 0.13, CONSTRAINT_TYPES.Return, 2, true);
+			Assert.False(HelperOptimization.Instance().InitiateOptimization(null, null));
+			Assert.Equal(HelperOptimization.ERROR_INFEASIBLE, HelperOptimization.Instance().GetOptimizationErrorCode());
+			Mirror.ClearAllPortfolioConstraints();
+		}
+
+		[Fact]
+		public void FullScaleOptimisationImprovesTheUtilityOfEqualWeights()
+		{
+			SetUpTwoAssets();
+			// 24 monthly returns: asset 1 earns more for about the same swings.
+			int T = 24;
+			double[] returns = new double[2 * T];
+			for (int t = 0; t < T; t++)
+			{
+				double swing = (t % 2 == 0) ? 0.04 : -0.04;
+				returns[t] = 0.015 + swing;
+				returns[T + t] = 0.002 - 0.8 * swing + ((t % 3 == 0) ? 0.01 : -0.005);
+			}
+			Mirror.SetDataFrequency(DATA_FREQUENCY.Monthly);
+			Mirror.SetReturnsMatrix(Matrix(T, 2, returns));
+			HelperOptimization.Instance().ClearAllOptimalPortfoliosFromBinDocMirror();
+
+			int power = (int)UTILITY_TYPES.POWER;
+			HelperFullScaleOptimization.Instance().Optimize(power, 12, 3.0, 0, 0, 0, 0, 0, 0);
+			BinaryDocumentMirror.OptimalPortfolioRowStruct* row = null;
+			for (int wait = 0; wait < 1200; wait++)
+			{
+				row = Mirror.GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
+				if (row != null && row->m_utility_type == power && row->m_utility_periodicity == 12)
+					break;
+				Thread.Sleep(50);
+			}
+			Assert.True(row != null && row->m_utility_periodicity == 12, "the optimisation did not finish");
+
+			double equal = 0.0;
+			for (int t = 0; t < T; t++)
+			{
+				double dU;
+				equal += HelperFullScaleOptimization.EvaluateUtility(power, 3.0, 0, 0, 0, 0, 0, 0, 0.5 * returns[t] + 0.5 * returns[T + t], out dU) / T;
+			}
+			Assert.True(row->m_utility > equal + 1e-6);
+			double[] w = Weights(OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
+			Assert.Equal(1.0, w[0] + w[1], 6);
+			Assert.True(w[0] > 0.5);
+		}
+	}
+}
