@@ -504,6 +504,9 @@ namespace CyvaNo {
 
             internal WBConstraintDataTable() : 
                     base("WBConstraint") {
+                base.AddColumn("m_instrument_id", typeof(string));
+                base.AddColumn("m_min_weight", typeof(double));
+                base.AddColumn("m_max_weight", typeof(double));
                 base.AddHiddenColumn("WeightsBounds_Id", false);
             }
 
@@ -956,6 +959,20 @@ namespace CyvaNo {
 
             internal OptimalPortfolioDataTable() : 
                     base("OptimalPortfolio") {
+                base.AddColumn("m_display_order", typeof(int));
+                base.AddColumn("m_param_source_type", typeof(int));
+                base.AddColumn("m_optimization_type", typeof(int));
+                base.AddColumn("m_utility_type", typeof(int));
+                base.AddColumn("m_utility_periodicity", typeof(int));
+                base.AddColumn("m_utility", typeof(double));
+                base.AddColumn("m_gamma1", typeof(double));
+                base.AddColumn("m_gamma2", typeof(double));
+                base.AddColumn("m_theta", typeof(double));
+                base.AddColumn("m_A", typeof(double));
+                base.AddColumn("m_B", typeof(double));
+                base.AddColumn("m_lambda1", typeof(double));
+                base.AddColumn("m_lambda2", typeof(double));
+                base.AddColumn("m_risk_aversion_coefficient", typeof(double));
                 base.AddHiddenColumn("OptimalPortfolio_Id", true);
                 base.AddHiddenColumn("OptimalPortfolios_Id", false);
             }
@@ -1017,6 +1034,8 @@ namespace CyvaNo {
 
             internal OPortfolioInstrumentDataTable() : 
                     base("OPortfolioInstrument") {
+                base.AddColumn("m_instrument_id", typeof(string));
+                base.AddColumn("m_weight", typeof(double));
                 base.AddHiddenColumn("OPortfolioInstruments_Id", false);
             }
 

@@ -151,13 +151,7 @@ namespace CyvaNo
 
 		#region Weight bounds
 
-		private static void EnsureColumn(DataTable table, string name, Type type)
-		{
-			if( !table.Columns.Contains(name) )
-				table.Columns.Add(name, type).ColumnMapping = MappingType.Attribute;
-		}
-
-		// The bound (m_min or m_max) of each instrument in display order, from the WBConstraint rows.
+		// The bound (m_min_weight or m_max_weight) of each instrument in display order, from the WBConstraint rows.
 		private double[] ReadBounds(string column, double default_value)
 		{
 			int n = DocumentNavigation.GetNumInstruments();
@@ -171,7 +165,7 @@ namespace CyvaNo
 			DataRow[] rows = (sections.Length == 0) ? new DataRow[0] : sections[0].GetChildRows("WeightsBounds_WBConstraint");
 			for( int r = 0; r < rows.Length; r++ )
 			{
-				if( !rows[r].Table.Columns.Contains(column) || rows[r].IsNull(column) )
+				if( rows[r].IsNull(column) )
 					continue;
 				int order = HelperPortfolioConstruction.Instance().GetDisplayOrderByAssetId(rows[r]["m_instrument_id"].ToString());
 				if( order >= 1 && order <= n )
@@ -190,13 +184,13 @@ namespace CyvaNo
 
 		public bool RefreshActiveMinWeightsMatrix()
 		{
-			mwArray min_weights = ToMatrix(ReadBounds("m_min", 0.0));
+			mwArray min_weights = ToMatrix(ReadBounds("m_min_weight", 0.0));
 			return RefreshActiveMinWeightsMatrix(ref min_weights);
 		}
 
 		public bool RefreshActiveMaxWeightsMatrix()
 		{
-			mwArray max_weights = ToMatrix(ReadBounds("m_max", 1.0));
+			mwArray max_weights = ToMatrix(ReadBounds("m_max_weight", 1.0));
 			return RefreshActiveMaxWeightsMatrix(ref max_weights);
 		}
 
@@ -223,9 +217,6 @@ namespace CyvaNo
 			if( section == null )
 				return false;
 			DataTable table = DocumentManager.Instance().Tables["WBConstraint"];
-			EnsureColumn(table, "m_instrument_id", typeof(string));
-			EnsureColumn(table, "m_min", typeof(double));
-			EnsureColumn(table, "m_max", typeof(double));
 			mwArray bound = new mwArray();
 			bound.m_pr = Library.NativeMethods.mclGetEmptyArray();
 			double[] min = GetMinWeightsAsMatrix(ref bound) ? HelperOptimization.ReadVector(&bound) : new double[0];
@@ -234,8 +225,8 @@ namespace CyvaNo
 			{
 				DataRow row = NewChildRow(section, "WeightsBounds_WBConstraint", "WBConstraint");
 				row["m_instrument_id"] = HelperPortfolioConstruction.Instance().GetAssetIdByDisplayOrder(i + 1);
-				row["m_min"] = min[i];
-				row["m_max"] = max[i];
+				row["m_min_weight"] = min[i];
+				row["m_max_weight"] = max[i];
 				table.Rows.Add(row);
 			}
 			return true;

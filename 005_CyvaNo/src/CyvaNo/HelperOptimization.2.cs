@@ -89,16 +89,6 @@ namespace CyvaNo
 			return source == OPTIMIZATION_PARAM_SOURCE_TYPES.User ? 1 : (source == OPTIMIZATION_PARAM_SOURCE_TYPES.Increment ? 10 : 2);
 		}
 
-		private static string[] m_int_columns = { "m_display_order", "m_param_source_type", "m_optimization_type", "m_utility_type", "m_utility_periodicity" };
-		private static string[] m_double_columns = { "m_utility", "m_gamma1", "m_gamma2", "m_theta", "m_A", "m_B", "m_lambda1", "m_lambda2", "m_risk_aversion_coefficient" };
-
-		// The document's optimal-portfolio tables get the columns of the row struct when first written.
-		private static void EnsureColumn(DataTable table, string name, Type type)
-		{
-			if( !table.Columns.Contains(name) )
-				table.Columns.Add(name, type).ColumnMapping = MappingType.Attribute;
-		}
-
 		/// <summary>
 		/// Loads the optimal portfolios stored in the document into the mirror; weights are matched
 		/// to the instruments by id and placed in display order.
@@ -114,7 +104,7 @@ namespace CyvaNo
 			mwArray* weights = mwCommon.CreatePointer();
 			for( int r = 0; r < rows.Length; r++ )
 			{
-				if( !rows[r].Table.Columns.Contains("m_display_order") || rows[r].IsNull("m_display_order") )
+				if( rows[r].IsNull("m_display_order") )
 					continue;
 				double[] w = new double[n];
 				DataRow[] holders = rows[r].GetChildRows("OptimalPortfolio_OPortfolioInstruments");
@@ -163,13 +153,6 @@ namespace CyvaNo
 			DataTable table = doc.Tables["OptimalPortfolio"];
 			DataTable holders = doc.Tables["OPortfolioInstruments"];
 			DataTable items = doc.Tables["OPortfolioInstrument"];
-			for( int i = 0; i < m_int_columns.Length; i++ )
-				EnsureColumn(table, m_int_columns[i], typeof(int));
-			for( int i = 0; i < m_double_columns.Length; i++ )
-				EnsureColumn(table, m_double_columns[i], typeof(double));
-			EnsureColumn(items, "m_instrument_id", typeof(string));
-			EnsureColumn(items, "m_weight", typeof(double));
-
 			mwArray* weights = mwCommon.CreatePointer();
 			foreach( OPTIMIZATION_PARAM_SOURCE_TYPES source in Enum.GetValues(typeof(OPTIMIZATION_PARAM_SOURCE_TYPES)) )
 			{
