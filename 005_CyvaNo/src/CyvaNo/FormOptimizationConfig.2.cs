@@ -563,13 +563,18 @@ namespace CyvaNo
 		/// <summary>
 		/// Opens the feedback form and runs the full-scale optimisation with the selected utility.
 		/// </summary>
-		protected void DoOnFullScaleOptimizeClick(object sender)
+		protected unsafe void DoOnFullScaleOptimizeClick(object sender)
 		{
 			PushConstraintsToBinDocFromDisplay();
 			DoOnOptimizationParametersChanged(sender);
 			double[] p = GetSelectedUtilityParameters();
 			int periodicity = GetSelectedUtilityPeriodicity();
-			if( !CheckSufficientDataPoints(BinaryDocumentMirror.Instance().GetCommonEndDateIndex() - BinaryDocumentMirror.Instance().GetCommonBeginDateIndex() + 1, periodicity, BinaryDocumentMirror.Instance().GetDataFrequency()) )
+			// The number of historical returns: the longer side of the returns matrix.
+			int rows, cols;
+			mwArray* returns = mwCommon.CreatePointer();
+			BinaryDocumentMirror.Instance().GetReturnsMatrix(returns);
+			HelperOptimization.ReadValues(returns, out rows, out cols);
+			if( !CheckSufficientDataPoints(Math.Max(rows, cols), periodicity, BinaryDocumentMirror.Instance().GetDataFrequency()) )
 			{
 				RENDALIN.MessageLogger.LogMessage("Too few returns for this utility periodicity (at least 5 periods are needed)", true);
 				return;

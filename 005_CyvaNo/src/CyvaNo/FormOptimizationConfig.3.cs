@@ -26,8 +26,10 @@ namespace CyvaNo
 			return box;
 		}
 
-		private Janus.Windows.EditControls.UIRadioButton AddRadio(Control parent, Janus.Windows.EditControls.UIRadioButton radio, string text, int y, object tag, EventHandler changed)
+		// The radio is checked (or not) before its handler is attached.
+		private Janus.Windows.EditControls.UIRadioButton AddRadio(Control parent, Janus.Windows.EditControls.UIRadioButton radio, string text, int y, object tag, EventHandler changed, bool is_checked)
 		{
+			radio.Checked = is_checked;
 			radio.Text = text;
 			radio.Tag = tag;
 			radio.Location = new Point(8, y);
@@ -108,21 +110,20 @@ namespace CyvaNo
 
 			// Objective and parameters
 			this.m_pnl_inside_parametric_optimization = new Panel();
-			this.m_rdb_mv = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Variance", 8, (int)OPTIMIZATION_OBJECTIVE_TYPES.MV, new EventHandler(this.OnOptimizationObjectiveChange));
-			this.m_rdb_mt = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Tracking Error", 30, (int)OPTIMIZATION_OBJECTIVE_TYPES.MTE, new EventHandler(this.OnOptimizationObjectiveChange));
-			this.m_rdb_mvte = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Variance-Tracking Error", 52, (int)OPTIMIZATION_OBJECTIVE_TYPES.MVTE, new EventHandler(this.OnOptimizationObjectiveChange));
-			this.m_rdb_mtt = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Tracking Error (Two Benchmarks)", 74, (int)OPTIMIZATION_OBJECTIVE_TYPES.MTT, new EventHandler(this.OnOptimizationObjectiveChange));
+			this.m_rdb_mv = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Variance", 8, (int)OPTIMIZATION_OBJECTIVE_TYPES.MV, new EventHandler(this.OnOptimizationObjectiveChange), false);
+			this.m_rdb_mt = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Tracking Error", 30, (int)OPTIMIZATION_OBJECTIVE_TYPES.MTE, new EventHandler(this.OnOptimizationObjectiveChange), false);
+			this.m_rdb_mvte = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Variance-Tracking Error", 52, (int)OPTIMIZATION_OBJECTIVE_TYPES.MVTE, new EventHandler(this.OnOptimizationObjectiveChange), false);
+			this.m_rdb_mtt = AddRadio(this.m_pnl_inside_parametric_optimization, new Janus.Windows.EditControls.UIRadioButton(), "Mean-Tracking Error (Two Benchmarks)", 74, (int)OPTIMIZATION_OBJECTIVE_TYPES.MTT, new EventHandler(this.OnOptimizationObjectiveChange), false);
 			this.m_pnl_parametric_optimization = new UIPanel();
 			this.m_pnl_parametric_optimizationContainer = new UIPanelInnerContainer();
 			SetUpPanel(this.m_pnl_parametric_optimization, this.m_pnl_parametric_optimizationContainer, this.m_pnl_inside_parametric_optimization, "Objective", 110);
 
 			this.m_pnl_inside_fso = new Panel();
-			this.m_rdb_logwealth = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Power (Log Wealth)", 8, (int)UTILITY_TYPES.POWER, new EventHandler(this.OnUtilityTypeCheckChanged));
-			this.m_rdb_bilinear = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Bilinear (Kink)", 30, (int)UTILITY_TYPES.BILINEAR, new EventHandler(this.OnUtilityTypeCheckChanged));
-			this.m_rdb_sshape = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "S-Shape", 52, (int)UTILITY_TYPES.S_SHAPE, new EventHandler(this.OnUtilityTypeCheckChanged));
-			this.m_rdb_custom_utility1 = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Custom Utility 1", 74, (int)UTILITY_TYPES.CUSTOM_UTILITY1, new EventHandler(this.OnUtilityTypeCheckChanged));
-			this.m_rdb_custom_utility2 = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Custom Utility 2", 96, (int)UTILITY_TYPES.CUSTOM_UTILITY2, new EventHandler(this.OnUtilityTypeCheckChanged));
-			this.m_rdb_logwealth.Checked = true;
+			this.m_rdb_logwealth = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Power (Log Wealth)", 8, (int)UTILITY_TYPES.POWER, new EventHandler(this.OnUtilityTypeCheckChanged), true);
+			this.m_rdb_bilinear = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Bilinear (Kink)", 30, (int)UTILITY_TYPES.BILINEAR, new EventHandler(this.OnUtilityTypeCheckChanged), false);
+			this.m_rdb_sshape = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "S-Shape", 52, (int)UTILITY_TYPES.S_SHAPE, new EventHandler(this.OnUtilityTypeCheckChanged), false);
+			this.m_rdb_custom_utility1 = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Custom Utility 1", 74, (int)UTILITY_TYPES.CUSTOM_UTILITY1, new EventHandler(this.OnUtilityTypeCheckChanged), false);
+			this.m_rdb_custom_utility2 = AddRadio(this.m_pnl_inside_fso, new Janus.Windows.EditControls.UIRadioButton(), "Custom Utility 2", 96, (int)UTILITY_TYPES.CUSTOM_UTILITY2, new EventHandler(this.OnUtilityTypeCheckChanged), false);
 			this.m_pnl_fullscale_optimization = new UIPanel();
 			this.m_pnl_fullscale_optimizationContainer = new UIPanelInnerContainer();
 			SetUpPanel(this.m_pnl_fullscale_optimization, this.m_pnl_fullscale_optimizationContainer, this.m_pnl_inside_fso, "Utility", 125);
