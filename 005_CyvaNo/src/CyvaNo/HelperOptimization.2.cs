@@ -135,7 +135,6 @@ namespace CyvaNo
 				target->m_lambda2 = Convert.ToDouble(rows[r]["m_lambda2"]);
 				target->m_risk_aversion_coefficient = Convert.ToDouble(rows[r]["m_risk_aversion_coefficient"]);
 			}
-			BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
 			return true;
 		}
 
