@@ -588,7 +588,11 @@ namespace CyvaNo
 		//-------------------------------------------------------------------------
 		protected void OnReportStartHandler(WPAReports.WPAReportsBaseClass rpt)
 		{
-			RENDALIN.MessageLogger.LogMessage("Generating report (Optimization Parameters)...", false);
+			// The status form is optional, as in the other report start handlers.
+			if( VelroRia.FormStatus.Instance() != null )
+			{
+				VelroRia.FormStatus.Instance().UpdateStatusMessage("Generating report (Optimization Parameters)...");
+			}
 		}
 	}
 }
