@@ -1,6 +1,5 @@
 namespace AlnoBex
 {
-	using System;
 	using System.Drawing;
 	using System.Text;
 	using System.Windows.Forms;
