@@ -14,6 +14,7 @@ namespace CyvaNo
         Beta = 5,
         Risk = 6,
         TrackingError = 7,
-        TrackingError2 = 8
+        TrackingError2 = 8,
+        SumOfAssetWeights = 9
     }
 }

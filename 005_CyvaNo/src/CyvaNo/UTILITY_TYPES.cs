@@ -10,6 +10,7 @@ namespace CyvaNo
         BILINEAR,
         S_SHAPE,
         CUSTOM_UTILITY1,
-        CUSTOM_UTILITY2
+        CUSTOM_UTILITY2,
+        BSUT_FUNCTION
     }
 }
