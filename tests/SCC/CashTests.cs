@@ -6,6 +6,7 @@ namespace Tests
 {
 	// Cash-flow setup (J18), wealth analysis (J19) and income analysis (J20): the schedule of the
 	// setup, the wealth paths it feeds and the measures taken over them.
+	[Collection("Program")]
 	public unsafe class CashTests
 	{
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }

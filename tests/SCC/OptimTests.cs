@@ -8,6 +8,7 @@ namespace Tests
 	// The optimisations as the configuration form starts them: the parametric ones through
 	// HelperOptimization.InitiateOptimization on the case's settings and the mirror's estimates,
 	// the full-scale one through HelperFullScaleOptimization.Optimize on the historical returns.
+	[Collection("Program")]
 	public unsafe class OptimTests
 	{
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }

@@ -12,6 +12,7 @@ namespace Tests
 	// The report step: the print dialog lists the sections the licence's features allow, and the
 	// custom report is built from the sections the user chose, in the order chosen. No unlock code
 	// is given, so no feature is licensed.
+	[Collection("Program")]
 	public class ReportConfigTests
 	{
 		static DataTable GridTable(Control form, string grid_name)

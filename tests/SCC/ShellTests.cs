@@ -30,7 +30,14 @@ namespace Tests
 		}
 	}
 
-	public class ShellTests : IClassFixture<ShellFixture>
+	// Tests that need the program started as Main starts it share one start.
+	[CollectionDefinition("Program")]
+	public class ProgramCollection : ICollectionFixture<ShellFixture>
+	{
+	}
+
+	[Collection("Program")]
+	public class ShellTests
 	{
 		readonly ShellFixture m_shell;
 
@@ -56,6 +63,8 @@ namespace Tests
 		[Fact]
 		public void WithoutALicenceCancelClosesTheMainForm()
 		{
+			// As at start, the case holds no unsaved changes (earlier tests edited it), so closing asks nothing.
+			BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
 			FormMain main = new FormMain();
 			List<string> cancelled = new List<string>();
 			Timer timer = new Timer();

@@ -552,7 +552,7 @@ namespace AlnoBex
 					if (Convert.ToInt32(m_cbx_utility_periodicity.Items[i].Value) == periodicity)
 						m_cbx_utility_periodicity.SelectedIndex = i;
 				}
-				if (bins >= (int)m_nmr_bin.Minimum && bins <= (int)m_nmr_bin.Maximum)
+				if (bins >= m_nmr_bin.Minimum && bins <= m_nmr_bin.Maximum)
 					m_nmr_bin.Value = bins;
 				m_loading_from_document = false;
 			}

@@ -319,6 +319,10 @@ namespace CyvaNo {
 
             internal CashFlowsDataTable() : 
                     base("CashFlows") {
+                base.AddColumn("m_period", typeof(int));
+                base.AddColumn("m_is_disbursement", typeof(bool));
+                base.AddColumn("m_value", typeof(double));
+                base.AddColumn("m_note", typeof(string));
                 base.AddHiddenColumn("CashFlowAnalysis_Id", false);
             }
 

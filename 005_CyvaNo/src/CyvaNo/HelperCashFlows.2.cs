@@ -120,21 +120,10 @@ namespace CyvaNo
 		}
 
 		// The CashFlows rows hold one amount each: its period, whether it is a disbursement, the
-		// amount and (on contributions) the period's note. The columns are added on first use.
+		// amount and (on contributions) the period's note.
 		private static DataTable GetCashFlowsTable(DataRow parent)
 		{
-			DataTable table = parent.Table.DataSet.Tables["CashFlows"];
-			AddAttributeColumn(table, "m_period", typeof(int));
-			AddAttributeColumn(table, "m_is_disbursement", typeof(bool));
-			AddAttributeColumn(table, "m_value", typeof(double));
-			AddAttributeColumn(table, "m_note", typeof(string));
-			return table;
-		}
-
-		private static void AddAttributeColumn(DataTable table, string name, Type type)
-		{
-			if (!table.Columns.Contains(name))
-				table.Columns.Add(name, type).ColumnMapping = MappingType.Attribute;
+			return parent.Table.DataSet.Tables["CashFlows"];
 		}
 
 		/// <summary>
