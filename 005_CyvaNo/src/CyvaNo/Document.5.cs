@@ -386,14 +386,6 @@ namespace CyvaNo {
         }
 
     }
-
-    // ADVISOR.cs declares the handlers of the RiskEstimation and SimulationAnalysis events inside
-    // Document, but it is not in the build yet (it needs the time-series classes). Until it is,
-    // the tables take these two; once ADVISOR.cs compiles, its nested declarations hide them and
-    // these can go.
-    public delegate void RiskEstimationRowChangeEventHandler(object sender, Document.RiskEstimationRowChangeEvent e);
-
-    public delegate void SimulationAnalysisRowChangeEventHandler(object sender, Document.SimulationAnalysisRowChangeEvent e);
 }
 
 #pragma warning restore 1591
