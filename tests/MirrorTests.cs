@@ -49,6 +49,7 @@ namespace Tests
 		[Fact]
 		public void OptimalWeightsAreFoundAgainBySourceAndDisplayOrder()
 		{
+			Mirror.ClearAllOptimalWeights();
 			Mirror.SetOptimalWeights(Matrix(0.6, 0.4), OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
 			Mirror.SetOptimalWeights(Matrix(0.3, 0.7), OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 2);
 			Mirror.SetOptimalWeights(Matrix(1.0, 0.0), OPTIMIZATION_PARAM_SOURCE_TYPES.Increment, 1);

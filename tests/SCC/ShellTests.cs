@@ -152,6 +152,46 @@ namespace Tests
 			}
 		}
 
+		// Open: a case file of another version is refused with a message, and the case in use stays.
+		[Fact]
+		public void ACaseFileOfAnotherVersionIsRefused()
+		{
+			string file = Path.Combine(Path.GetTempPath(), "ShellTestsOldCase.xml");
+			System.Xml.XmlDocument old = new System.Xml.XmlDocument();
+			old.Load(DocumentManager.GetDocumentTemplateFileName());
+			old.DocumentElement.SetAttribute("m_schema_version_number", "0.9");
+			old.Save(file);
+			string in_use = DocumentManager.GetDocumentInUse();
+			List<string> dismissed = new List<string>();
+			Timer timer = new Timer();
+			timer.Interval = 200;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal)
+					{
+						dismissed.Add(form.Text);
+						form.DialogResult = DialogResult.OK;
+						break;
+					}
+				}
+			};
+			timer.Start();
+			try
+			{
+				DocumentManager.DoOnFileOpenClick(file);
+			}
+			finally
+			{
+				timer.Stop();
+				FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				File.Delete(file);
+			}
+			Assert.Equal(new[] { "Incorrect version of case file" }, dismissed.ToArray());
+			Assert.Equal(in_use, DocumentManager.GetDocumentInUse());
+		}
+
 		// Status log: a logged message is dated and kept in the log.
 		[Fact]
 		public void LoggedMessagesAreDatedInTheStatusLog()
