@@ -7,6 +7,7 @@ namespace Tests
 	// The analyses of the optimal-portfolio and higher-moment steps: analytics of given weights
 	// from the case's estimates, the distribution of a portfolio's historical returns, the seeded
 	// simulations and the historical performance metrics.
+	[Collection("Program")]
 	public unsafe class AnalysisTests
 	{
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }

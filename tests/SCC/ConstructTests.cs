@@ -9,6 +9,7 @@ using Xunit;
 namespace Tests
 {
 	// Building the case: asset selection, portfolio construction and taxes.
+	[Collection("Program")]
 	public class ConstructTests
 	{
 		static readonly string s_base_dir = Path.GetDirectoryName(typeof(Matricies).Assembly.Location);

@@ -6,6 +6,7 @@ namespace Tests
 	// Return and risk estimation on three monthly dates of two instruments:
 	// r1 = .01 .03 .02, r2 = .02 .00 .04; annual (x 12) means .24 .24, variances .0012 .0048,
 	// covariance -.0012, so risks .0346 .0693 and correlation -.5.
+	[Collection("Program")]
 	public class EstimTests
 	{
 		private static readonly double[,] Returns = { { 0.01, 0.02 }, { 0.03, 0.00 }, { 0.02, 0.04 } };

@@ -7,6 +7,7 @@ namespace Tests
 {
 	// The portfolio-level (VaR, POL, JPOL) and asset-level (risk budgets, VaR sensitivities)
 	// risk analyses, through their helpers.
+	[Collection("Program")]
 	public unsafe class RiskTests
 	{
 		static HelperPortfolioLevelRiskAnalysis Portfolio { get { return HelperPortfolioLevelRiskAnalysis.Instance(); } }
