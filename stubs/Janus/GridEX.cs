@@ -54,12 +54,15 @@ namespace Janus.Windows.GridEX
 
 		public event ColumnActionEventHandler CellUpdated;
 		public event ColumnActionEventHandler CellEdited;
+		public event EventHandler RecordUpdated;
 		public new event ColumnActionEventHandler CellValueChanged;
 		public event ColumnActionEventHandler ColumnHeaderClick;
 		public event ColumnActionEventHandler DropDown;
 		public event RowActionEventHandler RowDoubleClick;
 		public event RowLoadEventHandler FormattingRow;
 		public event UpdatingCellEventHandler UpdatingCell;
+
+		private object m_edit_start_value;
 
 		public GridEX()
 		{
@@ -270,12 +273,28 @@ namespace Janus.Windows.GridEX
 			}
 		}
 
+		protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)
+		{
+			base.OnCellBeginEdit(e);
+			m_edit_start_value = Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+		}
+
 		protected override void OnCellEndEdit(DataGridViewCellEventArgs e)
 		{
 			base.OnCellEndEdit(e);
 			if (CellEdited != null)
 			{
 				CellEdited(this, new ColumnActionEventArgs(m_root_table.Columns.Find(Columns[e.ColumnIndex])));
+			}
+			// An edit that changed the cell's value is committed to the table, and the record
+			// reported updated.
+			if (e.RowIndex >= 0 && !Equals(Rows[e.RowIndex].Cells[e.ColumnIndex].Value, m_edit_start_value))
+			{
+				UpdateData();
+				if (RecordUpdated != null)
+				{
+					RecordUpdated(this, EventArgs.Empty);
+				}
 			}
 		}
 

@@ -1590,17 +1590,17 @@ namespace AlnoBex
 		protected void OnReportStartHandler(WPAReports.WPAReportsBaseClass rpt)
 		{
 			// Report types not listed here get no start handling from this form.
-			if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_WEALTH_PROBABILITY)
+			if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WEALTH_PROBABILITY)
 				this.OnWealthProbabilityReportStartHandler(rpt);
-			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_DISTRIBUTION_INCOME_PROBABILITY)
+			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.INCOME_PROBABILITY)
 				this.OnIncomeProbabilityReportStartHandler(rpt);
-			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_WEALTH_DISTRIBUTION)
+			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WEALTH_DISTRIBUTION)
 				this.OnWealthDistributionReportStartHandler(rpt);
-			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_DISTRIBUTION_INCOME)
+			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.INCOME_DISTRIBUTION)
 				this.OnIncomeDistributionReportStartHandler(rpt);
-			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_WEALTH_POTENTIAL)
+			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WEALTH_POTENTIAL)
 				this.OnWealthPotentialReportStartHandler(rpt);
-			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CASH_FLOW_ANALYSIS_DISTRIBUTION_INCOME_POTENTIAL)
+			else if(rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.INCOME_POTENTIAL)
 				this.OnIncomePotentialReportStartHandler(rpt);
 		}
 		#endregion

@@ -124,7 +124,7 @@ namespace AlnoBex
 			this.m_grd_custom_variables = NewGrid("m_grd_custom_variables", this.m_tbl_custom_variables);
 			this.m_grd_custom_variables.AllowUserToAddRows = true;
 			this.m_grd_custom_variables.AllowUserToDeleteRows = true;
-			this.m_grd_custom_variables.RowValidated += new DataGridViewCellEventHandler(this.OnCustomVariableRecordUpdated);
+			this.m_grd_custom_variables.RecordUpdated += new EventHandler(this.OnCustomVariableRecordUpdated);
 			this.m_grd_custom_variables.UserDeletedRow += new DataGridViewRowEventHandler(this.OnCustomVariableRecordUpdated);
 			this.m_chk_showPageNumbers = new UICheckBox();
 			this.m_chk_showPageNumbers.Text = "Show page numbers";
@@ -727,7 +727,7 @@ namespace AlnoBex
 		/// </summary>
 		protected void OnAssetAllocationDataInitializeHandler(WPAReports.WPAReportsBaseClass rpt)
 		{
-			bool in_dollars = rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_ASSET_ALLOCATION_DOLLAR;
+			bool in_dollars = rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.ASSET_ALLOCATION_DOLLAR;
 			CyvaNo.BinaryDocumentMirror.CustomReportSettingsRowStruct settings = CyvaNo.BinaryDocumentMirror.Instance().GetCustomReportSettingsRowStruct();
 			m_tbl_allocation.Rows.Clear();
 			PopulateWeightAllocationTable(CyvaNo.HelperPortfolioAnalysis.Instance().GetPortfolioTypeFromString(settings.m_selected_portfolio1), settings.m_selected_portfolio1_display_order, 1, in_dollars);

@@ -407,57 +407,57 @@ namespace AlnoBex
 			// Each report template type gets its own data and start handlers. A type not listed
 			// here gets none from this form. Both asset allocation types share one pair of
 			// handlers.
-			if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_COVER)
+			if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.COVER_PAGE)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnCoverPageDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnCoverPageReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_LEGAL_DISCLAIMER)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.LEGAL_DISCLAIMER)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnLegalDisclaimerDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnLegalDisclaimerReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_INVESTMENT_POLICY_STATEMENT)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.INVESTMENT_POLICY)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnInvestmentPolicyStatementDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnInvestmentPolicyStatementReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_ASSET_ALLOCATION || rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_ASSET_ALLOCATION_DOLLAR)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.ASSET_ALLOCATION || rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.ASSET_ALLOCATION_DOLLAR)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnAssetAllocationDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnAssetAllocationReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_PROBABILITY_OF_LOSS)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.PROBABILITY_OF_LOSS)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnProbabilityOfLossDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnProbabilityOfLossReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_VALUE_AT_RISK)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.VALUE_AT_RISK)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnValueAtRiskDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnValueAtRiskReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_EXPECTED_RETURN_RISK_ASSUMPTIONS)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.EXPECTED_RETURNS_AND_RISK)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnExpectedReturnAndRiskAssumptionsDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnExpectedReturnAndRiskAssumptionsReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_EFFICIENT_FRONTIER)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.EFFICIENT_FRONTIER)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnEfficientFrontierDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnEfficientFrontierReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_MAXIMUM_DRAWDOWN)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.MAXIMUM_DRAWDOWN)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnMaximumDrawdownDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnMaximumDrawdownReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_TRAILING_RETURNS)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.TRAILING_RETURNS)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnTrailingReturnsDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnTrailingReturnsReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WFP_CUSTOM_HISTORICAL_PERFORMANCE)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.CUMULATIVE_GROWTH)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnHistoricalPerformanceDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnHistoricalPerformanceReportStartHandler));
@@ -468,7 +468,7 @@ namespace AlnoBex
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnWFPCustomReportDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnWFPCustomReportStartHandler));
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.WPA_CUSTOM_REPORT)
+			else if (rpt.GetWPATemplateReportType() == WPAReports.WPAReportsBaseClass.WPATemplateReportType.PORTFOLIO_ANALYSIS)
 			{
 				rpt.SetOnDataInitializeHandler(new WPAReports.WPAReportsBaseClass.OnDataInitializeHandler(this.OnPRAReportDataInitializeHandler));
 				rpt.SetOnReportStartHandler(new WPAReports.WPAReportsBaseClass.OnReportStartHandler(this.OnPRAReportStartHandler));

@@ -8,10 +8,6 @@ namespace AlnoBex
 {
 	public unsafe partial class FormDefineTaxes
 	{
-		// A cell of the current record took a new value; the record is then committed when the
-		// edit ends.
-		private bool m_is_record_changed;
-
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
@@ -152,8 +148,8 @@ namespace AlnoBex
 			this.m_grd_instrument_taxes.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.m_grd_instrument_taxes.ContextMenu = this.m_ctx_gridEx_menu;
 			this.m_grd_instrument_taxes.CellUpdated += new Janus.Windows.GridEX.ColumnActionEventHandler(this.OnGrdCellUpdated);
-			this.m_grd_instrument_taxes.CellUpdated += new Janus.Windows.GridEX.ColumnActionEventHandler(this.OnGrdRecordChanged);
-			this.m_grd_instrument_taxes.CellEdited += new Janus.Windows.GridEX.ColumnActionEventHandler(this.OnGrdCellEditEnded);
+			this.m_grd_instrument_taxes.CellEdited += new Janus.Windows.GridEX.ColumnActionEventHandler(this.OnGrdCellEdited);
+			this.m_grd_instrument_taxes.RecordUpdated += new System.EventHandler(this.OnGrdRecordUpdated);
 			this.m_grd_instrument_taxes.UpdatingCell += new Janus.Windows.GridEX.UpdatingCellEventHandler(this.OnGrdUpdatingCell);
 			this.m_grd_instrument_taxes.Leave += new System.EventHandler(this.OnGrdLeave);
 			this.m_pnl_in_grid.Controls.Add(this.m_grd_instrument_taxes);
@@ -188,26 +184,6 @@ namespace AlnoBex
 			rate.ValueChanged += handler;
 			m_grp_default_values.Controls.Add(label);
 			m_grp_default_values.Controls.Add(rate);
-		}
-
-		private void OnGrdRecordChanged(object sender, Janus.Windows.GridEX.ColumnActionEventArgs e)
-		{
-			m_is_record_changed = true;
-		}
-
-		/// <summary>
-		/// Once an edit that changed a value ends, the record is committed to the table and
-		/// handled as updated.
-		/// </summary>
-		private void OnGrdCellEditEnded(object sender, Janus.Windows.GridEX.ColumnActionEventArgs e)
-		{
-			OnGrdCellEdited(sender, e);
-			if(m_is_record_changed)
-			{
-				m_is_record_changed = false;
-				m_grd_instrument_taxes.UpdateData();
-				OnGrdRecordUpdated(sender, e);
-			}
 		}
 
 		/// <summary>

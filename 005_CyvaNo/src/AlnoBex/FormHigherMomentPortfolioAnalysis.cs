@@ -709,7 +709,7 @@ namespace AlnoBex
         protected void DoOnGenerateReport(WPAReportsBaseClass rpt)
         {
             // Only these three report types get handlers. Any other type is left without them.
-            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PORTFOLIO_METRICS)
+            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.HIGHER_MOMENTS)
             {
                 WPAReportsBaseClass.OnDataInitializeHandler on_data_init = new WPAReportsBaseClass.OnDataInitializeHandler(OnReportDataInitializeHandler);
                 rpt.SetOnDataInitializeHandler(on_data_init);

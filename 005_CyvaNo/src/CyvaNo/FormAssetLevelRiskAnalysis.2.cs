@@ -163,13 +163,13 @@ namespace CyvaNo
 			this.m_grd_results_summary.Height = 100;
 			this.m_grd_results_summary.DataSource = m_dts_results;
 			this.m_grd_results_summary.DataMember = m_tbl_quick_summary.TableName;
-			AddColumns(this.m_grd_results_summary, m_tbl_quick_summary, "", "Absolute", "Relative (B1)", "Relative (B2)");
+			RENDALIN.JanusUtils.AddColumns(this.m_grd_results_summary, m_tbl_quick_summary, "", "Absolute", "Relative (B1)", "Relative (B2)");
 			this.m_grd_results_summary.ContextMenu = m_ctx_results_summary;
 			this.m_grd_results = new GridEX();
 			this.m_grd_results.Dock = DockStyle.Fill;
 			this.m_grd_results.DataSource = m_dts_results;
 			this.m_grd_results.DataMember = m_tbl_results.TableName;
-			AddColumns(this.m_grd_results, m_tbl_results, "Name", "Result", "Weight", "Component");
+			RENDALIN.JanusUtils.AddColumns(this.m_grd_results, m_tbl_results, "Name", "Result", "Weight", "Component");
 			this.m_grd_results.ContextMenu = m_ctx_results;
 			this.m_xcd_asset_risk_analysis = new Xceed.Chart.ChartControl();
 			this.m_xcd_asset_risk_analysis.Dock = DockStyle.Right;
@@ -192,21 +192,6 @@ namespace CyvaNo
 			rdb.Tag = tag.ToString();
 			rdb.Bounds = new Rectangle(8, top, 200, 20);
 			return rdb;
-		}
-
-		// The grid's columns, one per table column in order, so RootTable.Columns follows the
-		// column enum from the start.
-		private static void AddColumns(GridEX grid, DataTable table, params string[] captions)
-		{
-			grid.AutoGenerateColumns = false;
-			for (int i = 0; i < table.Columns.Count; i++)
-			{
-				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-				column.Name = table.Columns[i].ColumnName;
-				column.DataPropertyName = table.Columns[i].ColumnName;
-				column.HeaderText = captions[i];
-				grid.Columns.Add(column);
-			}
 		}
 
 		private static Label NewLabel(string text, int left, int top)

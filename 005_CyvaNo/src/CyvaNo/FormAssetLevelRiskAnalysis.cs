@@ -639,12 +639,12 @@ namespace CyvaNo
         }
 
         protected void OnReportStartHandler(WPAReportsBaseClass rpt) {
-            // Any report type other than MCCR and MVaRS is labelled as risk budgets.
+            // Any report type other than CONTINUOUS_RISK_BUDGETS and VAR_SENSITIVITIES is labelled as risk budgets.
             string report_name = "Risk Budgets";
-            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.MCCR) {
+            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.CONTINUOUS_RISK_BUDGETS) {
                     report_name = "Continuous Risk Budgets";
             }
-            else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.MVaRS ) {
+            else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.VAR_SENSITIVITIES ) {
                 report_name = "VaR Sensitivities";
             }
 

@@ -520,14 +520,14 @@ namespace CyvaNo
         /// </summary>
         protected  void DoOnGenerateReport(WPAReportsBaseClass rpt)
         {
-            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PORTFOLIO_ANALYSIS_ABSOLUTE_ALLOCATIONS)
+            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PORTFOLIO_ALLOCATIONS)
             {
                 WPAReportsBaseClass.OnDataInitializeHandler m_physent_data_init = new WPAReportsBaseClass.OnDataInitializeHandler(OnReportDataInitializeHandler);
                 rpt.SetOnDataInitializeHandler(m_physent_data_init);
                 WPAReportsBaseClass.OnReportStartHandler m_physent_report_start_hndlr = new WPAReportsBaseClass.OnReportStartHandler(OnReportStartHandler);
                 rpt.SetOnReportStartHandler(m_physent_report_start_hndlr);
             }
-            else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PORTFOLIO_ANALYSIS_RELATIVE_ALLOCATIONS)
+            else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.RELATIVE_PORTFOLIO_ALLOCATIONS)
             {
                 WPAReportsBaseClass.OnDataInitializeHandler m_physent_data_init = new WPAReportsBaseClass.OnDataInitializeHandler(this.OnRelativeAllocationsReportDataInitializeHandler);
                 rpt.SetOnDataInitializeHandler(m_physent_data_init);

@@ -149,13 +149,13 @@ namespace CyvaNo
 			this.m_grd_results_summary.Height = 90;
 			this.m_grd_results_summary.DataSource = m_dts_results_summary;
 			this.m_grd_results_summary.DataMember = m_tbl_results_summary.TableName;
-			AddColumns(this.m_grd_results_summary, m_tbl_results_summary, "", "Absolute", "Relative", "Joint", "Single");
+			RENDALIN.JanusUtils.AddColumns(this.m_grd_results_summary, m_tbl_results_summary, "", "Absolute", "Relative", "Joint", "Single");
 			this.m_grd_results_summary.ContextMenu = m_ctx_results_summary;
 			this.m_grd_attributes = new GridEX();
 			this.m_grd_attributes.Dock = DockStyle.Fill;
 			this.m_grd_attributes.DataSource = m_dts_results_summary;
 			this.m_grd_attributes.DataMember = m_tbl_allocations.TableName;
-			AddColumns(this.m_grd_attributes, m_tbl_allocations, "Name", "Allocation");
+			RENDALIN.JanusUtils.AddColumns(this.m_grd_attributes, m_tbl_allocations, "Name", "Allocation");
 			this.m_grd_attributes.ContextMenu = m_ctx_allocation_grid;
 			Panel grids = new Panel();
 			grids.Dock = DockStyle.Left;
@@ -183,21 +183,6 @@ namespace CyvaNo
 			rdb.Tag = ((int)tag).ToString();
 			rdb.Bounds = new Rectangle(8, top, 200, 20);
 			return rdb;
-		}
-
-		// The grid's columns, one per table column in order, so RootTable.Columns follows the
-		// column enum from the start.
-		private static void AddColumns(GridEX grid, DataTable table, params string[] captions)
-		{
-			grid.AutoGenerateColumns = false;
-			for (int i = 0; i < table.Columns.Count; i++)
-			{
-				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
-				column.Name = table.Columns[i].ColumnName;
-				column.DataPropertyName = table.Columns[i].ColumnName;
-				column.HeaderText = captions[i];
-				grid.Columns.Add(column);
-			}
 		}
 
 		private static Label NewLabel(string text, int left, int top)

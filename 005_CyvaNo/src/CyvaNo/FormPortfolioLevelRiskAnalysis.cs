@@ -765,7 +765,7 @@ namespace CyvaNo
 		/// </summary>
 		protected void DoOnGenerateReport(WPAReportsBaseClass rpt)
 		{
-			if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.AA12_REPORT_PROBABILITY_LOSS)
+			if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PROBABILITY_OF_LOSS)
 			{
 				WPAReportsBaseClass.OnReportStartHandler h;
 				WPAReportsBaseClass.OnDataInitializeHandler e;
@@ -775,7 +775,7 @@ namespace CyvaNo
 				h = new WPAReportsBaseClass.OnReportStartHandler(this.OnPOLReportStartHandler);
 				rpt.SetOnReportStartHandler(h);
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.ADA1_REPORT_VAR)
+			else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.VALUE_AT_RISK)
 			{
 				WPAReportsBaseClass.OnReportStartHandler h;
 				WPAReportsBaseClass.OnDataInitializeHandler e;
@@ -785,7 +785,7 @@ namespace CyvaNo
 				h = new WPAReportsBaseClass.OnReportStartHandler(this.OnVARReportStartHandler);
 				rpt.SetOnReportStartHandler(h);
 			}
-			else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.CIB1_REPORT_JOINT_PROBABILITY_OF_LOSS)
+			else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.JPOL)
 			{
 				WPAReportsBaseClass.OnReportStartHandler p;
 				WPAReportsBaseClass.OnDataInitializeHandler e;

@@ -276,8 +276,8 @@ namespace CyvaNo
         {
             // Report callbacks are hooked only for the two expected-returns report types. Other
             // reports are left untouched.
-            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.WPA_REPORT_AT_PRAExpectedReturns
-            || rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.WPA_REPORT_AT_PRAPPIExpectedReturns)
+            if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PRA_EXPECTED_RETURNS
+            || rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.EXPECTED_RETURNS)
             {
                 WPAReportsBaseClass.OnDataInitializeHandler data_init_callback = new WPAReportsBaseClass.OnDataInitializeHandler(OnPRAExpectedReturnsDataInitializeHandler);
                 rpt.SetOnDataInitializeHandler(data_init_callback);

@@ -164,5 +164,22 @@ namespace RENDALIN
 			// Passing true keeps the data on the clipboard after the application exits.
 			System.Windows.Forms.Clipboard.SetDataObject(m_copy_obj, true);
 		}
+
+		/// <summary>
+		/// Gives the grid one text column per table column, in order and with the captions given,
+		/// so RootTable.Columns follows the table's column enum from the start.
+		/// </summary>
+		public static void AddColumns(Janus.Windows.GridEX.GridEX grid, DataTable table, params string[] captions)
+		{
+			grid.AutoGenerateColumns = false;
+			for (int i = 0; i < table.Columns.Count; i++)
+			{
+				DataGridViewTextBoxColumn column = new DataGridViewTextBoxColumn();
+				column.Name = table.Columns[i].ColumnName;
+				column.DataPropertyName = table.Columns[i].ColumnName;
+				column.HeaderText = captions[i];
+				grid.Columns.Add(column);
+			}
+		}
 	}
 }
