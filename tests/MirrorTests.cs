@@ -1,6 +1,7 @@
 using System.Collections;
 using CyvaNo;
 using Xunit;
+using static Tests.Matrices;
 
 namespace Tests
 {
@@ -8,22 +9,6 @@ namespace Tests
 	public unsafe class MirrorTests
 	{
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }
-
-		static mwArray* Matrix(params double[] values)
-		{
-			mwArray* matrix = mwCommon.CreatePointer();
-			fixed (double* p = values)
-				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, values.Length);
-			return matrix;
-		}
-
-		static double[] Values(mwArray* matrix, int count)
-		{
-			double[] values = new double[count];
-			fixed (double* p = values)
-				Assert.Equal(0, Library.NativeMethods.array_ref_get_numeric_mxDouble(matrix->m_pr, p, count));
-			return values;
-		}
 
 		[Fact]
 		public void AnEditMarksTheDocumentChangedUntilSaveOrLoadClearsIt()

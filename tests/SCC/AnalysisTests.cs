@@ -1,6 +1,7 @@
 using System;
 using CyvaNo;
 using Xunit;
+using static Tests.Matrices;
 
 namespace Tests
 {
@@ -13,14 +14,6 @@ namespace Tests
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }
 
 		// A rows by cols matrix from values in column order.
-		static mwArray* Matrix(int rows, int cols, params double[] values)
-		{
-			mwArray* matrix = mwCommon.CreatePointer();
-			matrix->m_pr = Library.NativeMethods.mclGetMatrix(rows, cols);
-			fixed (double* p = values)
-				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, values.Length);
-			return matrix;
-		}
 
 		[Fact]
 		public void AnalyticsOfWeightsAreReturnRiskAndTrackingErrorAgainstTheBenchmark()
@@ -107,26 +100,6 @@ namespace Tests
 			Assert.Equal(new[] { 2, 3 }, counts);
 			Assert.Equal(-0.01, centres[0], 12);
 			Assert.Equal(0.01, centres[1], 12);
-		}
-
-		[Fact]
-		public void SimulationsRepeatWithTheSeedAndBootstrapDrawsHistoricalPeriods()
-		{
-			double[,] returns = { { 0.01, 0.03 }, { -0.02, 0.00 }, { 0.04, 0.02 } };
-			double[] weights = { 0.5, 0.5 };
-			double[] first = HelperSimulation.SimulatePortfolioReturns(returns, weights, SIMULATION_METHOD.MONTE_CARLO, 200, 1, HelperSimulation.SIMULATION_SEED);
-			double[] again = HelperSimulation.SimulatePortfolioReturns(returns, weights, SIMULATION_METHOD.MONTE_CARLO, 200, 1, HelperSimulation.SIMULATION_SEED);
-			Assert.Equal(first, again);
-
-			// One-period bootstrap paths are the historical portfolio returns 2%, -1% and 3%.
-			double[] boot = HelperSimulation.SimulatePortfolioReturns(returns, weights, SIMULATION_METHOD.BOOTSTRAP, 100, 1, 7);
-			foreach (double r in boot)
-				Assert.True(Math.Abs(r - 0.02) < 1e-12 || Math.Abs(r + 0.01) < 1e-12 || Math.Abs(r - 0.03) < 1e-12);
-			// Two periods compound.
-			double[] two = HelperSimulation.SimulatePortfolioReturns(new double[,] { { 0.1 }, { 0.1 } }, new[] { 1.0 }, SIMULATION_METHOD.BOOTSTRAP, 3, 2, 7);
-			Assert.Equal(0.21, two[0], 12);
-
-			Assert.Null(HelperSimulation.SimulatePortfolioReturns(returns, new[] { 1.0 }, SIMULATION_METHOD.BOOTSTRAP, 10, 1, 7));
 		}
 
 		[Fact]

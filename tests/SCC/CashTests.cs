@@ -1,6 +1,7 @@
 using AlnoBex;
 using CyvaNo;
 using Xunit;
+using static Tests.Matrices;
 
 namespace Tests
 {
@@ -11,14 +12,6 @@ namespace Tests
 	{
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }
 		static readonly double[] OneAsset = { 1.0 };
-
-		static mwArray* Matrix(params double[] values)
-		{
-			mwArray* matrix = mwCommon.CreatePointer();
-			fixed (double* p = values)
-				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, values.Length);
-			return matrix;
-		}
 
 		// 100,000 invested for three years, 10,000 contributed at the start of each year, one
 		// asset with the given annual mean and risk.

@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using CyvaNo;
 using Xunit;
+using static Tests.Matrices;
 
 namespace Tests
 {
@@ -14,16 +15,6 @@ namespace Tests
 		static BinaryDocumentMirror Mirror { get { return BinaryDocumentMirror.Instance(); } }
 
 		const double Mu1 = 0.08, Mu2 = 0.12, Sigma1 = 0.15, Sigma2 = 0.25, Rho = 0.2, Lambda = 3.0;
-
-		static mwArray* Matrix(int rows, int cols, params double[] column_major)
-		{
-			mwArray* matrix = mwCommon.CreatePointer();
-			Library.NativeMethods.ref_count_obj_release(matrix->m_pr);
-			matrix->m_pr = Library.NativeMethods.mclGetMatrix(rows, cols);
-			fixed (double* p = column_major)
-				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, column_major.Length);
-			return matrix;
-		}
 
 		static double[] Weights(OPTIMIZATION_PARAM_SOURCE_TYPES source, int display_order)
 		{

@@ -2,6 +2,7 @@ using System;
 using CyvaNo;
 using MathNet.Numerics.Distributions;
 using Xunit;
+using static Tests.Matrices;
 
 namespace Tests
 {
@@ -12,23 +13,6 @@ namespace Tests
 	{
 		static HelperPortfolioLevelRiskAnalysis Portfolio { get { return HelperPortfolioLevelRiskAnalysis.Instance(); } }
 		static HelperAssetLevelRiskAnalysis Asset { get { return HelperAssetLevelRiskAnalysis.Instance(); } }
-
-		static mwArray* Matrix(int rows, int cols, params double[] values)
-		{
-			mwArray* matrix = mwCommon.CreatePointer();
-			matrix->m_pr = Library.NativeMethods.mclGetMatrix(rows, cols);
-			fixed (double* p = values)
-				Library.NativeMethods.array_ref_set_numeric_mxDouble(matrix->m_pr, p, values.Length);
-			return matrix;
-		}
-
-		static double[] Values(mwArray* matrix, int count)
-		{
-			double[] values = new double[count];
-			fixed (double* p = values)
-				Assert.Equal(0, Library.NativeMethods.array_ref_get_numeric_mxDouble(matrix->m_pr, p, count));
-			return values;
-		}
 
 		// Return 8%, risk 20% a year; relative return 2%, tracking error 10%; value 100, 95% VaR.
 		static HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs Inputs(double horizon)

@@ -413,7 +413,7 @@ namespace AlnoBex
 		/// </summary>
 		protected unsafe void PopulateWeightAllocationTable(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO portfolio, int display_oder, int portfolio_number, bool in_dollars)
 		{
-			string[] names = GetInstrumentNames();
+			string[] names = CyvaNo.DocumentNavigation.GetInstrumentNames();
 			for (int i = 0; i < names.Length; ++i)
 			{
 				PopulateDataTableRow(m_tbl_allocation, i + 1, (int)ALLOCATION_TABLE_COLUMNS.NAME, names[i]);
@@ -491,26 +491,6 @@ namespace AlnoBex
 				return null;
 			}
 			return ReadMatrix(delegate(mwArray* output) { return CyvaNo.HelperCustomReportConfig.Instance().GetSelectedPortfolioAsMatrix(output, portfolio_number); }, out rows);
-		}
-
-		/// <summary>
-		/// The instrument names in display order.
-		/// </summary>
-		private static string[] GetInstrumentNames()
-		{
-			CyvaNo.Document.InstrumentRow[] rows = CyvaNo.DocumentNavigation.GetInstrumentRows();
-			if (rows == null)
-			{
-				return new string[0];
-			}
-			CyvaNo.Document.InstrumentRow[] sorted = (CyvaNo.Document.InstrumentRow[])rows.Clone();
-			Array.Sort(sorted, delegate(CyvaNo.Document.InstrumentRow a, CyvaNo.Document.InstrumentRow b) { return a.m_display_order.CompareTo(b.m_display_order); });
-			string[] names = new string[sorted.Length];
-			for (int i = 0; i < sorted.Length; ++i)
-			{
-				names[i] = sorted[i].m_name;
-			}
-			return names;
 		}
 
 		/// <summary>
@@ -686,31 +666,13 @@ namespace AlnoBex
 		}
 
 		/// <summary>
-		/// The largest fall from a peak of the growth of 1 over the last count returns.
+		/// The last count returns.
 		/// </summary>
-		private static double MaximumDrawdown(double[] returns, int count)
+		private static double[] Last(double[] returns, int count)
 		{
-			double growth = 1.0, peak = 1.0, drawdown = 0.0;
-			for (int t = returns.Length - count; t < returns.Length; ++t)
-			{
-				growth *= 1.0 + returns[t];
-				peak = Math.Max(peak, growth);
-				drawdown = Math.Max(drawdown, 1.0 - growth / peak);
-			}
-			return drawdown;
-		}
-
-		/// <summary>
-		/// The compound yearly return over the last count returns.
-		/// </summary>
-		private static double TrailingReturn(double[] returns, int count, int periods_per_year)
-		{
-			double growth = 1.0;
-			for (int t = returns.Length - count; t < returns.Length; ++t)
-			{
-				growth *= 1.0 + returns[t];
-			}
-			return Math.Pow(growth, (double)periods_per_year / count) - 1.0;
+			double[] last = new double[count];
+			Array.Copy(returns, returns.Length - count, last, 0, count);
+			return last;
 		}
 		#endregion
 
@@ -764,7 +726,7 @@ namespace AlnoBex
 		protected unsafe void OnExpectedReturnAndRiskAssumptionsDataInitializeHandler(WPAReports.WPAReportsBaseClass rpt)
 		{
 			int rows;
-			string[] names = GetInstrumentNames();
+			string[] names = CyvaNo.DocumentNavigation.GetInstrumentNames();
 			double[] mu = ReadMatrix(delegate(mwArray* output) { return CyvaNo.BinaryDocumentMirror.Instance().GetActiveReturnMatrix(output); }, out rows);
 			double[] sigma = ReadMatrix(delegate(mwArray* output) { return CyvaNo.BinaryDocumentMirror.Instance().GetActiveRiskMatrix(output); }, out rows);
 			m_tbl_returnrisk.Rows.Clear();
@@ -810,17 +772,20 @@ namespace AlnoBex
 			ArrayList dates = null;
 			CyvaNo.BinaryDocumentMirror.Instance().GetReducedTimeSeriesDateList(ref dates);
 			m_tbl_cumulativereturns.Rows.Clear();
-			double[] growth = { 1.0, 1.0, 1.0 };
+			double[][] growth = new double[3][];
+			for (int n = 0; n < 3; ++n)
+			{
+				growth[n] = (returns[n] == null) ? null : CyvaNo.HelperInvestmentPerformanceMetrics.CumulateReturns(returns[n]);
+			}
 			for (int t = 0; t < periods; ++t)
 			{
 				DataRow row = m_tbl_cumulativereturns.NewRow();
 				row[(int)CUMULGROWTH_TABLE_COLUMNS.DATE] = (dates != null && t < dates.Count) ? dates[t].ToString() : (t + 1).ToString();
 				for (int n = 0; n < 3; ++n)
 				{
-					if (returns[n] != null)
+					if (growth[n] != null)
 					{
-						growth[n] *= 1.0 + returns[n][t];
-						row[(int)CUMULGROWTH_TABLE_COLUMNS.PORTFOLIO1 + n] = growth[n];
+						row[(int)CUMULGROWTH_TABLE_COLUMNS.PORTFOLIO1 + n] = growth[n][t];
 					}
 				}
 				m_tbl_cumulativereturns.Rows.Add(row);
@@ -849,7 +814,7 @@ namespace AlnoBex
 				{
 					if (returns[n] != null && lengths[k] <= periods && lengths[k] > 0)
 					{
-						row[(int)MAXDRAWDOWN_TABLE_COLUMNS.PORTFOLIO1 + n] = MaximumDrawdown(returns[n], lengths[k]);
+						row[(int)MAXDRAWDOWN_TABLE_COLUMNS.PORTFOLIO1 + n] = CyvaNo.HelperInvestmentPerformanceMetrics.MaximumDrawdown(Last(returns[n], lengths[k]));
 					}
 				}
 				m_tbl_maxdrawdown.Rows.Add(row);
@@ -877,7 +842,8 @@ namespace AlnoBex
 				{
 					if (returns[n] != null && year * per_year <= periods)
 					{
-						row[(int)TRAILINGRETURNS_TABLE_COLUMNS.PORTFOLIO1 + n] = TrailingReturn(returns[n], year * per_year, per_year);
+						// compounded over the years, then as a yearly rate
+						row[(int)TRAILINGRETURNS_TABLE_COLUMNS.PORTFOLIO1 + n] = Math.Pow(1.0 + CyvaNo.HelperInvestmentPerformanceMetrics.TrailingReturn(returns[n], year * per_year), 1.0 / year) - 1.0;
 					}
 				}
 				m_tbl_trailingreturns.Rows.Add(row);

@@ -378,7 +378,7 @@ namespace AlnoBex
 			m_grd_distributions.Refetch();
 
 			// Instrument rows, a blank one, then return, risk and risk aversion.
-			string[] names = GetInstrumentNames();
+			string[] names = DocumentNavigation.GetInstrumentNames();
 			if (m_tbl_allocation.Rows.Count != names.Length + (int)ALLOCATION_ADDITIONAL_ROWS.TOTAL)
 			{
 				m_tbl_allocation.Rows.Clear();
@@ -441,7 +441,7 @@ namespace AlnoBex
 		/// </summary>
 		public void PopulatePortfoliosTableData()
 		{
-			string[] names = GetInstrumentNames();
+			string[] names = DocumentNavigation.GetInstrumentNames();
 			m_tbl_portfolios.Rows.Clear();
 			for (int i = 0; i < names.Length; i++)
 			{
@@ -488,20 +488,6 @@ namespace AlnoBex
 			m_grd_portfolios.Refetch();
 			m_grd_higher_moments.Refetch();
 			m_grd_summary.Refetch();
-		}
-
-		// Instrument names in display order.
-		private static string[] GetInstrumentNames()
-		{
-			Document.InstrumentRow[] rows = DocumentNavigation.GetInstrumentRows();
-			if (rows == null)
-				return new string[0];
-			rows = (Document.InstrumentRow[])rows.Clone();
-			Array.Sort(rows, delegate(Document.InstrumentRow a, Document.InstrumentRow b) { return a.m_display_order.CompareTo(b.m_display_order); });
-			string[] names = new string[rows.Length];
-			for (int i = 0; i < rows.Length; i++)
-				names[i] = rows[i].m_name;
-			return names;
 		}
 
 		/// <summary>

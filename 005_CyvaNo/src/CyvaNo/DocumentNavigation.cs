@@ -29,5 +29,25 @@ namespace CyvaNo
 
 			return (instrument_rows);
 		}
+
+		/// <summary>
+		/// The instrument names in display order; none while there is no active instruments row.
+		/// </summary>
+		public static string[] GetInstrumentNames()
+		{
+			Document.InstrumentRow[] rows = GetInstrumentRows();
+			if(rows == null)
+			{
+				return new string[0];
+			}
+			rows = (Document.InstrumentRow[])rows.Clone();
+			System.Array.Sort(rows, delegate(Document.InstrumentRow a, Document.InstrumentRow b) { return a.m_display_order.CompareTo(b.m_display_order); });
+			string[] names = new string[rows.Length];
+			for(int i = 0; i < rows.Length; i++)
+			{
+				names[i] = rows[i].m_name;
+			}
+			return names;
+		}
 	}
 }

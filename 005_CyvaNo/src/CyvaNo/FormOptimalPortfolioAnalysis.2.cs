@@ -270,20 +270,6 @@ namespace CyvaNo
 			return values;
 		}
 
-		// Instrument names in display order.
-		private static string[] GetInstrumentNames()
-		{
-			Document.InstrumentRow[] rows = DocumentNavigation.GetInstrumentRows();
-			if (rows == null)
-				return new string[0];
-			rows = (Document.InstrumentRow[])rows.Clone();
-			Array.Sort(rows, delegate(Document.InstrumentRow a, Document.InstrumentRow b) { return a.m_display_order.CompareTo(b.m_display_order); });
-			string[] names = new string[rows.Length];
-			for (int i = 0; i < rows.Length; i++)
-				names[i] = rows[i].m_name;
-			return names;
-		}
-
 		private static object Percent(double value)
 		{
 			return double.IsNaN(value) ? (object)DBNull.Value : value * 100.0;
@@ -302,7 +288,7 @@ namespace CyvaNo
 
 			PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO selected = HelperPortfolioAnalysis.Instance().GetSelectedPortfolio();
 			int order = m_trk_optimal_portfolios.Value;
-			string[] names = GetInstrumentNames();
+			string[] names = DocumentNavigation.GetInstrumentNames();
 			double[] reference = GetWeights(selected, order);
 
 			// The allocation of the portfolio under analysis, then its metrics.
