@@ -31,7 +31,8 @@ namespace Tests
 			Mirror.SetActiveReturnMatrix(Matrix(mean));
 			Mirror.SetActiveRiskMatrix(Matrix(risk));
 			Mirror.SetActiveCorrelationMatrix(Matrix(1.0));
-			HelperCashFlows.Instance().SetSimulationSettings(method, 2000);
+			HelperSimulation.Instance().SetSimulationMethodToDocument(method);
+			HelperSimulation.Instance().SetParametersToDocument(2000, cf.investment_horizon);
 			return cf;
 		}
 

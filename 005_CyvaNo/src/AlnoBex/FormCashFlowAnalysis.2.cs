@@ -641,7 +641,7 @@ namespace AlnoBex
 			try
 			{
 				int paths = Convert.ToInt32(m_nmr_paths.Value);
-				HelperCashFlows.Instance().SetSimulationSettings(method, paths);
+				HelperSimulation.Instance().SetSimulationMethodToDocument(method);
 				HelperSimulation.Instance().SetParametersToDocument(paths, Convert.ToDouble(m_nmr_targethorizon.Value));
 			}
 			finally

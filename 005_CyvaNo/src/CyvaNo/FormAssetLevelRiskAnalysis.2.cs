@@ -400,11 +400,7 @@ namespace CyvaNo
 		// CheckSimulationSavedMatchCurrent compares; the measures simulate from them.
 		private void RunSimulation(SIMULATION_METHOD method)
 		{
-			Document.SimulationAnalysisRow row = HelperSimulation.Instance().GetSimulationAnalysisConfig();
-			if (row != null)
-			{
-				row.m_simulation_method = method.ToString();
-			}
+			HelperSimulation.Instance().SetSimulationMethodToDocument(method);
 			HelperSimulation.Instance().SetParametersToDocument(System.Convert.ToInt32(m_nmr_npaths.Value), System.Convert.ToDouble(m_nmr_time_horizon.Value));
 			if (FormStatus.Instance() != null)
 			{

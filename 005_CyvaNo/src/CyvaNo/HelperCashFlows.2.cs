@@ -36,9 +36,6 @@ namespace CyvaNo
 		public static readonly double[] DISTRIBUTION_PERCENTILES = { 0.05, 0.25, 0.50, 0.75, 0.95 };
 		public const int SIMULATION_SEED = 12345;
 
-		// The method and path count of the last Run; until one, those the document stores.
-		private SIMULATION_METHOD m_simulation_method = SIMULATION_METHOD.MONTE_CARLO;
-		private int m_simulation_paths = 0;
 		// The wealth distribution of the last CalculateWealthMatrix run: nominal [0], real [1].
 		private double[][,] m_wealth_matrix = new double[2][,];
 
@@ -197,20 +194,15 @@ namespace CyvaNo
 		#endregion
 
 		#region Simulation settings
-		public void SetSimulationSettings(SIMULATION_METHOD method, int paths)
-		{
-			m_simulation_method = method;
-			m_simulation_paths = paths;
-		}
-
+		// The method and path count the case's simulation settings hold (HelperSimulation).
 		public SIMULATION_METHOD GetSimulationMethod()
 		{
-			return (m_simulation_paths > 0) ? m_simulation_method : HelperSimulation.Instance().GetSimulationMethodFromDocument();
+			return HelperSimulation.Instance().GetSimulationMethodFromDocument();
 		}
 
 		public int GetSimulationPaths()
 		{
-			return (m_simulation_paths > 0) ? m_simulation_paths : Math.Max(1, HelperSimulation.Instance().GetNumberOfSimulationPathsFromDocument());
+			return Math.Max(1, HelperSimulation.Instance().GetNumberOfSimulationPathsFromDocument());
 		}
 		#endregion
 

@@ -13,6 +13,17 @@ namespace CyvaNo
 			return (rows.Length > 0) ? (Document.SimulationAnalysisRow)rows[0] : null;
 		}
 
+		// Stores the method the next simulations use by its enum name, as
+		// GetSimulationMethodFromDocument reads it; false when the case has no simulation row.
+		public bool SetSimulationMethodToDocument(SIMULATION_METHOD method)
+		{
+			Document.SimulationAnalysisRow row = GetSimulationAnalysisConfig();
+			if (row == null)
+				return false;
+			row.m_simulation_method = method.ToString();
+			return true;
+		}
+
 		public override void OnNewDocOpen()
 		{
 		}
