@@ -95,6 +95,23 @@ namespace Tests
 			Assert.False(File.Exists(rpt.GetWorkingTemplatePath()));
 		}
 
+		// The report output opens in the viewer (006), which shows its pages.
+		[Fact]
+		public void ViewerOpensTheReportOutputWithItsPages()
+		{
+			DistributionMetricsReport rpt = new DistributionMetricsReport(m_dir);
+			rpt.SetOnDataInitializeHandler(FillDistributionMetrics);
+			rpt.OnDataInitialize();
+			rpt.RunFlexCelReport();
+
+			using (CynoVan.FormFlexCelReportViewer viewer = new CynoVan.FormFlexCelReportViewer(rpt.GetReportOutputPath()))
+			{
+				FlexCel.Winforms.FlexCelPreview preview = (FlexCel.Winforms.FlexCelPreview)typeof(CynoVan.FormFlexCelReportViewer)
+					.GetField("m_flxcel_preview", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer);
+				Assert.True(preview.TotalPages > 0);
+			}
+		}
+
 		[Fact]
 		public void CustomReportGivesEachPageASheetNamedForItAndHoldingThePageOutput()
 		{

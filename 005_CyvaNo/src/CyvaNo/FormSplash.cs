@@ -47,6 +47,7 @@ namespace CyvaNo
 
 		private void InitializeComponent()
 		{
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(FormSplash));
             this.m_pbx_zenrifen = new System.Windows.Forms.PictureBox();
             this.m_lbl_version = new System.Windows.Forms.Label();
             this.m_lbl_copyright_string = new System.Windows.Forms.Label();
@@ -60,7 +61,7 @@ namespace CyvaNo
             // 
             this.m_pbx_zenrifen.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.m_pbx_zenrifen.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.m_pbx_zenrifen.Image = new System.Drawing.Bitmap(280, 490);
+            this.m_pbx_zenrifen.Image = ((System.Drawing.Image)(resources.GetObject("m_pbx_zenrifen.Image")));
             this.m_pbx_zenrifen.Location = new System.Drawing.Point(0, 0);
             this.m_pbx_zenrifen.Name = "m_pbx_zenrifen";
             this.m_pbx_zenrifen.Size = new System.Drawing.Size(280, 490);
@@ -104,7 +105,7 @@ namespace CyvaNo
             // 
             this.m_pbx_almerio.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.m_pbx_almerio.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.m_pbx_almerio.Image = new System.Drawing.Bitmap(280, 490);
+            this.m_pbx_almerio.Image = ((System.Drawing.Image)(resources.GetObject("m_pbx_almerio.Image")));
             this.m_pbx_almerio.Location = new System.Drawing.Point(0, 0);
             this.m_pbx_almerio.Name = "m_pbx_almerio";
             this.m_pbx_almerio.Size = new System.Drawing.Size(280, 490);
@@ -115,7 +116,7 @@ namespace CyvaNo
             // 
             this.m_pbx_wfp.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.m_pbx_wfp.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.m_pbx_wfp.Image = new System.Drawing.Bitmap(280, 490);
+            this.m_pbx_wfp.Image = ((System.Drawing.Image)(resources.GetObject("m_pbx_wfp.Image")));
             this.m_pbx_wfp.Location = new System.Drawing.Point(0, 0);
             this.m_pbx_wfp.Name = "m_pbx_wfp";
             this.m_pbx_wfp.Size = new System.Drawing.Size(280, 490);
@@ -126,7 +127,7 @@ namespace CyvaNo
             // 
             this.m_pbx_generic.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.m_pbx_generic.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.m_pbx_generic.Image = new System.Drawing.Bitmap(280, 490);
+            this.m_pbx_generic.Image = ((System.Drawing.Image)(resources.GetObject("m_pbx_generic.Image")));
             this.m_pbx_generic.Location = new System.Drawing.Point(0, 0);
             this.m_pbx_generic.Name = "m_pbx_generic";
             this.m_pbx_generic.Size = new System.Drawing.Size(280, 490);
