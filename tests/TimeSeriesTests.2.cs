@@ -9,7 +9,7 @@ namespace Tests
 	// The shipped series as the program loads them at start (TSDocumentManager) and looks them up (HelperTimeSeries).
 	public partial class TimeSeriesTests
 	{
-		static TSDocumentManager LoadShippedSeries()
+		internal static TSDocumentManager LoadShippedSeries()
 		{
 			TSDocumentManager manager = TSDocumentManager.Instance();
 			manager.SetBaseDirectory(s_base_dir);

@@ -16,12 +16,7 @@ namespace Tests
 
 		static void LoadSeriesAndCase()
 		{
-			TSDocumentManager manager = TSDocumentManager.Instance();
-			manager.SetBaseDirectory(s_base_dir);
-			manager.SetNameOfZenrifenFilename("tsdocument-cache.xml");
-			manager.SetNameOfPropFilename("tsdocument-prop-cache.xml");
-			Assert.True(manager.LoadZenrifenTimeSeries());
-			Assert.True(manager.LoadLocalPropFile());
+			TimeSeriesTests.LoadShippedSeries();
 			DocumentManager.SetBaseDirectory(s_base_dir);
 			DocumentManager.Instance();
 		}
