@@ -117,6 +117,18 @@ namespace Janus.Windows.EditControls
 
 		internal ComboBox.ObjectCollection BaseItems { get { return base.Items; } }
 
+		/// <summary>Raised as the list is about to open.</summary>
+		public event System.ComponentModel.CancelEventHandler DroppingDown;
+
+		protected override void OnDropDown(EventArgs e)
+		{
+			if (DroppingDown != null)
+			{
+				DroppingDown(this, new System.ComponentModel.CancelEventArgs());
+			}
+			base.OnDropDown(e);
+		}
+
 		public new UIComboItemCollection Items { get { return m_items; } }
 
 		public ComboStyle ComboStyle

@@ -122,6 +122,7 @@ namespace CyvaNo
 			this.m_cbx_simulation_method.Items.Add(SIMULATION_METHOD.MONTE_CARLO, "Monte-Carlo");
 			this.m_cbx_simulation_method.Items.Add(SIMULATION_METHOD.BOOTSTRAP, "Bootstrap");
 			this.m_cbx_simulation_method.SelectedIndexChanged += new EventHandler(this.OnSimulationMethodIndexChange);
+			this.m_cbx_simulation_method.DroppingDown += new System.ComponentModel.CancelEventHandler(this.OnSimMethodDroppingDown);
 			this.m_lbl_npaths = NewLabel("Paths", 176, 38);
 			this.m_nmr_npaths = new NumericUpDown();
 			this.m_nmr_npaths.Bounds = new Rectangle(236, 36, 80, 20);
