@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using Janus.Windows.UI.Dock;
 using Janus.Windows.EditControls;
-using MathNet.Numerics.Distributions;
 using VelroRia;
 
 namespace AlnoBex
@@ -499,30 +498,9 @@ namespace AlnoBex
 		/// the correlation matrix completes the covariance, so risk = sqrt(w' S C S w).
 		/// Returns false when the estimates or the weights are missing.
 		/// </summary>
-		private unsafe bool GetPortfolioReturnRisk(double[] weights, out double expected_return, out double risk)
+		private static bool GetPortfolioReturnRisk(double[] weights, out double expected_return, out double risk)
 		{
-			int rows;
-			expected_return = risk = Double.NaN;
-			double[] mu = ReadMatrix(delegate(mwArray* output) { return CyvaNo.BinaryDocumentMirror.Instance().GetActiveReturnMatrix(output); }, out rows);
-			double[] sigma = ReadMatrix(delegate(mwArray* output) { return CyvaNo.BinaryDocumentMirror.Instance().GetActiveRiskMatrix(output); }, out rows);
-			double[] corr = ReadMatrix(delegate(mwArray* output) { return CyvaNo.BinaryDocumentMirror.Instance().GetActiveCorrelationMatrix(output); }, out rows);
-			if (weights == null || mu == null || sigma == null || corr == null)
-			{
-				return false;
-			}
-			int n = weights.Length;
-			double variance = 0.0;
-			expected_return = 0.0;
-			for (int i = 0; i < n; ++i)
-			{
-				expected_return += weights[i] * mu[i];
-				for (int j = 0; j < n; ++j)
-				{
-					variance += weights[i] * weights[j] * sigma[i] * sigma[j] * corr[j * n + i];
-				}
-			}
-			risk = Math.Sqrt(variance);
-			return true;
+			return CyvaNo.HelperPortfolioLevelRiskAnalysis.PortfolioReturnAndRisk(weights, out expected_return, out risk);
 		}
 
 		/// <summary>
@@ -554,49 +532,9 @@ namespace AlnoBex
 		}
 
 		/// <summary>
-		/// Probability that the portfolio value falls by the fraction loss, at the end of the
-		/// horizon and at any time within it (first passage of a Brownian motion with drift), for
-		/// yearly expected return mu and risk sigma over horizon years. The log drift is
-		/// ln(1 + mu) - sigma^2 / 2.
-		/// </summary>
-		private static void ProbabilityOfLoss(double mu, double sigma, double horizon, double loss, out double end_of_horizon, out double within_horizon)
-		{
-			double drift = Math.Log(1.0 + mu) - sigma * sigma / 2.0;
-			double x = Math.Log(1.0 - loss);
-			double s = sigma * Math.Sqrt(horizon);
-			end_of_horizon = Normal.CDF(0.0, 1.0, (x - drift * horizon) / s);
-			within_horizon = end_of_horizon + Math.Exp(2.0 * drift * x / (sigma * sigma)) * Normal.CDF(0.0, 1.0, (x + drift * horizon) / s);
-		}
-
-		/// <summary>
-		/// The loss (fraction of the value) exceeded with probability 1 - confidence, at the end
-		/// of and within the horizon; the within-horizon one by bisection.
-		/// </summary>
-		private static void ValueAtRisk(double mu, double sigma, double horizon, double confidence, out double end_of_horizon, out double within_horizon)
-		{
-			double drift = Math.Log(1.0 + mu) - sigma * sigma / 2.0;
-			end_of_horizon = 1.0 - Math.Exp(drift * horizon + sigma * Math.Sqrt(horizon) * Normal.InvCDF(0.0, 1.0, 1.0 - confidence));
-			double low = 0.0, high = 1.0;
-			for (int i = 0; i < 60; ++i)
-			{
-				double mid = (low + high) / 2.0, end, within;
-				ProbabilityOfLoss(mu, sigma, horizon, mid, out end, out within);
-				if (within > 1.0 - confidence)
-				{
-					low = mid;
-				}
-				else
-				{
-					high = mid;
-				}
-			}
-			within_horizon = (low + high) / 2.0;
-		}
-
-		/// <summary>
 		/// Fills an exposure-to-loss table with one row per selected portfolio; var_table chooses
-		/// dollar value at risk (confidence from the risk analysis settings) over the probability
-		/// of the absolute loss. Horizon in years, thresholds as fractions.
+		/// dollar value at risk (at the VaR threshold of the risk analysis settings) over the
+		/// probability of the absolute loss. Horizon in years, thresholds as fractions.
 		/// </summary>
 		private void PopulateExposureToLossTable(DataTable tbl, bool var_table)
 		{
@@ -610,15 +548,17 @@ namespace AlnoBex
 				double mu, sigma, end, within;
 				if (GetPortfolioReturnRisk(GetSelectedPortfolioWeights(n), out mu, out sigma))
 				{
+					// The measures of the portfolio risk screen (HelperPortfolioLevelRiskAnalysis),
+					// at the end of and within the horizon.
 					if (var_table)
 					{
-						ValueAtRisk(mu, sigma, horizon, confidence, out end, out within);
-						end *= value;
-						within *= value;
+						end = value * CyvaNo.HelperPortfolioLevelRiskAnalysis.NormalVaR(mu, sigma, horizon, confidence);
+						within = value * CyvaNo.HelperPortfolioLevelRiskAnalysis.ContinuousVaR(mu, sigma, horizon, confidence);
 					}
 					else
 					{
-						ProbabilityOfLoss(mu, sigma, horizon, loss, out end, out within);
+						end = CyvaNo.HelperPortfolioLevelRiskAnalysis.NormalPOL(mu, sigma, horizon, loss);
+						within = CyvaNo.HelperPortfolioLevelRiskAnalysis.ContinuousPOL(mu, sigma, horizon, loss);
 					}
 					tbl.Rows.Add(new object[] { CyvaNo.HelperCustomReportConfig.Instance().GetSelectedPortfolioDisplayName(n), end, within });
 				}

@@ -332,49 +332,9 @@ namespace CyvaNo
 				return BootstrapPeriodReturns(history, mirror.GetDataFrequency(), f, periods, GetSimulationPaths(), SIMULATION_SEED);
 			}
 			double mean, risk;
-			if (!PortfolioMeanAndRisk(weights, out mean, out risk))
+			if (!HelperPortfolioLevelRiskAnalysis.PortfolioReturnAndRisk(weights, out mean, out risk))
 				return null;
 			return NormalPeriodReturns(mean, risk, f, periods, GetSimulationPaths(), SIMULATION_SEED);
-		}
-
-		// Annual expected return w'mu and risk sqrt(w' D C D w) from the active estimates; without a
-		// correlation matrix the assets count as uncorrelated.
-		private bool PortfolioMeanAndRisk(double[] w, out double mean, out double risk)
-		{
-			mean = risk = 0.0;
-			mwArray* m = mwCommon.CreatePointer();
-			mwArray* s = mwCommon.CreatePointer();
-			mwArray* c = mwCommon.CreatePointer();
-			try
-			{
-				BinaryDocumentMirror.Instance().GetActiveReturnMatrix(m);
-				BinaryDocumentMirror.Instance().GetActiveRiskMatrix(s);
-				BinaryDocumentMirror.Instance().GetActiveCorrelationMatrix(c);
-				double[] mu = ReadVector(m);
-				double[] sigma = ReadVector(s);
-				double[] corr = ReadVector(c);
-				if (mu == null || sigma == null || mu.Length != w.Length || sigma.Length != w.Length)
-					return false;
-				int n = w.Length;
-				double variance = 0.0;
-				for (int i = 0; i < n; i++)
-				{
-					mean += w[i] * mu[i];
-					for (int j = 0; j < n; j++)
-					{
-						double rho = (corr != null && corr.Length == n * n) ? corr[i + j * n] : (i == j ? 1.0 : 0.0);
-						variance += w[i] * w[j] * sigma[i] * sigma[j] * rho;
-					}
-				}
-				risk = Math.Sqrt(Math.Max(0.0, variance));
-				return true;
-			}
-			finally
-			{
-				Release(m);
-				Release(s);
-				Release(c);
-			}
 		}
 
 		// The portfolio's historical returns R w at the data frequency.

@@ -105,6 +105,21 @@ namespace CyvaNo
 			return true;
 		}
 
+		// Return w'mu and risk sqrt(w'Sw) of the weights from the active estimates; false when the
+		// weights or the estimates are missing or do not match.
+		internal static bool PortfolioReturnAndRisk(double[] w, out double portfolio_return, out double risk)
+		{
+			portfolio_return = risk = Double.NaN;
+			double[] mu = ReadMirrorVector(0);
+			Matrix<double> cov = GetCovariance(RISK_ESTIMATION_TYPES.None);
+			if (w == null || mu == null || cov == null || mu.Length != w.Length || cov.RowCount != w.Length)
+				return false;
+			Vector<double> wv = Vector<double>.Build.DenseOfArray(w);
+			portfolio_return = wv * Vector<double>.Build.DenseOfArray(mu);
+			risk = Math.Sqrt(Math.Max(0.0, wv * cov * wv));
+			return true;
+		}
+
 		// Return and risk of w - b for benchmark 1 or 2 from the active estimates; null when
 		// something is missing.
 		unsafe internal static double[] RelativeReturnAndRisk(mwArray* weights, int benchmark)
