@@ -701,7 +701,15 @@ namespace Janus.Windows.GridEX
 		public GridEXCellCollection Cells { get { return new GridEXCellCollection(this); } }
 		public object DataRow { get { return GridRow.DataBoundItem; } }
 		public int Position { get { return m_position; } }
-		public int RowIndex { get { return m_position; } }
+		/// <summary>The row's index in the table it is bound to, whatever the order the grid shows.</summary>
+		public int RowIndex
+		{
+			get
+			{
+				System.Data.DataRowView view = DataRow as System.Data.DataRowView;
+				return view == null ? m_position : view.Row.Table.Rows.IndexOf(view.Row);
+			}
+		}
 		public bool Selected { get { return GridRow.Selected; } }
 		public RowType RowType { get { return GridRow.IsNewRow ? RowType.NewRecord : RowType.Record; } }
 	}

@@ -158,8 +158,10 @@ namespace CyvaNo
 			this.Text = "Asset Selection";
 			this.ResumeLayout(false);
 
-			// Bound once the grid sits in the form, so the columns exist for the settings below.
-			this.m_grd_selected_no_dv.DataSource = this.m_tbl_selected;
+			// Bound once the grid sits in the form, so the columns exist for the settings below;
+			// the chosen series show in their display order.
+			this.m_tbl_selected.DefaultView.Sort = HelperAssetSelection.SELECTED_ASSETS_COLUMNS.DISPLAY_ORDER.ToString();
+			this.m_grd_selected_no_dv.DataSource = this.m_tbl_selected.DefaultView;
 			for(int i = 0; i < (int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.COUNT; i++)
 			{
 				Janus.Windows.GridEX.GridEXColumn column = this.m_grd_selected_no_dv.RootTable.Columns[i];

@@ -249,6 +249,7 @@ namespace CyvaNo
 					row_selected_minus_one[7] = one_int;
 					
 					m_grd_selected_no_dv.Refresh();
+					m_grd_selected_no_dv.Row = selected_pos - 1;
 				}
 			}
 
@@ -283,6 +284,7 @@ namespace CyvaNo
 					row_selected_plus_one[7] = one_int;
 					
 					m_grd_selected_no_dv.Refresh();
+					m_grd_selected_no_dv.Row = selected_pos + 1;
 				}
 			}
 
