@@ -82,6 +82,43 @@ namespace Tests
 			Assert.Equal(119, BinaryDocumentMirror.Instance().GetCommonEndDateIndex());
 		}
 
+		// A row moved up twice shows and is saved in its new order; Save As with the step still
+		// open writes the series chosen there.
+		[Fact]
+		public void MovedAndChosenSeriesOfTheOpenStepAreSaved()
+		{
+			LoadSeriesAndCase();
+			string file = Path.Combine(Path.GetTempPath(), "ConstructTestsCase.xml");
+			FormFlowControlManager.Instance().SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS);
+			try
+			{
+				// The step's own form (a test's new form takes the name Instance() gives).
+				FormAssetSelection form = ((FormAssetSelection.BaseModuleFormAssetSelection)Field<Hashtable>(FormFlowControlManager.Instance(), "m_hsh_form_id_to_form")[FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS]).m_form_asset_selection;
+				form.CreateControl();
+				Janus.Windows.GridEX.GridEX zenrifen = Field<Janus.Windows.GridEX.GridEX>(form, "m_grd_zenrifen");
+				Janus.Windows.GridEX.GridEX chosen = Field<Janus.Windows.GridEX.GridEX>(form, "m_grd_selected_no_dv");
+				while (chosen.GetRows().Length > 0)
+					Call(form, "DoOnSelectedRowDoubleClicked", chosen.GetRow(0));
+				foreach (string name in new[] { "US Large Cap Equity", "Europe Equity", "US Real Estate" })
+					Call(form, "DoOnRowDoubleClicked", TIME_SERIES_DATA_SOURCE.Zenrifen, FindRow(zenrifen, name));
+				chosen.Row = 2;
+				Call(form, "DoOnBtnMoveUp");
+				Call(form, "DoOnBtnMoveUp");
+				Assert.Equal("US Real Estate", chosen.GetRow(0).Cells["SERIES_NAME"].Text);
+
+				Assert.True(DocumentManager.DoOnFileSaveAsClick(file));
+				DocumentManager.DoOnFileOpenClick(file);
+				Assert.Equal(3, DocumentNavigation.GetNumInstruments());
+				Assert.Equal("US Real Estate", HelperPortfolioConstruction.Instance().GetInstrumentRowByDisplayOrder(1).m_time_series_name);
+			}
+			finally
+			{
+				DocumentManager.DoOnCreateNewClick();
+				FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				File.Delete(file);
+			}
+		}
+
 		[Fact]
 		public unsafe void EditedWeightsGoToTheMirrorAndTheCaseAndComeBackOnRepopulate()
 		{

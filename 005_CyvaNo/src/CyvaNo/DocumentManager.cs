@@ -320,8 +320,9 @@ namespace CyvaNo
         }
 
         /// <summary>
-        /// The helpers first write the mirror's state back into the document, which is then saved
-        /// with the version attribute it was loaded with. The file becomes the case in use.
+        /// The open step first hands its edits to the case, as when it is left, and the helpers
+        /// write the mirror's state back into the document, which is then saved with the version
+        /// attribute it was loaded with; the step stays open. The file becomes the case in use.
         /// </summary>
         public static bool DoOnFileSaveAsClick(string file)
         {
@@ -329,8 +330,11 @@ namespace CyvaNo
 
             if (m_data_doc != null)
             {
+                FormFlowControlManager.FLOW_CONTROL_MANAGER open_form = FormFlowControlManager.Instance().GetCurrentForm();
+                FormFlowControlManager.Instance().NotifyDeActivateForm(open_form);
                 DocumentObserver.FireOnDocClose();
                 m_data_doc.Save(file);
+                FormFlowControlManager.Instance().NotifyActivateForm(open_form);
 
                 RENDALIN.FileHistory.PushRecentFile(file);
 
