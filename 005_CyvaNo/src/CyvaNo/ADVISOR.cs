@@ -617,6 +617,8 @@ namespace CyvaNo {
       FireOnCompleteHistoricalReturnsChange();
 
       HelperReturnConditioning.Instance().UpdateReducedTimeSeriesDateList();
+      // Start and end dates not yet chosen, or outside the new dates, become the first and last.
+      HelperPortfolioConstruction.Instance().ValidateStartEndDates();
       FireOnTimeSeriesDateListChange();
 
       return true;
