@@ -649,33 +649,44 @@ namespace AlnoBex
 		private void m_mnu_paste_federal_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.Federal);
+			m_is_effective_tax_rate_column_edited = false;
+			DoOnGrdRecordUpdated(sender, e);
 		}
 
 		private void m_mnu_paste_state_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.State);
+			m_is_effective_tax_rate_column_edited = false;
+			DoOnGrdRecordUpdated(sender, e);
 		}
 
 		private void m_mnu_paste_ordinary_income_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.OrdinaryIncome);
+			m_is_effective_tax_rate_column_edited = false;
+			DoOnGrdRecordUpdated(sender, e);
 		}
 
 		private void m_mnu_paste_qualified_dividends_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.QualifiedDividends);
+			m_is_effective_tax_rate_column_edited = false;
+			DoOnGrdRecordUpdated(sender, e);
 		}
 
 		private void m_mnu_paste_capital_gains_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.CapitalGains);
+			m_is_effective_tax_rate_column_edited = false;
+			DoOnGrdRecordUpdated(sender, e);
 		}
 
 		private void m_mnu_paste_effective_tax_Click(object sender, EventArgs e)
 		{
 			RENDALIN.JanusUtils.HandlePasteClick(m_tbl_instrument_taxes, (int)INSTRUMENT_TAXES_COLUMNS.EffectiveTaxRate);
 			// Routes the pasted values through the same write-back and dirty marking as a grid
-			// edit. The branch taken depends on the last cell edited.
+			// edit of the pasted column (as do the component pastes above).
+			m_is_effective_tax_rate_column_edited = true;
 			DoOnGrdRecordUpdated(sender, e);
 		}
 

@@ -40,12 +40,10 @@ namespace CyvaNo
          Document.TaxesRow row = this.GetTaxesRow();
          if (row != null)
          {
-            if (BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct() == null)
-            { // Create the structure
-               BinaryDocumentMirror.Instance().SetTaxAnalysisRowStruct(new BinaryDocumentMirror.TaxAnalysisRowStruct());
-            }
-            // The structure is read back after any creation so that updates go to the instance the
-            // mirror holds. Null columns keep their earlier values.
+            // Each case starts from the default rates and mode, not from the previous case's.
+            BinaryDocumentMirror.Instance().SetTaxAnalysisRowStruct(new BinaryDocumentMirror.TaxAnalysisRowStruct());
+            // The structure is read back after its creation so that updates go to the instance the
+            // mirror holds. Null columns keep the defaults.
             BinaryDocumentMirror.TaxAnalysisRowStruct* tax_analysis_row_struct = BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct();
             if (!row.Ism_capital_gains_tax_rateNull())
             {
