@@ -63,6 +63,7 @@ namespace Janus.Windows.GridEX
 		public event UpdatingCellEventHandler UpdatingCell;
 
 		private object m_edit_start_value;
+		private bool m_raising_cell_updated;
 
 		public GridEX()
 		{
@@ -264,12 +265,21 @@ namespace Janus.Windows.GridEX
 			}
 		}
 
+		/// <summary>CellUpdated is raised once per edit: not again for the changes its handler makes.</summary>
 		protected override void OnCellValueChanged(DataGridViewCellEventArgs e)
 		{
 			base.OnCellValueChanged(e);
-			if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && CellUpdated != null)
+			if (e.RowIndex >= 0 && e.ColumnIndex >= 0 && CellUpdated != null && !m_raising_cell_updated)
 			{
-				CellUpdated(this, new ColumnActionEventArgs(m_root_table.Columns.Find(Columns[e.ColumnIndex])));
+				m_raising_cell_updated = true;
+				try
+				{
+					CellUpdated(this, new ColumnActionEventArgs(m_root_table.Columns.Find(Columns[e.ColumnIndex])));
+				}
+				finally
+				{
+					m_raising_cell_updated = false;
+				}
 			}
 		}
 

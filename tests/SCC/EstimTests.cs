@@ -1,3 +1,5 @@
+using System.Reflection;
+using System.Windows.Forms;
 using CyvaNo;
 using Xunit;
 
@@ -56,6 +58,42 @@ namespace Tests
 			HelperReturns.MLEMeanCovariance(gap, out mean, out cov);
 			Assert.Equal(0.02, mean[1], 8);
 			Assert.Equal(0.01, mean[0], 8);
+		}
+
+		static T Field<T>(object target, string field)
+		{
+			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		}
+
+		// A Views risk typed into the risk step is stored for Views; the edit raises the step's
+		// cell-updated handler once (it raised itself again without end).
+		[Fact]
+		public unsafe void ATypedViewsRiskIsStoredOnce()
+		{
+			ConstructTests.SelectTwoAssets();
+			FormRiskEstimation form = new FormRiskEstimation();
+			form.Show();
+			try
+			{
+				typeof(FormRiskEstimation).GetMethod("DoOnActivate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+				Field<ComboBox>(form, "m_cbx_risk_type").SelectedItem = RISK_ESTIMATION_TYPES.Views.ToString();
+				Janus.Windows.GridEX.GridEX grid = Field<Janus.Windows.GridEX.GridEX>(form, "m_grd_risk");
+				int updates = 0;
+				grid.CellUpdated += delegate { updates++; };
+				grid.CurrentCell = grid.Rows[1].Cells[(int)FormRiskEstimation.COLUMNS.RISK];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = "0.25";
+				grid.EndEdit();
+				Assert.Equal(1, updates);
+				mwArray risk = new mwArray();
+				risk.m_pr = Library.NativeMethods.mclGetEmptyArray();
+				Assert.True(HelperRisk.Instance().GetRisk(RISK_ESTIMATION_TYPES.Views, &risk));
+				Assert.Equal(0.25, HelperReturns.ReadValues(&risk)[1], 10);
+			}
+			finally
+			{
+				form.Close();
+			}
 		}
 
 		[Fact]
