@@ -1,3 +1,5 @@
+using System.Collections;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using CyvaNo;
@@ -62,7 +64,7 @@ namespace Tests
 
 		static T Field<T>(object target, string field)
 		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
 		}
 
 		// A Views risk typed into the risk step is stored for Views; the edit raises the step's
@@ -93,6 +95,50 @@ namespace Tests
 			finally
 			{
 				form.Close();
+			}
+		}
+
+		// The return step's inputs are kept in a saved case and come back, in the step too, when
+		// it is opened; a new case has the defaults.
+		[Fact]
+		public void ReturnInputsRoundTripThroughASavedCase()
+		{
+			ConstructTests.SelectTwoAssets();
+			HelperReturns helper = HelperReturns.Instance();
+			helper.m_tau = 0.1;
+			helper.m_anchor_instrument = 2;
+			helper.m_views = new[] { 0.1, double.NaN };
+			helper.m_confidence = new[] { 0.8, double.NaN };
+			helper.SetMarketWeights(new[] { 0.7, 0.3 });
+			helper.SetBlackLittermanViews(new[] { new[] { 1.0, -1.0 } }, new[] { 0.02 }, new[] { 0.4 });
+			string file = Path.Combine(Path.GetTempPath(), "EstimTestsCase.xml");
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			try
+			{
+				Assert.True(DocumentManager.DoOnFileSaveAsClick(file));
+				DocumentManager.DoOnCreateNewClick();
+				Assert.Equal(0.05, helper.m_tau);
+				DocumentManager.DoOnFileOpenClick(file);
+				Assert.Equal(0.1, helper.m_tau);
+				Assert.Equal(2, helper.m_anchor_instrument);
+				Assert.Equal(new[] { 0.1, double.NaN }, helper.m_views);
+				Assert.Equal(new[] { 0.7, 0.3 }, helper.GetMarketWeights());
+				double[][] pick;
+				double[] views, confidence;
+				helper.GetBlackLittermanViews(out pick, out views, out confidence);
+				Assert.Equal(new[] { 1.0, -1.0 }, pick[0]);
+				Assert.Equal(new[] { 0.4 }, confidence);
+
+				fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RETURN_ESTIMATION);
+				FormReturnEstimation form = ((FormReturnEstimation.BaseModuleFormReturnEstimation)Field<Hashtable>(fcm, "m_hsh_form_id_to_form")[FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RETURN_ESTIMATION]).m_form_return_estimation;
+				Assert.Equal(0.1M, Field<NumericUpDown>(form, "m_nmr_tau").Value);
+				Assert.Equal("0.8", form.m_tbl_views.Rows[0][(int)FormGetViewsConfidence.COLUMNS.CONFIDENCE]);
+			}
+			finally
+			{
+				DocumentManager.DoOnCreateNewClick();
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				File.Delete(file);
 			}
 		}
 

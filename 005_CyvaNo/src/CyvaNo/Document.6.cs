@@ -250,6 +250,18 @@ namespace CyvaNo {
 
             internal ReturnEstimationsDataTable() : 
                     base("ReturnEstimations") {
+                base.AddColumn("m_market_return", typeof(double));
+                base.AddColumn("m_risk_free_rate", typeof(double));
+                base.AddColumn("m_tau", typeof(double));
+                base.AddColumn("m_risk_aversion", typeof(double));
+                base.AddColumn("m_anchor_instrument", typeof(long));
+                base.AddColumn("m_anchor_return", typeof(double));
+                base.AddColumn("m_view", typeof(double));
+                base.AddColumn("m_confidence", typeof(double));
+                base.AddColumn("m_market_weight", typeof(double));
+                base.AddColumn("m_bl_view", typeof(double));
+                base.AddColumn("m_bl_confidence", typeof(double));
+                base.AddColumn("m_bl_pick", typeof(string));
                 base.AddHiddenColumn("ReturnEstimations_Id", true);
                 base.AddHiddenColumn("Instrument_Id", false);
             }

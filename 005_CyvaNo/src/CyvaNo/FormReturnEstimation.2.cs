@@ -320,12 +320,15 @@ namespace CyvaNo
 			while (m_tbl_returns.Rows.Count < n)
 				m_tbl_returns.Rows.Add(m_tbl_returns.NewRow());
 			m_cbx_min_instrument.Items.Clear();
+			string anchor = "Select Instrument";
 			for (int i = 0; i < n; i++)
 			{
 				DataRow row = m_tbl_returns.Rows[i];
 				string name = HelperPortfolioConstruction.Instance().GetDisplayNameByAssetId(HelperPortfolioConstruction.Instance().GetAssetIdByDisplayOrder(i + 1));
 				row[(int)DATA_COLUMNS.NAME] = name;
 				m_cbx_min_instrument.Items.Add(i + 1, name);
+				if (i + 1 == HelperReturns.Instance().m_anchor_instrument)
+					anchor = name;
 				row[(int)DATA_COLUMNS.HISTORICAL] = Value(estimates[(int)RETURN_ESTIMATION_TYPES.Historical], i);
 				row[(int)DATA_COLUMNS.EQUILIBRIUM] = Value(m_premiums, i);
 				row[(int)DATA_COLUMNS.BETA] = Value(m_betas, i);
@@ -341,6 +344,7 @@ namespace CyvaNo
 			}
 			m_tbl_returns.EndLoadData();
 			m_grd_returns.Refetch();
+			m_cbx_min_instrument.Text = anchor;
 
 			m_chk_is_aftertax.Checked = BinaryDocumentMirror.Instance().GetIsAfterTaxEstimates();
 			m_rdb_use_mle.Checked = (active == RETURN_ESTIMATION_TYPES.MLEHistorical) || m_rdb_use_mle.Checked;
@@ -514,6 +518,37 @@ namespace CyvaNo
 			RecalculateReturns();
 		}
 
+		/// <summary>
+		/// The boxes and the views take the case's inputs (a new case's are the defaults), since
+		/// the views dialogs are made anew on each activation.
+		/// </summary>
+		private unsafe void LoadInputsFromCase()
+		{
+			HelperReturns helper = HelperReturns.Instance();
+			bool loading = m_loading_from_document;
+			m_loading_from_document = true;
+			m_nmr_market_return.Value = Clamp(m_nmr_market_return, helper.m_market_return);
+			m_nmr_risk_free.Value = Clamp(m_nmr_risk_free, helper.m_risk_free);
+			m_nmr_tau.Value = Clamp(m_nmr_tau, helper.m_tau);
+			m_nmr_risk_aversion.Value = Clamp(m_nmr_risk_aversion, helper.m_risk_aversion);
+			m_nmr_min_return.Value = Clamp(m_nmr_min_return, helper.m_anchor_return);
+			FillViewsTable();
+			for (int i = 0; i < m_tbl_views.Rows.Count && i < DocumentNavigation.GetNumInstruments(); i++)
+			{
+				m_tbl_views.Rows[i][(int)FormGetViewsConfidence.COLUMNS.VIEWS] = Value(helper.m_views, i);
+				m_tbl_views.Rows[i][(int)FormGetViewsConfidence.COLUMNS.CONFIDENCE] = Value(helper.m_confidence, i);
+				m_views_is_empty[i] = Value(helper.m_views, i) == DBNull.Value;
+				m_confidence_is_defined[i] = Value(helper.m_confidence, i) != DBNull.Value;
+				m_tbl_returns.Rows[i][(int)DATA_COLUMNS.CONFIDENCE] = Value(helper.m_confidence, i);
+			}
+			m_loading_from_document = loading;
+		}
+
+		private static decimal Clamp(NumericUpDown numeric, double value)
+		{
+			return double.IsNaN(value) ? numeric.Minimum : Math.Max(numeric.Minimum, Math.Min(numeric.Maximum, (decimal)value));
+		}
+
 		// One views row per instrument, named as in the returns table.
 		private void FillViewsTable()
 		{
@@ -563,6 +598,13 @@ namespace CyvaNo
 			m_in_anchor_index = anchor_index;
 			m_in_anchor_value = anchor_value;
 			m_in_use_mle = m_rdb_use_mle.Checked;
+			HelperReturns helper = HelperReturns.Instance();
+			helper.m_market_return = market_return;
+			helper.m_risk_free = risk_free;
+			helper.m_tau = tau;
+			helper.m_risk_aversion = risk_aversion;
+			helper.m_anchor_instrument = double.IsNaN(anchor_index) ? 0 : (int)anchor_index;
+			helper.m_anchor_return = anchor_value;
 			int n = DocumentNavigation.GetNumInstruments();
 			m_in_views = new double[n];
 			m_in_confidence = new double[n];
@@ -574,8 +616,8 @@ namespace CyvaNo
 				views.m_pr = Library.NativeMethods.mclGetEmptyArray();
 				confidence.m_pr = Library.NativeMethods.mclGetEmptyArray();
 				FillCalcViewsConfidenceVarsToCalculate(&views, &confidence);
-				m_in_views = HelperReturns.ReadValues(&views);
-				m_in_confidence = HelperReturns.ReadValues(&confidence);
+				m_in_views = helper.m_views = HelperReturns.ReadValues(&views);
+				m_in_confidence = helper.m_confidence = HelperReturns.ReadValues(&confidence);
 				Library.NativeMethods.ref_count_obj_release(views.m_pr);
 				Library.NativeMethods.ref_count_obj_release(confidence.m_pr);
 			}
@@ -583,7 +625,8 @@ namespace CyvaNo
 
 		/// <summary>
 		/// Computes the estimates from the gathered inputs; it runs on the status thread when MLE
-		/// is on, so it touches no control.
+		/// is on, so it touches no control, and then closes the status window, as the risk steps'
+		/// threads do.
 		/// </summary>
 		public void CalculateMLE()
 		{
@@ -596,6 +639,11 @@ namespace CyvaNo
 			{
 				m_mle_success = false;
 				MessageLogger.LogMessage("Return estimation failed: " + e.Message, true);
+			}
+			finally
+			{
+				if (m_in_use_mle && FormStatus.Instance() != null)
+					FormStatus.Instance().CloseStatus();
 			}
 		}
 		#endregion Calculations

@@ -196,6 +196,7 @@ namespace CyvaNo
                 m_confidence_is_defined[i_return] = false;
             //** Pull in the current return estimates
             RepopulateForm();
+            LoadInputsFromCase();
 
             HelperReturns.Instance().SetDefaultMarketWeights();
             // Recalculates only when the document marks estimates dirty and they are editable, and

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using MathNet.Numerics.LinearAlgebra;
 
 namespace CyvaNo
@@ -21,6 +22,12 @@ namespace CyvaNo
 		private double[][] m_bl_pick = new double[0][];
 		private double[] m_bl_views = new double[0];
 		private double[] m_bl_confidence = new double[0];
+		// The inputs of the estimations, kept in the case and set by the return estimation step:
+		// the anchor instrument's display order (0 for none), and a view and its confidence per
+		// instrument (NaN for none).
+		public double m_market_return, m_risk_free, m_tau, m_risk_aversion, m_anchor_return;
+		public int m_anchor_instrument;
+		public double[] m_views = new double[0], m_confidence = new double[0];
 
 		#region Document and mirror
 
@@ -46,12 +53,62 @@ namespace CyvaNo
 		}
 
 		/// <summary>
-		/// The document keeps the active type, not the estimates (its ReturnEstimation rows carry
-		/// no values): they are recomputed from the case's returns when the step is next shown.
+		/// The document keeps the active type and the estimations' inputs, not the estimates (its
+		/// ReturnEstimation rows carry no values): they are recomputed from the case's returns when
+		/// the step is next shown. Each instrument's ReturnEstimations row holds its view,
+		/// confidence, market weight and Black-Litterman view weights, and the parameters, read
+		/// from the first instrument's row as the risk helper reads its own; a case without them
+		/// has the defaults.
 		/// </summary>
 		public void RefreshAllReturnMatriciesFromDocument()
 		{
 			BinaryDocumentMirror.Instance().SetReturnEstimatesDirty(true);
+			int n = DocumentNavigation.GetNumInstruments();
+			DataRow first = GetInputsRow(1);
+			m_market_return = Read(first, "m_market_return", 0.08);
+			m_risk_free = Read(first, "m_risk_free_rate", 0.03);
+			m_tau = Read(first, "m_tau", 0.05);
+			m_risk_aversion = Read(first, "m_risk_aversion", 3);
+			m_anchor_instrument = (int)Read(first, "m_anchor_instrument", 0);
+			m_anchor_return = Read(first, "m_anchor_return", 0.05);
+			m_views = new double[n];
+			m_confidence = new double[n];
+			double[] weights = new double[n];
+			bool weighted = n > 0;
+			// Black-Litterman view k (there are at most as many as instruments) is on instrument
+			// k's row, and each instrument's row holds its weights in the views.
+			int k_views = 0;
+			while(k_views < n && !double.IsNaN(Read(GetInputsRow(k_views + 1), "m_bl_view", double.NaN)))
+				k_views++;
+			m_bl_pick = new double[k_views][];
+			m_bl_views = new double[k_views];
+			m_bl_confidence = new double[k_views];
+			for(int k = 0; k < k_views; k++)
+				m_bl_pick[k] = new double[n];
+			for(int i = 0; i < n; i++)
+			{
+				DataRow row = GetInputsRow(i + 1);
+				m_views[i] = Read(row, "m_view", double.NaN);
+				m_confidence[i] = Read(row, "m_confidence", double.NaN);
+				weights[i] = Read(row, "m_market_weight", double.NaN);
+				weighted = weighted && !double.IsNaN(weights[i]);
+				string[] pick = (row == null || row.IsNull("m_bl_pick")) ? new string[0] : row["m_bl_pick"].ToString().Split(' ');
+				for(int k = 0; k < k_views; k++)
+					m_bl_pick[k][i] = (k < pick.Length) ? double.Parse(pick[k], CultureInfo.InvariantCulture) : 0;
+				if(i < k_views)
+				{
+					m_bl_views[i] = Read(row, "m_bl_view", 0);
+					m_bl_confidence[i] = Read(row, "m_bl_confidence", 0.5);
+				}
+			}
+			SetMarketWeights(weighted ? weights : new double[0]);
+		}
+
+		// Views are kept by instrument position, so they go when the instruments change.
+		public void ClearViews()
+		{
+			m_views = m_confidence = m_bl_views = m_bl_confidence = new double[0];
+			m_bl_pick = new double[0][];
 		}
 
 		public void WriteAllReturnMatriciesToDocument()
@@ -66,6 +123,45 @@ namespace CyvaNo
 					DocumentManager.Instance().Tables["ReturnEstimations"].Rows.Add(row);
 				}
 			}
+			double[] weights = GetMarketWeights();
+			for(int i = 0; instruments != null && i < instruments.Length; i++)
+			{
+				DataRow row = GetInputsRow(i + 1);
+				if(row == null)
+					continue;
+				row["m_market_return"] = m_market_return;
+				row["m_risk_free_rate"] = m_risk_free;
+				row["m_tau"] = m_tau;
+				row["m_risk_aversion"] = m_risk_aversion;
+				row["m_anchor_instrument"] = m_anchor_instrument;
+				row["m_anchor_return"] = m_anchor_return;
+				row["m_view"] = Cell(m_views, i);
+				row["m_confidence"] = Cell(m_confidence, i);
+				row["m_market_weight"] = Cell(weights, i);
+				row["m_bl_view"] = Cell(m_bl_views, i);
+				row["m_bl_confidence"] = Cell(m_bl_confidence, i);
+				string[] pick = new string[m_bl_pick.Length];
+				for(int k = 0; k < pick.Length; k++)
+					pick[k] = ((i < m_bl_pick[k].Length) ? m_bl_pick[k][i] : 0).ToString("R", CultureInfo.InvariantCulture);
+				row["m_bl_pick"] = string.Join(" ", pick);
+			}
+		}
+
+		private DataRow GetInputsRow(int display_order)
+		{
+			Document.InstrumentRow instrument = HelperPortfolioConstruction.Instance().GetInstrumentRowByDisplayOrder(display_order);
+			DataRow[] rows = (instrument == null) ? new DataRow[0] : instrument.GetChildRows("Instrument_ReturnEstimations");
+			return (rows.Length > 0) ? rows[0] : null;
+		}
+
+		private static double Read(DataRow row, string column, double missing)
+		{
+			return (row == null || row.IsNull(column)) ? missing : Convert.ToDouble(row[column]);
+		}
+
+		private static object Cell(double[] values, int i)
+		{
+			return (i < values.Length && !double.IsNaN(values[i])) ? (object)values[i] : DBNull.Value;
 		}
 
 		public bool SetActiveReturnEstimationTypeToDocument(RETURN_ESTIMATION_TYPES type)

@@ -156,14 +156,16 @@ namespace CyvaNo
 		public override void OnDisplayOrderChange()
 		{
 			// Matrices are indexed by instrument position, so reordering or changing instruments
-			// invalidates them all and marks estimates dirty.
+			// invalidates them all and marks estimates dirty; so are the views.
 			ClearAllReturnMatriciesFromBinDocMirror(true);
+			ClearViews();
 			RefreshActiveReturnMatrix();
 			BinaryDocumentMirror.Instance().SetReturnEstimatesDirty(true);
 		}
 		public override void OnInstrumentsChange()
 		{
 			ClearAllReturnMatriciesFromBinDocMirror(true);
+			ClearViews();
 			RefreshActiveReturnMatrix();
 			BinaryDocumentMirror.Instance().SetReturnEstimatesDirty(true);
 		}
