@@ -9,8 +9,9 @@ namespace CyvaNo
 {
 	public partial class FormGetBlackLittermanViews
 	{
-		// A button bar to add and delete views over a grid of views (return, confidence and one
-		// long/short/none cell per instrument), OK and Cancel below.
+		// A grid of views (return, confidence and one long/short/none cell per instrument) with,
+		// on its left, a button bar to add and delete views over OK and Cancel, so the grid takes
+		// the whole height CustomInit gives the dialog.
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
@@ -31,8 +32,8 @@ namespace CyvaNo
 			this.m_bbr_bl_menu.Dock = DockStyle.Fill;
 			this.m_bbr_bl_menu.ItemClick += new Janus.Windows.ButtonBar.ItemEventHandler(this.m_bbr_bl_menu_ItemClick);
 			this.m_pnl_bl_top = new Panel();
-			this.m_pnl_bl_top.Dock = DockStyle.Top;
-			this.m_pnl_bl_top.Height = 60;
+			this.m_pnl_bl_top.Dock = DockStyle.Left;
+			this.m_pnl_bl_top.Width = 110;
 			this.m_pnl_bl_top.Controls.Add(this.m_bbr_bl_menu);
 
 			this.m_mnu_copy_table = new MenuItem("Copy table", new EventHandler(this.OnCopyTableClick));
@@ -47,20 +48,20 @@ namespace CyvaNo
 
 			this.m_btn_ok = new Janus.Windows.EditControls.UIButton();
 			this.m_btn_ok.Text = "OK";
-			this.m_btn_ok.Bounds = new Rectangle(500, 8, 80, 24);
+			this.m_btn_ok.Bounds = new Rectangle(4, 2, 50, 24);
 			this.m_btn_ok.Click += new EventHandler(this.OnOkClick);
 			this.m_btn_cancel = new Janus.Windows.EditControls.UIButton();
 			this.m_btn_cancel.Text = "Cancel";
-			this.m_btn_cancel.Bounds = new Rectangle(590, 8, 80, 24);
+			this.m_btn_cancel.Bounds = new Rectangle(56, 2, 50, 24);
 			this.m_btn_cancel.Click += new EventHandler(this.OnCancelClick);
 			this.m_pnl_bl_bottom = new Panel();
 			this.m_pnl_bl_bottom.Dock = DockStyle.Bottom;
-			this.m_pnl_bl_bottom.Height = 40;
+			this.m_pnl_bl_bottom.Height = 28;
 			this.m_pnl_bl_bottom.Controls.AddRange(new Control[] { m_btn_ok, m_btn_cancel });
+			this.m_pnl_bl_top.Controls.Add(this.m_pnl_bl_bottom);
 
 			this.Controls.Add(this.m_grd_bl_views);
 			this.Controls.Add(this.m_pnl_bl_top);
-			this.Controls.Add(this.m_pnl_bl_bottom);
 			this.ClientSize = new Size(700, 276);
 			this.Text = "Black-Litterman Views";
 			this.Activated += new EventHandler(this.FormGetBlackLittermanViews_Activated);

@@ -578,11 +578,25 @@ namespace CyvaNo
 			}
 		}
 
+		/// <summary>
+		/// With Black-Litterman chosen the relative views are asked for, otherwise the views and
+		/// confidence; Cancel leaves them as they were.
+		/// </summary>
 		protected void DoViewsConfidenceClick()
 		{
+			if (m_rdb_blacklitterman.Checked)
+			{
+				m_frm_get_blacklitterman_views.CustomInit(DocumentNavigation.GetNumInstruments());
+				if (m_frm_get_blacklitterman_views.ShowDialog(this) == DialogResult.OK)
+					DoOnBlackLittermanInputsChange();
+				return;
+			}
 			FillViewsTable();
+			m_tbl_views.AcceptChanges();
 			if (m_frm_get_views_confidence.ShowDialog(this) == DialogResult.OK)
 				DoOnViewsChange(true);
+			else
+				m_tbl_views.RejectChanges();
 		}
 
 		private unsafe void GatherInputs()
