@@ -407,6 +407,8 @@ namespace CynoVan
 			this.edPage.Size = new System.Drawing.Size(100, 20);
 			this.edPage.TabIndex = 25;
 			this.edPage.TextAlignment = Janus.Windows.GridEX.TextAlignment.Center;
+			this.edPage.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.edPage_KeyPress);
+			this.edPage.Leave += new System.EventHandler(this.edPage_Leave);
 			// 
 			// edZoom
 			// 

@@ -304,8 +304,8 @@ namespace AlnoBex
 		#region Selected portfolios
 		/// <summary>
 		/// Fills the three portfolio combos with None and every portfolio the case holds: current,
-		/// benchmarks, the optimal portfolios of the increments (by display order) and the
-		/// full-scale optimal. An item's value is "Type:display_order".
+		/// benchmarks, the optimal portfolio, the optimal portfolios of the increments (by display
+		/// order) and the full-scale optimal. An item's value is "Type:display_order".
 		/// </summary>
 		protected unsafe void InitializeSelectedPortfoliosComboBoxes()
 		{
@@ -318,7 +318,7 @@ namespace AlnoBex
 			mwArray* weights = mwCommon.CreatePointer();
 			CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO[] fixed_portfolios = {
 				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark1,
-				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale };
+				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale };
 			foreach (CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO portfolio in fixed_portfolios)
 			{
 				if (CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, portfolio, 0))
@@ -327,10 +327,10 @@ namespace AlnoBex
 					texts.Add(CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(portfolio, 0));
 				}
 			}
-			for (int order = 1; CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order); ++order)
+			for (int order = 1; CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order); ++order)
 			{
-				values.Add(PortfolioItemValue(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order));
-				texts.Add(String.Format("{0} {1}", CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order), order));
+				values.Add(PortfolioItemValue(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order));
+				texts.Add(CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order));
 			}
 			Library.NativeMethods.ref_count_obj_release(weights->m_pr);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)weights);
@@ -685,7 +685,7 @@ namespace AlnoBex
 		{
 			m_tbl_frontier.Rows.Clear();
 			double[] weights;
-			for (int order = 1; (weights = GetPortfolioWeights(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order)) != null; ++order)
+			for (int order = 1; (weights = GetPortfolioWeights(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order)) != null; ++order)
 			{
 				double expected_return, risk;
 				if (GetPortfolioReturnRisk(weights, out expected_return, out risk))
