@@ -258,24 +258,24 @@ namespace WPAReports
 			}
 
 		/// <summary>
-		/// Adds a very hidden sheet that pulls the subreport's output file in through an include
-		/// tag. listSubReports[k] must be a WPAReportsBaseClass that already has its output path
-		/// set.
+		/// Adds a visible sheet, copied from the hidden template sheet, that pulls the subreport's
+		/// output file in through an include tag. listSubReports[k] must be a WPAReportsBaseClass
+		/// that already has its output path set.
 		/// </summary>
 		public void ProcessSubReportToMaster( XlsFile xls_working_copy, WPATemplateReportType type, ArrayList listSubReports, int k, string includeName )
 		{
 			xls_working_copy.ActiveSheetByName = "Report";
-			xls_working_copy.SheetVisible = TXlsSheetVisible.Visible;
+			xls_working_copy.SheetVisible = TXlsSheetVisible.Hidden;
 			if( type == WPATemplateReportType.COVER_PAGE )
 			{
 				xls_working_copy.ActiveSheetByName = "ReportCover";
-				xls_working_copy.SheetVisible = TXlsSheetVisible.Visible;
+				xls_working_copy.SheetVisible = TXlsSheetVisible.Hidden;
 			}
 			else if( type == WPATemplateReportType.PRA_CORRELATIONS || 
 					type == WPATemplateReportType.CORRELATION )
 			{
 				xls_working_copy.ActiveSheetByName = "CorrelationTmp";
-				xls_working_copy.SheetVisible = TXlsSheetVisible.Visible;
+				xls_working_copy.SheetVisible = TXlsSheetVisible.Hidden;
 			}
 			// The copy is placed after the last sheet, so the next line finds it as "Sheet" plus
 			// the new sheet count.
@@ -305,7 +305,7 @@ namespace WPAReports
 					}
 				}
 			}
-			xls_working_copy.SheetVisible = FlexCel.Core.TXlsSheetVisible.VeryHidden;
+			xls_working_copy.SheetVisible = FlexCel.Core.TXlsSheetVisible.Visible;
 			String tempStr = "<#include(..\\Output\\" + 
 				((WPAReportsBaseClass)listSubReports[k]).GetReportOutputFileName() + ";" + 
 				includeName + ";__;static)>";

@@ -244,6 +244,10 @@ namespace FlexCel.XlsAdapter
 			SetCell(cell, value);
 		}
 
+		/// <summary>The centre part of a sheet's page footer ("&P" the page number, "&N" the page count).</summary>
+		internal string GetPageFooter(int sheet) { return m_workbook.GetSheetAt(sheet - 1).Footer.Center; }
+		internal void SetPageFooter(int sheet, string text) { m_workbook.GetSheetAt(sheet - 1).Footer.Center = text; }
+
 		/// <summary>Used rows and columns of a sheet, for drawing it.</summary>
 		internal int GetRowCount(int sheet) { ISheet s = m_workbook.GetSheetAt(sheet - 1); return s.PhysicalNumberOfRows == 0 ? 0 : s.LastRowNum + 1; }
 		internal int GetColCount(int sheet) { return LastCol(m_workbook.GetSheetAt(sheet - 1)); }
@@ -299,8 +303,10 @@ namespace FlexCel.XlsAdapter
 			int rows = sourceRange.RowCount * destCount;
 			if (insertMode == TFlxInsertMode.ShiftRowDown || insertMode == TFlxInsertMode.ShiftRangeDown)
 			{
+				TXlsNamedRange[] names = new TXlsNamedRange[NamedRangeCount];
+				for (int i = 1; i <= names.Length; i++) names[i - 1] = GetNamedRange(i);
 				if (destRow - 1 <= Sheet.LastRowNum) Sheet.ShiftRows(destRow - 1, Sheet.LastRowNum, rows, true, false);
-				ShiftNamedRanges(destRow, rows);
+				ShiftNamedRanges(names, destRow, rows);
 			}
 			else if (insertMode != TFlxInsertMode.NoneDown && insertMode != TFlxInsertMode.NoneRight)
 				throw new NotSupportedException("Shifting columns is not supported.");
@@ -309,15 +315,21 @@ namespace FlexCel.XlsAdapter
 				CopyCells(src, from, sourceRange, Sheet, destRow + k * sourceRange.RowCount, destCol);
 		}
 
-		/// <summary>Moves the named ranges of the active sheet down by rows inserted at row; a range that spans row grows.</summary>
-		private void ShiftNamedRanges(int row, int rows)
+		/// <summary>
+		/// Moves the named ranges of the active sheet, as they were before the shift, down by rows
+		/// inserted at row; a range that spans row grows. Each is written again, since the row
+		/// shift moves the names on its own otherwise.
+		/// </summary>
+		private void ShiftNamedRanges(TXlsNamedRange[] names, int row, int rows)
 		{
-			for (int i = 1; i <= NamedRangeCount; i++)
+			for (int i = 1; i <= names.Length; i++)
 			{
-				TXlsNamedRange r = GetNamedRange(i);
-				if (r.SheetIndex != m_active_sheet || r.Bottom < row) continue;
-				if (r.Top >= row) r.Top += rows;
-				r.Bottom += rows;
+				TXlsNamedRange r = names[i - 1];
+				if (r.SheetIndex == m_active_sheet && r.Bottom >= row)
+				{
+					if (r.Top >= row) r.Top += rows;
+					r.Bottom += rows;
+				}
 				m_workbook.GetNameAt(i - 1).RefersToFormula = RangeFormula(r);
 			}
 		}
