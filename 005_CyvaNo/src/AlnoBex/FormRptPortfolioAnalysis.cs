@@ -1,5 +1,7 @@
 using System;
+using System.Data;
 using CyvaNo;
+using WPAReports;
 
 namespace AlnoBex
 {
@@ -133,6 +135,82 @@ namespace AlnoBex
 			DoOnGenerateClick();
 		}
 
+		/// <summary>
+		/// The sections the report builder sends to this step. The risk budgets are the asset risk
+		/// step's; the others get their figures here.
+		/// </summary>
+		public void DoOnGenerateReport(WPAReportsBaseClass rpt)
+		{
+			if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PRA_RISK_BUDGETS)
+				FormFlowControlManager.Instance().GenerateReport(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_ASSET_RISK_ANALYSIS, rpt);
+			else
+				rpt.SetOnDataInitializeHandler(new WPAReportsBaseClass.OnDataInitializeHandler(OnReportDataInitializeHandler));
+		}
+
+		static readonly PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO[] Portfolios = {
+			PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current, PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark1,
+			PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2, PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal };
+
+		/// <summary>
+		/// The introduction names the case, client and author; the efficient portfolios introduction
+		/// the objective; the efficient portfolios give the weights of the current, benchmark and
+		/// optimal portfolios ("tbl", a column each) and their expected return and risk ("tbl2") as
+		/// the portfolio analysis step shows them; the exposure to loss gives each portfolio's value
+		/// at risk and probability of loss at the end of and within the horizon, as the portfolio
+		/// risk step computes them at its settings.
+		/// </summary>
+		protected unsafe void OnReportDataInitializeHandler(WPAReportsBaseClass rpt)
+		{
+			rpt.SetFieldValue("Case Title", HelperPRA.Instance().GetCaseTitle());
+			rpt.SetFieldValue("Client Name", HelperPRA.Instance().GetClientName());
+			rpt.SetFieldValue("Author Name", HelperPRA.Instance().GetAuthorName());
+			rpt.SetFieldValue("ObjectiveFunction", HelperOptimization.Instance().ConvertOptimizationTypeToDisplayString(HelperOptimization.Instance().GetOptimizationType()));
+			double horizon = HelperPortfolioLevelRiskAnalysis.Instance().GetTimeHorizonFromDocument();
+			double value = HelperPortfolioLevelRiskAnalysis.Instance().GetPortfolioValueFromDocument();
+			double confidence = HelperPortfolioLevelRiskAnalysis.Instance().GetVaRThresholdFromDocument();
+			double loss = HelperPortfolioLevelRiskAnalysis.Instance().GetAbsLossThresholdFromDocument();
+			rpt.SetFieldValue("Horizon", horizon);
+			rpt.SetFieldValue("PortfolioValue", value);
+			rpt.SetFieldValue("Confidence", confidence);
+			rpt.SetFieldValue("LossThreshold", loss);
+
+			string[] names = DocumentNavigation.GetInstrumentNames();
+			DataTable weights = new DataTable("tbl");
+			weights.Columns.Add("NAME");
+			foreach (string name in names)
+				weights.Rows.Add(name);
+			DataTable portfolios = new DataTable("tbl2");
+			portfolios.Columns.Add("NAME");
+			portfolios.Columns.Add("RETURN", typeof(double));
+			portfolios.Columns.Add("RISK", typeof(double));
+			DataTable exposure = new DataTable("tbl");
+			exposure.Columns.Add("NAME");
+			foreach (string column in new string[] { "VAR", "VAR_WITHIN", "POL", "POL_WITHIN" })
+				exposure.Columns.Add(column, typeof(double));
+			mwArray* matrix = mwCommon.CreatePointer();
+			foreach (PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO portfolio in Portfolios)
+			{
+				HelperPortfolioAnalysis.PortfolioAnalytics analytics = new HelperPortfolioAnalysis.PortfolioAnalytics();
+				double[] w = HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(matrix, portfolio, 0) ? HelperPortfolioAnalysis.ReadVector(matrix) : null;
+				if (w == null || !HelperPortfolioAnalysis.Instance().GetPortfolioAnalytics(&analytics, portfolio, 0))
+					continue;
+				string name = HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(portfolio, 0);
+				weights.Columns.Add(portfolio.ToString().ToUpper(), typeof(double));
+				for (int i = 0; i < names.Length && i < w.Length; i++)
+					weights.Rows[i][weights.Columns.Count - 1] = w[i];
+				portfolios.Rows.Add(name, analytics.m_return, analytics.m_risk);
+				exposure.Rows.Add(name,
+					value * HelperPortfolioLevelRiskAnalysis.NormalVaR(analytics.m_return, analytics.m_risk, horizon, confidence),
+					value * HelperPortfolioLevelRiskAnalysis.ContinuousVaR(analytics.m_return, analytics.m_risk, horizon, confidence),
+					HelperPortfolioLevelRiskAnalysis.NormalPOL(analytics.m_return, analytics.m_risk, horizon, loss),
+					HelperPortfolioLevelRiskAnalysis.ContinuousPOL(analytics.m_return, analytics.m_risk, horizon, loss));
+			}
+			Library.NativeMethods.ref_count_obj_release(matrix->m_pr);
+			System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)matrix);
+			rpt.AddDataTable("tbl", rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.PRA_EXPOSURE_TO_LOSS ? exposure : weights);
+			rpt.AddDataTable("tbl2", portfolios);
+		}
+
 		// this class is provided to scope the events
 		public class BaseModuleFormRptPortfolioAnalysis : BaseModuleControl
 		{
@@ -151,6 +229,11 @@ namespace AlnoBex
 			public override void OnFormDeActivate()
 			{
 				m_form_rpt_portfolio_analysis.OnFormDeActivate();
+			}
+
+			public override void OnGenerateReport(WPAReportsBaseClass rpt)
+			{
+				m_form_rpt_portfolio_analysis.DoOnGenerateReport(rpt);
 			}
 		}
 	}
