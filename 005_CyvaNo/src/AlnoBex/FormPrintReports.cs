@@ -477,6 +477,8 @@ namespace AlnoBex
 			l_author_name			= m_txt_authorname.Text;
 			l_case_title			= m_txt_casetitle.Text;
 			l_result				= null;
+			// Kept before the build, whose root report names the case and author from them.
+			SaveParametersToDocument();
 
 			l_version_info = FileVersionInfo.GetVersionInfo(Application.ExecutablePath);
 			if (l_version_info != null)
