@@ -1,6 +1,7 @@
 // Stands in for the spreadsheet library's renderers: FlexCelImgExport (the pages the preview
 // shows), FlexCelPrintDocument (prints them) and the page layout they share. Each visible sheet
-// is one page holding its cells' text in a grid, drawn with GDI+ and shrunk to fit the page.
+// is one page holding its cells' text in a grid, drawn with GDI+ and shrunk to fit the page, and
+// the centre of its page footer below, "&P" and "&N" given as the page number and count.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -15,6 +16,7 @@ namespace FlexCel.Render
 	{
 		internal const float PageWidth = 612, PageHeight = 792, Margin = 36, RowHeight = 14, FontSize = 9;
 		internal string Title;
+		internal string Footer;
 		internal string[,] Texts;
 		internal float[] ColX;
 		internal float Scale = 1;
@@ -22,6 +24,7 @@ namespace FlexCel.Render
 		internal TSheetPage(XlsFile xls, int sheet)
 		{
 			Title = xls.GetSheetName(sheet);
+			Footer = xls.GetPageFooter(sheet) ?? string.Empty;
 			int rows = xls.GetRowCount(sheet), cols = xls.GetColCount(sheet);
 			Texts = new string[rows, cols];
 			ColX = new float[cols + 1];
@@ -50,6 +53,7 @@ namespace FlexCel.Render
 			if (xls == null) return Result;
 			for (int s = 1; s <= xls.SheetCount; s++)
 				if (xls.GetSheetVisible(s) == TXlsSheetVisible.Visible) Result.Add(new TSheetPage(xls, s));
+			for (int i = 0; i < Result.Count; i++) Result[i].Footer = Result[i].Footer.Replace("&P", (i + 1).ToString()).Replace("&N", Result.Count.ToString());
 			return Result;
 		}
 
@@ -57,6 +61,9 @@ namespace FlexCel.Render
 		internal void Draw(Graphics g)
 		{
 			g.FillRectangle(Brushes.White, 0, 0, PageWidth, PageHeight);
+			using (Font font = new Font(FontFamily.GenericSansSerif, FontSize, GraphicsUnit.Pixel))
+			using (StringFormat centre = new StringFormat() { Alignment = StringAlignment.Center })
+				g.DrawString(Footer, font, Brushes.Black, PageWidth / 2, PageHeight - Margin / 2 - FontSize, centre);
 			g.TranslateTransform(Margin, Margin);
 			g.ScaleTransform(Scale, Scale);
 			using (Font font = new Font(FontFamily.GenericSansSerif, FontSize, GraphicsUnit.Pixel))

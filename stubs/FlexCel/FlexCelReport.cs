@@ -1,9 +1,10 @@
 // Stands in for the spreadsheet library's report runner (FlexCelReport's constructor, SetValue,
 // AddTable and Run): it copies a template and fills its tags. A cell's <#name> gets the value
 // given to SetValue, a row holding <#table.column> tags is repeated once per row of that table,
-// <#include(file;range;…)> copies a named range of another workbook in place of its row, and
-// <#delete range(a1:b2;…)> clears that range at the end. A tag whose value was never given is
-// left empty.
+// <#include(file;range;…)> copies a named range of another workbook in place of its row,
+// <#delete range(a1:b2;…)> clears that range at the end and <#if(name;then;else)> gives the then
+// text when the value is true. Tags in the page footers are filled too. A tag whose value was
+// never given is left empty.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -55,6 +56,8 @@ namespace FlexCel.Report
 					added += n;
 					row += n;
 				}
+				string footer = xls.GetPageFooter(sheet);
+				if (footer != null && footer.IndexOf("<#") >= 0) xls.SetPageFooter(sheet, Convert.ToString(Fill(footer, null)));
 				foreach (TXlsCellRange r in deletes)
 				{
 					int shift = 0;
@@ -130,6 +133,12 @@ namespace FlexCel.Report
 		private object Lookup(string tag, KeyValuePair<string, DataRow>? tableRow)
 		{
 			object value;
+			if (tag.StartsWith("if(", StringComparison.OrdinalIgnoreCase))
+			{
+				string[] args = TagParams(tag);
+				value = Lookup(args[0].Trim(), tableRow);
+				return (value is bool ? (bool)value : value != null) ? args[1] : args.Length > 2 ? args[2] : null;
+			}
 			int dot = tag.IndexOf('.');
 			if (tableRow.HasValue && dot > 0 && string.Equals(tag.Substring(0, dot), tableRow.Value.Key, StringComparison.OrdinalIgnoreCase))
 			{

@@ -144,6 +144,8 @@ namespace FlexCel.Render
 					if (page.Texts[r, c].Length > 0)
 						sb.Append("1 0 0 1 ").Append(Num(page.ColX[c] + 2)).Append(' ').Append(Num(-(r + 1) * h + 4)).Append(" Tm ").Append(PdfString(page.Texts[r, c])).Append(" Tj\n");
 			sb.Append("ET Q\n");
+			if (page.Footer.Length > 0)
+				sb.Append("BT /F1 ").Append(Num(TSheetPage.FontSize)).Append(" Tf 1 0 0 1 ").Append(Num(TSheetPage.PageWidth / 2 - page.Footer.Length * TSheetPage.FontSize * 0.25f)).Append(' ').Append(Num(TSheetPage.Margin / 2)).Append(" Tm ").Append(PdfString(page.Footer)).Append(" Tj ET\n");
 			return Latin1(sb.ToString());
 		}
 
