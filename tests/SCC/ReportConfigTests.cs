@@ -3,6 +3,7 @@ using System.Data;
 using System.Windows.Forms;
 using AlnoBex;
 using CyvaNo;
+using FlexCel.Core;
 using FlexCel.XlsAdapter;
 using WPAReports;
 using Xunit;
@@ -13,7 +14,7 @@ namespace Tests
 	// custom report is built from the sections the user chose, in the order chosen. No unlock code
 	// is given, so no feature is licensed.
 	[Collection("Program")]
-	public class ReportConfigTests
+	public unsafe class ReportConfigTests
 	{
 		static DataTable GridTable(Control form, string grid_name)
 		{
@@ -74,6 +75,60 @@ namespace Tests
 			xls.Open(rpt.GetReportOutputPath());
 			Assert.Equal("Legal Disclaimer", xls.GetSheetName(1));
 			Assert.Equal("Cover Page", xls.GetSheetName(2));
+		}
+
+		static int FindRow(XlsFile xls, object label)
+		{
+			for (int row = 1; row <= 100; row++)
+				if (Equals(xls.GetCellValue(row, 1), label)) return row;
+			return -1;
+		}
+
+		// The individual reports, built from the print dialog: the chosen step's page is visible and
+		// carries the figures the step shows (the taxes step's federal rate) and the case and author.
+		[Fact]
+		public void CombinedReportPageCarriesTheStepsFigures()
+		{
+			WPALicenseManager.InitFromString(null, null, null);
+			BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_federal_tax_rate = 0.31;
+			using (FormPrintReports form = new FormPrintReports())
+			{
+				foreach (DataRow row in GridTable(form, "m_grd_reportlist").Rows)
+					row[(int)FormPrintReports.FORMLIST_COLUMN.FLAG] = row[(int)FormPrintReports.FORMLIST_COLUMN.NAME].ToString() == "Effective Tax Rates";
+				System.Reflection.BindingFlags own = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+				((Control)typeof(FormPrintReports).GetField("m_txt_casetitle", own).GetValue(form)).Text = "Test Case";
+				((Control)typeof(FormPrintReports).GetField("m_txt_authorname", own).GetValue(form)).Text = "Test Author";
+				typeof(FormPrintReports).GetMethod("DoOnGenerateClick", own).Invoke(form, null);
+			}
+			foreach (Form viewer in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+				if (viewer is CynoVan.FormFlexCelReportViewer) viewer.Close();
+
+			XlsFile xls = new XlsFile();
+			xls.Open(new FlxRptWFPCustomReport().GetReportOutputPath());
+			xls.ActiveSheetByName = "Effective Tax Rates";
+			Assert.Equal(TXlsSheetVisible.Visible, xls.SheetVisible);
+			Assert.Equal(0.31, (double)xls.GetCellValue(FindRow(xls, "FederalTaxRate"), 2), 6);
+			Assert.Equal("Test Case", xls.GetCellValue(FindRow(xls, "Case Title"), 2));
+			Assert.Equal("Test Author", xls.GetCellValue(FindRow(xls, "Author Name"), 2));
+		}
+
+		// The Portfolio Analysis report: its pages are visible, the template sheets hidden, and the
+		// sections of the report step carry the case, client and author given.
+		[Fact]
+		public void PortfolioAnalysisReportPagesAreVisibleAndNameTheCase()
+		{
+			WPALicenseManager.InitFromString(null, null, null);
+			HelperPRA.Instance().SetReportsParameters("PRA Case", "PRA Client", "PRA Author", false);
+			WPAReportsBaseClass rpt = new WPAReportBuilder().GenPRAReport();
+			XlsFile xls = new XlsFile();
+			xls.Open(rpt.GetReportOutputPath());
+			xls.ActiveSheetByName = "Report";
+			Assert.NotEqual(TXlsSheetVisible.Visible, xls.SheetVisible);
+			xls.ActiveSheetByName = "Introduction";
+			Assert.Equal(TXlsSheetVisible.Visible, xls.SheetVisible);
+			Assert.Equal("PRA Case", xls.GetCellValue(FindRow(xls, "Case Title"), 2));
+			Assert.Equal("PRA Client", xls.GetCellValue(FindRow(xls, "Client Name"), 2));
+			Assert.Equal("PRA Author", xls.GetCellValue(FindRow(xls, "Author Name"), 2));
 		}
 	}
 }
