@@ -343,9 +343,8 @@ namespace AlnoBex
 				}
 			}
 			
-			//Save and close old Series and Observation data
+			//Save and close old Series and Observation data (SaveToFileThread closes the status dialog)
 			SaveToFileThread();
-			VelroRia.FormStatus.Instance().CloseStatus();
 			
 			// Cleared after the save, because the grid now matches the file.
 			DataAccess.modified = false;
