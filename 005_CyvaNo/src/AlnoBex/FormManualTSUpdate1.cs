@@ -301,10 +301,9 @@ namespace AlnoBex
 
 		private void OnUpdateClick(object sender, System.EventArgs e)
 		{
-			// The form closes only after this handler returns, so the copy below finishes before
-			// OnFormClosing deletes the extracted file.
+			// The copy is made in OnFormClosing, which under Mono runs before this handler (the
+			// button's DialogResult closes the form first).
 			this.DialogResult = System.Windows.Forms.DialogResult.OK;
-			DoOnUpdateClick();
 		}
 
 		private void OnLinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
@@ -321,8 +320,9 @@ namespace AlnoBex
 
 		private void OnFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			// This runs on every close, including after an update, because by then the copy
-			// already holds the data.
+			// This runs on every close; an update (OK) copies the extracted file before it is deleted.
+			if (this.DialogResult == System.Windows.Forms.DialogResult.OK)
+				DoOnUpdateClick();
 			if ((m_xml_file_location != null)
 				&& (System.IO.File.Exists(m_xml_file_location)))
 			{
