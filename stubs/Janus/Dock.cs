@@ -60,8 +60,21 @@ namespace Janus.Windows.UI.Dock
 			}
 		}
 
+		/// <summary>A width or height of -1 in a panel's minimum or maximum size leaves that side free.</summary>
+		public override Size MaximumSize
+		{
+			get { return base.MaximumSize; }
+			set { base.MaximumSize = new Size(Math.Max(value.Width, 0), Math.Max(value.Height, 0)); }
+		}
+
+		public override Size MinimumSize
+		{
+			get { return base.MinimumSize; }
+			set { base.MinimumSize = new Size(Math.Max(value.Width, 0), Math.Max(value.Height, 0)); }
+		}
+
 		/// <summary>The size given to the panel itself, which its group keeps for the tile.</summary>
-		internal Size TileSize { get { return m_tile_size; } }
+		internal virtual Size TileSize { get { return m_tile_size; } }
 
 		/// <summary>Places the panel as its group's tile without taking that as its own size.</summary>
 		internal void SetTileBounds(Rectangle bounds)
@@ -71,10 +84,16 @@ namespace Janus.Windows.UI.Dock
 			m_in_group_layout = false;
 		}
 
-		protected override void OnSizeChanged(EventArgs e)
+		/// <summary>
+		/// Only a size set on the panel is its own; the size the window system reports back (under
+		/// Mono 1 px for a tile laid out with no room) is not.
+		/// </summary>
+		protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified)
 		{
-			base.OnSizeChanged(e);
-			if (!m_in_group_layout) m_tile_size = Size;
+			base.SetBoundsCore(x, y, width, height, specified);
+			if (m_in_group_layout) return;
+			if ((specified & BoundsSpecified.Width) != 0) m_tile_size.Width = width;
+			if ((specified & BoundsSpecified.Height) != 0) m_tile_size.Height = height;
 		}
 
 		public void BeginInit()
@@ -136,7 +155,8 @@ namespace Janus.Windows.UI.Dock
 	/// <summary>
 	/// Lays out its open panels as horizontal tiles (stacked, each keeping its height), vertical
 	/// tiles (side by side, each keeping its width) or tabs (a row of tab buttons over the
-	/// selected panel); the last tile takes the space left.
+	/// selected panel); the last tile takes the space left. Tiles that do not fit are shrunk
+	/// in proportion.
 	/// </summary>
 	public class UIPanelGroup : UIPanelBase
 	{
@@ -154,6 +174,41 @@ namespace Janus.Windows.UI.Dock
 
 		public UIPanelCollection Panels { get { return m_panels; } }
 		public bool StaticGroup { get; set; }
+
+		/// <summary>A group given no size of its own takes what its open panels need.</summary>
+		internal override Size TileSize
+		{
+			get
+			{
+				Size size = base.TileSize;
+				Size need = Need();
+				return new Size(size.Width > 0 ? size.Width : need.Width, size.Height > 0 ? size.Height : need.Height);
+			}
+		}
+
+		/// <summary>The room the open panels' tiles take together.</summary>
+		private Size Need()
+		{
+			Size need = Size.Empty;
+			for (int i = 0; i < m_panels.Count; i++)
+			{
+				if (m_panels[i].Closed) continue;
+				Size tile = m_panels[i].TileSize;
+				if (m_group_style == PanelGroupStyle.HorizontalTiles)
+				{
+					need = new Size(Math.Max(need.Width, tile.Width), need.Height + tile.Height);
+				}
+				else if (m_group_style == PanelGroupStyle.VerticalTiles)
+				{
+					need = new Size(need.Width + tile.Width, Math.Max(need.Height, tile.Height));
+				}
+				else
+				{
+					need = new Size(Math.Max(need.Width, tile.Width), Math.Max(need.Height, tile.Height + 24));
+				}
+			}
+			return need;
+		}
 
 		public PanelGroupStyle GroupStyle
 		{
@@ -194,6 +249,9 @@ namespace Janus.Windows.UI.Dock
 			{
 				if (!m_panels[i].Closed) open.Add(m_panels[i]);
 			}
+			// Tiles that together need more room than there is share it in proportion to their sizes.
+			Size need = Need();
+			Rectangle full = area;
 			for (int i = 0; i < open.Count; i++)
 			{
 				UIPanelBase panel = (UIPanelBase)open[i];
@@ -206,14 +264,14 @@ namespace Janus.Windows.UI.Dock
 				else if (m_group_style == PanelGroupStyle.HorizontalTiles)
 				{
 					panel.Visible = true;
-					int height = last ? area.Height : Math.Min(panel.TileSize.Height, area.Height);
+					int height = last ? area.Height : Math.Min(panel.TileSize.Height * full.Height / Math.Max(1, Math.Max(need.Height, full.Height)), area.Height);
 					panel.SetTileBounds(new Rectangle(area.X, area.Y, area.Width, height));
 					area = new Rectangle(area.X, area.Y + height, area.Width, area.Height - height);
 				}
 				else
 				{
 					panel.Visible = true;
-					int width = last ? area.Width : Math.Min(panel.TileSize.Width, area.Width);
+					int width = last ? area.Width : Math.Min(panel.TileSize.Width * full.Width / Math.Max(1, Math.Max(need.Width, full.Width)), area.Width);
 					panel.SetTileBounds(new Rectangle(area.X, area.Y, width, area.Height));
 					area = new Rectangle(area.X + width, area.Y, area.Width - width, area.Height);
 				}
