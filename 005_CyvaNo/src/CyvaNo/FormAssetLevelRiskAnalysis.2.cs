@@ -125,7 +125,7 @@ namespace CyvaNo
 			this.panel4.Controls.AddRange(new Control[] { m_lbl_time_horizon, m_nmr_time_horizon, m_lbl_portfolio_value, m_nmr_portfolio_value, label5, m_nmr_threshold, m_lbl_delta, m_lbl_delta_symbol, m_nmr_delta, label4 });
 
 			this.m_bbr_analysis_method = new ButtonBar();
-			this.m_bbr_analysis_method.Bounds = new Rectangle(8, 8, 160, 90);
+			this.m_bbr_analysis_method.Bounds = new Rectangle(8, 8, 120, 76);
 			ButtonBarGroup methods = new ButtonBarGroup("Analysis method");
 			methods.Items.Add(new ButtonBarItem("Analytic", ANALYSIS_ITEMS.ANALYTIC.ToString()));
 			methods.Items.Add(new ButtonBarItem("Simulation", ANALYSIS_ITEMS.SIMULATION.ToString()));
@@ -133,21 +133,22 @@ namespace CyvaNo
 			this.m_bbr_analysis_method.SelectedItem = methods.Items[0];
 			this.m_bbr_analysis_method.ItemClick += new ItemEventHandler(this.OnAnalysisMethodItemClick);
 			this.m_cbx_simulation_method = new UIComboBox();
-			this.m_cbx_simulation_method.Bounds = new Rectangle(176, 8, 140, 22);
+			this.m_cbx_simulation_method.Bounds = new Rectangle(8, 88, 120, 22);
 			this.m_cbx_simulation_method.ComboStyle = ComboStyle.DropDownList;
 			this.m_cbx_simulation_method.Items.Add(SimMethod.MONTE_CARLO, "Monte-Carlo");
 			this.m_cbx_simulation_method.Items.Add(SimMethod.BOOSTRAP, "Bootstrap");
 			this.m_cbx_simulation_method.SelectedIndexChanged += new EventHandler(this.OnSimulationMethodIndexChanged);
 			this.m_cbx_simulation_method.DroppingDown += new System.ComponentModel.CancelEventHandler(this.OnSimMethodDroppingDown);
-			this.m_lbl_npaths = NewLabel("Paths", 176, 38);
+			this.m_lbl_npaths = NewLabel("Paths", 8, 116);
+			this.m_lbl_npaths.Width = 40;
 			this.m_nmr_npaths = new NumericUpDown();
-			this.m_nmr_npaths.Bounds = new Rectangle(236, 36, 80, 20);
+			this.m_nmr_npaths.Bounds = new Rectangle(50, 114, 78, 20);
 			this.m_nmr_npaths.Minimum = 50M;
 			this.m_nmr_npaths.Maximum = 100000M;
 			this.m_nmr_npaths.Value = 1000M;
 			this.m_nmr_npaths.ValueChanged += new EventHandler(this.OnSimulationParamsChange);
 			this.m_btn_runsimulation = new UIButton();
-			this.m_btn_runsimulation.Bounds = new Rectangle(176, 64, 140, 24);
+			this.m_btn_runsimulation.Bounds = new Rectangle(8, 140, 120, 24);
 			this.m_btn_runsimulation.Text = "Run";
 			this.m_btn_runsimulation.Click += new EventHandler(this.OnSimulationRunClick);
 			this.panel5.Controls.AddRange(new Control[] { m_bbr_analysis_method, m_cbx_simulation_method, m_lbl_npaths, m_nmr_npaths, m_btn_runsimulation });

@@ -109,7 +109,7 @@ namespace CyvaNo
 			this.panel4.Controls.AddRange(new Control[] { m_lbl_time_horizon, m_nmr_time_horizon, m_lbl_portfolio_value, m_nmr_portfolio_value, m_lbl_var_threshold, m_nmr_var_threshold, m_lbl_absolute_loss, m_nmr_absolute_loss, m_lbl_relative_loss, m_nmr_relative_loss, label4 });
 
 			this.m_bbr_analysis_method = new Janus.Windows.ButtonBar.ButtonBar();
-			this.m_bbr_analysis_method.Bounds = new Rectangle(8, 8, 160, 90);
+			this.m_bbr_analysis_method.Bounds = new Rectangle(8, 8, 120, 76);
 			Janus.Windows.ButtonBar.ButtonBarGroup methods = new Janus.Windows.ButtonBar.ButtonBarGroup("Analysis method");
 			methods.Items.Add(new Janus.Windows.ButtonBar.ButtonBarItem("Analytic", ANALYSIS_ITEMS.ANALYTIC.ToString()));
 			methods.Items.Add(new Janus.Windows.ButtonBar.ButtonBarItem("Simulation", ANALYSIS_ITEMS.SIMULATION.ToString()));
@@ -117,21 +117,22 @@ namespace CyvaNo
 			this.m_bbr_analysis_method.SelectedItem = methods.Items[0];
 			this.m_bbr_analysis_method.ItemClick += new Janus.Windows.ButtonBar.ItemEventHandler(this.OnAnalysisMethodItemClick);
 			this.m_cbx_simulation_method = new UIComboBox();
-			this.m_cbx_simulation_method.Bounds = new Rectangle(176, 8, 140, 22);
+			this.m_cbx_simulation_method.Bounds = new Rectangle(8, 88, 120, 22);
 			this.m_cbx_simulation_method.ComboStyle = ComboStyle.DropDownList;
 			this.m_cbx_simulation_method.Items.Add(SIMULATION_METHOD.MONTE_CARLO, "Monte-Carlo");
 			this.m_cbx_simulation_method.Items.Add(SIMULATION_METHOD.BOOTSTRAP, "Bootstrap");
 			this.m_cbx_simulation_method.SelectedIndexChanged += new EventHandler(this.OnSimulationMethodIndexChange);
 			this.m_cbx_simulation_method.DroppingDown += new System.ComponentModel.CancelEventHandler(this.OnSimMethodDroppingDown);
-			this.m_lbl_npaths = NewLabel("Paths", 176, 38);
+			this.m_lbl_npaths = NewLabel("Paths", 8, 116);
+			this.m_lbl_npaths.Width = 40;
 			this.m_nmr_npaths = new NumericUpDown();
-			this.m_nmr_npaths.Bounds = new Rectangle(236, 36, 80, 20);
+			this.m_nmr_npaths.Bounds = new Rectangle(50, 114, 78, 20);
 			this.m_nmr_npaths.Minimum = 50M;
 			this.m_nmr_npaths.Maximum = 100000M;
 			this.m_nmr_npaths.Value = 1000M;
 			this.m_nmr_npaths.ValueChanged += new EventHandler(this.OnSimulationParamsChanged);
 			this.m_btn_runsimulation = new UIButton();
-			this.m_btn_runsimulation.Bounds = new Rectangle(176, 64, 140, 24);
+			this.m_btn_runsimulation.Bounds = new Rectangle(8, 140, 120, 24);
 			this.m_btn_runsimulation.Text = "Run";
 			this.m_btn_runsimulation.Click += new EventHandler(this.OnSimulationRunClick);
 			this.m_pnl_line2 = new Panel();
