@@ -64,8 +64,8 @@ namespace CyvaNo
 			this.m_pnl_grp_globalParameters = new UIPanelGroup();
 			this.m_pnl_top_tab_parameters = new UIPanelGroup();
 			this.m_pnl_bottom_result = new UIPanelGroup();
-			this.m_pnl_top_return_expectation = NewPanel("Return Expectation", out this.m_pnl_top_return_expectationContainer, 260, 190);
-			this.m_pnl_info = NewPanel("Information", out this.m_pnl_infoContainer, 260, 190);
+			this.m_pnl_top_return_expectation = NewPanel("Return Expectation", out this.m_pnl_top_return_expectationContainer, 190, 190);
+			this.m_pnl_info = NewPanel("Information", out this.m_pnl_infoContainer, 130, 190);
 			this.m_pnl_top_historical = NewPanel("Parameters", out this.m_pnl_top_historicalContainer, 300, 120);
 			this.m_pnl_top_implied = NewPanel("Parameters", out this.m_pnl_top_impliedContainer, 300, 120);
 			this.m_pnl_top_equilibrium = NewPanel("Parameters", out this.m_pnl_top_equilibriumContainer, 300, 120);
@@ -136,11 +136,13 @@ namespace CyvaNo
 			this.m_chk_is_aftertax.Bounds = new Rectangle(8, 8, 200, 20);
 			this.m_chk_is_aftertax.CheckedChanged += new EventHandler(this.OnAfterTaxCheckedChanged);
 			this.m_lbl_aftertax_warning = NewLabel("Views are entered pre-tax.", 8, 32);
+			this.m_lbl_aftertax_warning.Width = 200;
 			this.m_pnl_aftertaxContainer.Controls.AddRange(new Control[] { m_chk_is_aftertax, m_lbl_aftertax_warning });
 
 			this.m_lbl_start_date = NewLabel("Start", 8, 8);
 			this.m_cmb_start_date = NewDateCombo(60, 6);
 			this.m_lbl_end_date = NewLabel("End", 8, 34);
+			this.m_lbl_start_date.Width = this.m_lbl_end_date.Width = 50;
 			this.m_cmb_end_date = NewDateCombo(60, 32);
 			this.m_chk_showValidDates = new Janus.Windows.EditControls.UICheckBox();
 			this.m_chk_showValidDates.Text = "Show valid dates only";
