@@ -239,9 +239,11 @@ namespace Janus.Windows.GridEX
 		internal void ReplaceColumn(DataGridViewColumn old_column, DataGridViewColumn new_column)
 		{
 			int index = old_column.Index;
+			int display_index = old_column.DisplayIndex;
 			m_replacing_column = true;
 			Columns.RemoveAt(index);
 			Columns.Insert(index, new_column);
+			new_column.DisplayIndex = display_index;
 			m_replacing_column = false;
 		}
 
@@ -454,6 +456,7 @@ namespace Janus.Windows.GridEX
 		private string m_key;
 		private string m_caption;
 		private bool m_visible = true;
+		private GridEXColumnSet m_column_set;
 		private EditType m_edit_type = EditType.TextBox;
 		private string m_format_string;
 		private TextAlignment m_text_alignment;
@@ -475,6 +478,7 @@ namespace Janus.Windows.GridEX
 
 		internal string Key { get { return m_key; } }
 		internal DataGridViewColumn GridColumn { get { return m_column; } }
+		internal GridEXColumnSet ColumnSet { set { m_column_set = value; Apply(); } }
 
 		public int Index { get { return m_grid.RootTable.Columns.IndexOf(this); } }
 		public object Tag { get; set; }
@@ -533,9 +537,11 @@ namespace Janus.Windows.GridEX
 			set { m_allow_sort = value; Apply(); }
 		}
 
+		/// <summary>A column the code made with a header keeps that header as its caption.</summary>
 		internal void Attach(DataGridViewColumn column)
 		{
 			m_column = column;
+			if (m_caption == null && column.HeaderText.Length > 0) m_caption = column.HeaderText;
 			Apply();
 		}
 
@@ -566,7 +572,7 @@ namespace Janus.Windows.GridEX
 				}
 			}
 			m_column.HeaderText = Caption;
-			m_column.Visible = m_visible;
+			m_column.Visible = m_visible && (m_column_set == null || m_column_set.Visible);
 			m_column.ReadOnly = m_edit_type == EditType.NoEdit;
 			m_column.DefaultCellStyle.Format = m_format_string;
 			m_column.DefaultCellStyle.Alignment = Alignment(m_text_alignment);
@@ -664,12 +670,30 @@ namespace Janus.Windows.GridEX
 		}
 	}
 
+	/// <summary>A set of columns shown or hidden together.</summary>
 	public class GridEXColumnSet
 	{
-		public bool Visible { get; set; }
+		private ArrayList m_columns = new ArrayList();
+		private bool m_visible = true;
+
+		public bool Visible
+		{
+			get { return m_visible; }
+			set
+			{
+				m_visible = value;
+				foreach (GridEXColumn column in m_columns) column.Apply();
+			}
+		}
+
+		public void Add(GridEXColumn column)
+		{
+			m_columns.Add(column);
+			column.ColumnSet = this;
+		}
 	}
 
-	/// <summary>Column sets grow as they are asked for; the grid lays out columns without them.</summary>
+	/// <summary>Column sets grow as they are asked for; the grid lays out columns in table order, hiding those of a hidden set.</summary>
 	public class GridEXColumnSetCollection
 	{
 		private ArrayList m_list = new ArrayList();

@@ -166,9 +166,13 @@ namespace AlnoBex
 
 			// Bound once the grid sits in the form, so the columns exist for the settings below.
 			this.m_grd_instrument_taxes.DataSource = this.m_tbl_instrument_taxes;
+			// The column sets in GRID_COLUMNSETS order: name, federal and state, the components of
+			// total return, turnover, effective tax rate.
+			int[] column_sets = { 0, 1, 1, 2, 2, 2, 2, 3, 4 };
 			for(int i = 0; i < (int)INSTRUMENT_TAXES_COLUMNS.Total; i++)
 			{
 				this.m_grd_instrument_taxes.RootTable.Columns[i].Tag = i;
+				this.m_grd_instrument_taxes.RootTable.ColumnSets[column_sets[i]].Add(this.m_grd_instrument_taxes.RootTable.Columns[i]);
 			}
 			this.m_grd_instrument_taxes.RootTable.Columns[(int)INSTRUMENT_TAXES_COLUMNS.InstrumentName].EditType = Janus.Windows.GridEX.EditType.NoEdit;
 			this.m_grd_instrument_taxes.RootTable.Columns[(int)INSTRUMENT_TAXES_COLUMNS.EffectiveTaxRate].Caption = "Effective Tax Rate";
