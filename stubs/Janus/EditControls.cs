@@ -24,6 +24,16 @@ namespace Janus.Windows.EditControls
 
 		private ToolTip m_tool_tip;
 
+		/// <summary>
+		/// Janus draws the caption across the whole button; the WinForms button under Mono leaves it
+		/// out when the room inside its margins is lower than a line (a 20-px button), so the
+		/// vertical margins are taken back.
+		/// </summary>
+		public UIButton()
+		{
+			Padding = new Padding(0, -3, 0, -3);
+		}
+
 		public string ToolTipText
 		{
 			get { return m_tool_tip == null ? null : m_tool_tip.GetToolTip(this); }
@@ -32,6 +42,13 @@ namespace Janus.Windows.EditControls
 				if (m_tool_tip == null) m_tool_tip = new ToolTip();
 				m_tool_tip.SetToolTip(this, value);
 			}
+		}
+
+		/// <summary>An image index past the end of the image list shows no picture (the WinForms button under Mono throws on it).</summary>
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			if (ImageList != null && ImageIndex >= ImageList.Images.Count) ImageIndex = -1;
+			base.OnPaint(e);
 		}
 	}
 
