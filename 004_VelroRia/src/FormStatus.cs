@@ -82,7 +82,7 @@ namespace VelroRia
             this.ControlBox = false;
             this.Controls.Add(this.m_lbl_message);
             this.Controls.Add(this.m_pgb_progress);
-            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
+            this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "FormStatus";
