@@ -541,7 +541,7 @@ namespace Janus.Windows.GridEX
 		internal void Attach(DataGridViewColumn column)
 		{
 			m_column = column;
-			if (m_caption == null && column.HeaderText.Length > 0) m_caption = column.HeaderText;
+			if (m_caption == null) m_caption = column.HeaderText;
 			Apply();
 		}
 

@@ -90,7 +90,7 @@ namespace AlnoBex
 			this.m_cbx_utility_periodicity.SetBounds(120, 30, 120, 20);
 			this.m_cbx_utility_periodicity.SelectedIndexChanged += new EventHandler(this.OnSelectedUtilityChanged);
 			this.m_pnl_histogrambin = new Panel();
-			this.m_pnl_histogrambin.SetBounds(420, 0, 260, 60);
+			this.m_pnl_histogrambin.SetBounds(172, 78, 260, 60);
 			this.m_pnl_histogrambin.Controls.AddRange(new Control[] { label1, m_nmr_bin, m_lbl_histogram_horizon, m_cbx_utility_periodicity });
 			this.m_pnl_line = NewLine(170, 4, 1, 76);
 			this.m_pnl_line2 = NewLine(410, 4, 1, 76);
