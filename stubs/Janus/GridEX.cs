@@ -239,12 +239,34 @@ namespace Janus.Windows.GridEX
 		internal void ReplaceColumn(DataGridViewColumn old_column, DataGridViewColumn new_column)
 		{
 			int index = old_column.Index;
-			int display_index = old_column.DisplayIndex;
 			m_replacing_column = true;
 			Columns.RemoveAt(index);
 			Columns.Insert(index, new_column);
-			new_column.DisplayIndex = display_index;
 			m_replacing_column = false;
+		}
+
+		/// <summary>
+		/// Keeps the columns in the order of the bound table: binding again (as Mono does when the
+		/// form is shown) puts the columns the grid did not generate, such as a replaced one, first.
+		/// </summary>
+		protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+		{
+			int position = 0;
+			m_replacing_column = true;
+			for (int i = 0; i < m_root_table.Columns.Count; i++)
+			{
+				DataGridViewColumn column = m_root_table.Columns[i].GridColumn;
+				if (column == null || column.DataGridView != this) continue;
+				if (column.Index != position)
+				{
+					Columns.Remove(column);
+					Columns.Insert(position, column);
+				}
+				position++;
+			}
+			m_replacing_column = false;
+			foreach (DataGridViewColumn column in Columns) column.DisplayIndex = column.Index;
+			base.OnDataBindingComplete(e);
 		}
 
 		protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
