@@ -246,6 +246,30 @@ namespace Janus.Windows.GridEX
 			m_replacing_column = false;
 		}
 
+		/// <summary>
+		/// Keeps the columns in the order of the bound table: binding again (as Mono does when the
+		/// form is shown) puts the columns the grid did not generate, such as a replaced one, first.
+		/// </summary>
+		protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
+		{
+			int position = 0;
+			m_replacing_column = true;
+			for (int i = 0; i < m_root_table.Columns.Count; i++)
+			{
+				DataGridViewColumn column = m_root_table.Columns[i].GridColumn;
+				if (column == null || column.DataGridView != this) continue;
+				if (column.Index != position)
+				{
+					Columns.Remove(column);
+					Columns.Insert(position, column);
+				}
+				position++;
+			}
+			m_replacing_column = false;
+			foreach (DataGridViewColumn column in Columns) column.DisplayIndex = column.Index;
+			base.OnDataBindingComplete(e);
+		}
+
 		protected override void OnColumnAdded(DataGridViewColumnEventArgs e)
 		{
 			base.OnColumnAdded(e);
@@ -464,6 +488,7 @@ namespace Janus.Windows.GridEX
 		private string m_key;
 		private string m_caption;
 		private bool m_visible = true;
+		private GridEXColumnSet m_column_set;
 		private EditType m_edit_type = EditType.TextBox;
 		private string m_format_string;
 		private TextAlignment m_text_alignment;
@@ -485,6 +510,7 @@ namespace Janus.Windows.GridEX
 
 		internal string Key { get { return m_key; } }
 		internal DataGridViewColumn GridColumn { get { return m_column; } }
+		internal GridEXColumnSet ColumnSet { set { m_column_set = value; Apply(); } }
 
 		public int Index { get { return m_grid.RootTable.Columns.IndexOf(this); } }
 		public object Tag { get; set; }
@@ -543,9 +569,11 @@ namespace Janus.Windows.GridEX
 			set { m_allow_sort = value; Apply(); }
 		}
 
+		/// <summary>A column the code made with a header keeps that header as its caption.</summary>
 		internal void Attach(DataGridViewColumn column)
 		{
 			m_column = column;
+			if (m_caption == null) m_caption = column.HeaderText;
 			Apply();
 		}
 
@@ -576,7 +604,7 @@ namespace Janus.Windows.GridEX
 				}
 			}
 			m_column.HeaderText = Caption;
-			m_column.Visible = m_visible;
+			m_column.Visible = m_visible && (m_column_set == null || m_column_set.Visible);
 			m_column.ReadOnly = m_edit_type == EditType.NoEdit;
 			m_column.DefaultCellStyle.Format = m_format_string;
 			m_column.DefaultCellStyle.Alignment = Alignment(m_text_alignment);
@@ -674,12 +702,30 @@ namespace Janus.Windows.GridEX
 		}
 	}
 
+	/// <summary>A set of columns shown or hidden together.</summary>
 	public class GridEXColumnSet
 	{
-		public bool Visible { get; set; }
+		private ArrayList m_columns = new ArrayList();
+		private bool m_visible = true;
+
+		public bool Visible
+		{
+			get { return m_visible; }
+			set
+			{
+				m_visible = value;
+				foreach (GridEXColumn column in m_columns) column.Apply();
+			}
+		}
+
+		public void Add(GridEXColumn column)
+		{
+			m_columns.Add(column);
+			column.ColumnSet = this;
+		}
 	}
 
-	/// <summary>Column sets grow as they are asked for; the grid lays out columns without them.</summary>
+	/// <summary>Column sets grow as they are asked for; the grid lays out columns in table order, hiding those of a hidden set.</summary>
 	public class GridEXColumnSetCollection
 	{
 		private ArrayList m_list = new ArrayList();
