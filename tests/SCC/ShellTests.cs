@@ -96,6 +96,41 @@ namespace Tests
 			Assert.Equal(2, cancelled.Count);
 		}
 
+		// The main form past its licence check, as a passed check leaves it: its step forms loaded
+		// and the case unchanged.
+		class LicensedMain : FormMain
+		{
+			protected override void OnLoad(EventArgs e)
+			{
+				FormFlowControlManager.Instance().LoadXceedForms();
+				BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+			}
+		}
+
+		// Exit: on a new case File > Exit closes the main form; under Mono closing validates every
+		// step's controls, and an error there would stop the close.
+		[Fact]
+		public void FileExitClosesTheMainFormOnANewCase()
+		{
+			LicensedMain main = new LicensedMain();
+			List<Exception> thrown = new List<Exception>();
+			System.Threading.ThreadExceptionEventHandler handler = delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { thrown.Add(e.Exception); };
+			Application.ThreadException += handler;
+			try
+			{
+				main.Show();
+				main.OnNewFileClick(null, null);
+				typeof(FormMain).GetMethod("OnFileExitClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(main, new object[] { null, null });
+			}
+			finally
+			{
+				Application.ThreadException -= handler;
+				new FormMain();
+			}
+			Assert.Empty(thrown);
+			Assert.True(main.IsDisposed);
+		}
+
 		// Navigation: Next and Back pass over a step whose button is disabled.
 		[Fact]
 		public void NextAndBackSkipADisabledStep()

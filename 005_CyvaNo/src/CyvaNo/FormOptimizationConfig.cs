@@ -1091,6 +1091,12 @@ protected static bool                          m_group_definition_refreshing=fal
 			// added until the current one names its first group.
 			bool row_is_valid;
 
+			// With no current row (an empty grid) there is nothing to reject.
+			if(m_grd_constraints.GetRow()==null)
+			{
+				return true;
+			}
+
 			//First, check the Constraint Name Field
 			if((m_grd_constraints.GetRow().Cells[(int)CONSTRAINT_COLUMNS.GROUP1].Text.CompareTo("Define")==0) ||
 					m_grd_constraints.GetRow().Cells[(int)CONSTRAINT_COLUMNS.GROUP1].Text.StartsWith(" ") ||
