@@ -440,10 +440,8 @@ namespace CyvaNo
 
         private void OnFileExitClick(object sender, EventArgs e)
         {
-            if (this.PromptForSaveChanges())
-            {
-                this.Close();
-            }
+            // OnFormClosing asks about unsaved changes.
+            this.Close();
         }
 
         private void OnAboutClick(object sender, EventArgs e)
