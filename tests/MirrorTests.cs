@@ -23,12 +23,12 @@ namespace Tests
 			Mirror.ClearChangesToDocFlag();
 			Assert.False(Mirror.GetChangesToDocFlag());
 
-			// Recalculated estimates are not an edit; an input that makes them stale is.
+			// A value set again as it was is not an edit, nor are estimates going stale or fresh
+			// (the input that makes them stale marks the case).
+			Mirror.SetPortfolioName(2, "Index");
 			Mirror.SetReturnEstimatesDirty(false);
-			Assert.False(Mirror.GetChangesToDocFlag());
 			Mirror.SetRiskEstimatesDirty(true);
-			Assert.True(Mirror.GetChangesToDocFlag());
-			Mirror.ClearChangesToDocFlag();
+			Assert.False(Mirror.GetChangesToDocFlag());
 		}
 
 		[Fact]

@@ -152,6 +152,33 @@ namespace Tests
 			}
 		}
 
+		// Changed mark: only moving through all the steps of a new case, as a licence with all
+		// features allows, leaves it unchanged.
+		[Fact]
+		public void MovingThroughTheStepsLeavesANewCaseUnchanged()
+		{
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			DocumentManager.DoOnCreateNewClick();
+			try
+			{
+				foreach (FormFlowControlManager.FLOW_CONTROL_MANAGER form in Enum.GetValues(typeof(FormFlowControlManager.FLOW_CONTROL_MANAGER)))
+				{
+					if (form == FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_NONE)
+						continue;
+					fcm.EnableDisableForm(form, true, true);
+					fcm.DoHotButtonForm(form);
+					Assert.Equal(form, fcm.GetCurrentForm());
+				}
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				FormMain.Instance().UpdateForLicenseInformation();
+			}
+		}
+
 		// Licence gating: without a licence the licensed steps cannot be opened.
 		[Fact]
 		public void WithoutALicenceTheCustomReportStepStaysClosed()
@@ -187,7 +214,8 @@ namespace Tests
 			}
 		}
 
-		// Open: a case file of another version is refused with a message, and the case in use stays.
+		// Open: a case file of another version is refused with a message, and the case in use stays,
+		// unchanged.
 		[Fact]
 		public void ACaseFileOfAnotherVersionIsRefused()
 		{
@@ -197,6 +225,7 @@ namespace Tests
 			old.DocumentElement.SetAttribute("m_schema_version_number", "0.9");
 			old.Save(file);
 			string in_use = DocumentManager.GetDocumentInUse();
+			BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
 			List<string> dismissed = new List<string>();
 			Timer timer = new Timer();
 			timer.Interval = 200;
@@ -225,6 +254,7 @@ namespace Tests
 			}
 			Assert.Equal(new[] { "Incorrect version of case file" }, dismissed.ToArray());
 			Assert.Equal(in_use, DocumentManager.GetDocumentInUse());
+			Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
 		}
 
 		// Status log: a logged message is dated and kept in the log.

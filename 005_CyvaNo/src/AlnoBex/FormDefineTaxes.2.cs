@@ -251,6 +251,7 @@ namespace AlnoBex
 			HelperTaxes.Instance().SaveTaxAttributesToDocument();
 			BinaryDocumentMirror.Instance().SetReturnEstimatesDirty(true);
 			BinaryDocumentMirror.Instance().SetRiskEstimatesDirty(true);
+			BinaryDocumentMirror.Instance().SetChangesToDocFlag();
 		}
 
 		/// <summary>

@@ -514,6 +514,11 @@ namespace AlnoBex
 						BinaryDocumentMirror.Instance().GetTaxAnalysisRowStruct()->m_effective_tax_method = (int)EFFECTIVE_TAX_MODE.UserDefined;
 						break;
 				}
+				// A switch by the user changes the case; the one DoOnActivate makes restores it.
+				if(!m_is_loading_from_document)
+				{
+					BinaryDocumentMirror.Instance().SetChangesToDocFlag();
+				}
 				Repopulate();
 			}
 		}

@@ -33,10 +33,10 @@ namespace CyvaNo
 		public void SetCashFlow(int period, double value, bool is_disbursement)
 		{
 			ArrayList list = m_cashflow_amounts[is_disbursement ? 1 : 0];
+			Changed(GetCashFlow(period, is_disbursement), value);
 			while (list.Count <= period)
 				list.Add(0.0);
 			list[period] = value;
-			Changed();
 		}
 
 		/// <summary>
@@ -45,11 +45,11 @@ namespace CyvaNo
 		public void SetNumCashFlows(int count, bool is_disbursement)
 		{
 			ArrayList list = m_cashflow_amounts[is_disbursement ? 1 : 0];
+			Changed(list.Count, System.Math.Min(list.Count, count));
 			if (list.Count > count)
 				list.RemoveRange(count, list.Count - count);
 			if (!is_disbursement && m_cashflow_notes.Count > count)
 				m_cashflow_notes.RemoveRange(count, m_cashflow_notes.Count - count);
-			Changed();
 		}
 	}
 }

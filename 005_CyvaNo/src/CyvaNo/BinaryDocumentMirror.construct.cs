@@ -18,8 +18,8 @@ namespace CyvaNo
 
 		public void SetTaxVector(string column, ArrayList values)
 		{
+			Changed(m_tax_vectors[column], values);
 			m_tax_vectors[column] = values;
-			Changed();
 		}
 	}
 }

@@ -11,8 +11,8 @@ namespace CyvaNo
 	/// opens (DocumentObserver.OnNewDocOpen) and back when it closes (OnDocClose); forms and the
 	/// analyses read and write the mirror. Its matrices are mwArrays and its native rows live in
 	/// unmanaged memory it owns, so the helpers' pointers into them stay valid for the process.
-	/// Each change to the case's content marks the document as changed; loading and saving clear
-	/// the mark afterwards (ClearChangesToDocFlag).
+	/// Each change to the case's content marks the document as changed, a value set again as it was
+	/// does not; loading and saving clear the mark afterwards (ClearChangesToDocFlag).
 	/// </summary>
 	public unsafe partial class BinaryDocumentMirror
 	{
@@ -46,6 +46,8 @@ namespace CyvaNo
 		private static BinaryDocumentMirror m_instance = null;
 
 		private bool m_changes_to_doc = false;
+		// The constraints and group definitions as they were when the mark was last cleared.
+		private string m_constraints_state = "";
 		private bool m_estimations_read_only = false;
 		private bool m_return_estimates_dirty = false;
 		private bool m_risk_estimates_dirty = false;
@@ -125,6 +127,53 @@ namespace CyvaNo
 		}
 
 		/// <summary>
+		/// Marks the case changed when a value is set to other than it held; lists (ArrayList, and
+		/// the values of a matrix) are compared item by item.
+		/// </summary>
+		private void Changed(object old_value, object new_value)
+		{
+			// No list and an empty list are the same; items that compare equal are the same.
+			IList old_list = (old_value ?? new ArrayList()) as IList;
+			IList new_list = (new_value ?? new ArrayList()) as IList;
+			if (old_list != null && new_list != null && old_list.Count == new_list.Count)
+			{
+				for (int i = 0; i < old_list.Count; i++)
+				{
+					if (!object.Equals(old_list[i], new_list[i]) && !(old_list[i] is IComparable && new_list[i] != null
+						&& old_list[i].GetType() == new_list[i].GetType() && ((IComparable)old_list[i]).CompareTo(new_list[i]) == 0))
+					{
+						Changed();
+						return;
+					}
+				}
+			}
+			else if (!object.Equals(old_value, new_value))
+			{
+				Changed();
+			}
+		}
+
+		/// <summary>
+		/// The dimensions of a matrix followed by its values; none for an empty matrix, whatever
+		/// its dimensions.
+		/// </summary>
+		private static double[] Values(mwArray* matrix)
+		{
+			if (Library.NativeMethods.array_ref_is_empty(matrix->m_pr))
+				return new double[0];
+			int handle = Library.NativeMethods.array_ref_get_dimensions(matrix->m_pr);
+			double* dims = stackalloc double[2];
+			Library.NativeMethods.array_ref_get_numeric_mxDouble(handle, dims, 2);
+			Library.NativeMethods.ref_count_obj_release(handle);
+			double[] values = new double[2 + (int)(dims[0] * dims[1])];
+			values[0] = dims[0];
+			values[1] = dims[1];
+			fixed (double* p = values)
+				Library.NativeMethods.array_ref_get_numeric_mxDouble(matrix->m_pr, p + 2, values.Length - 2);
+			return values;
+		}
+
+		/// <summary>
 		/// Copies source into target; a self-copy is skipped.
 		/// </summary>
 		private static void Assign(mwArray* target, mwArray* source)
@@ -146,8 +195,8 @@ namespace CyvaNo
 
 		private void SetMatrix(MATRIX which, mwArray* input)
 		{
+			Changed(Values(m_matrices + (int)which), Values(input));
 			Assign(m_matrices + (int)which, input);
-			Changed();
 		}
 
 		private bool IsValid(MATRIX which)
@@ -157,36 +206,35 @@ namespace CyvaNo
 
 		#region Document state
 		public void SetChangesToDocFlag() { m_changes_to_doc = true; }
-		public bool GetChangesToDocFlag() { return m_changes_to_doc; }
-		public void ClearChangesToDocFlag() { m_changes_to_doc = false; }
+		// The steps clear the constraints and group definitions and add them back; they changed
+		// only when they differ from what they were when the mark was cleared.
+		public bool GetChangesToDocFlag() { return m_changes_to_doc || ConstraintsState() != m_constraints_state; }
+		public void ClearChangesToDocFlag() { m_changes_to_doc = false; m_constraints_state = ConstraintsState(); }
 
 		public bool IsEstimationsReadOnly() { return m_estimations_read_only; }
 		public void SetEstimationsReadOnly(bool read_only) { m_estimations_read_only = read_only; }
 
 		/// <summary>
-		/// Marking the estimates dirty means an input of them was edited, which changes the case.
+		/// Estimates go stale when an input of them changes; the change of that input marks the
+		/// case, so marking them stale (or fresh) does not.
 		/// </summary>
 		public void SetReturnEstimatesDirty(bool dirty)
 		{
 			m_return_estimates_dirty = dirty;
-			if (dirty)
-				Changed();
 		}
 		public bool GetReturnEstimatesDirty() { return m_return_estimates_dirty; }
 
 		public void SetRiskEstimatesDirty(bool dirty)
 		{
 			m_risk_estimates_dirty = dirty;
-			if (dirty)
-				Changed();
 		}
 		public bool GetRiskEstimatesDirty() { return m_risk_estimates_dirty; }
 
 		public bool GetIsAfterTaxEstimates() { return m_is_after_tax_estimates; }
 		public void SetIsAfterTaxEstimates(bool is_after_tax)
 		{
+			Changed(m_is_after_tax_estimates, is_after_tax);
 			m_is_after_tax_estimates = is_after_tax;
-			Changed();
 		}
 		#endregion
 
@@ -194,8 +242,8 @@ namespace CyvaNo
 		public int GetNumInstruments() { return m_num_instruments; }
 		public void SetNumInstruments(int num_instruments)
 		{
+			Changed(m_num_instruments, num_instruments);
 			m_num_instruments = num_instruments;
-			Changed();
 		}
 
 		/// <summary>
@@ -204,8 +252,8 @@ namespace CyvaNo
 		public int GetDataFrequency() { return (int)m_data_frequency; }
 		public void SetDataFrequency(DATA_FREQUENCY frequency)
 		{
+			Changed(m_data_frequency, frequency);
 			m_data_frequency = frequency;
-			Changed();
 		}
 
 		public TIME_SERIES_DATA_FREQUENCY GetDataFrequencyAsTimeSeriesFrequency()
@@ -221,16 +269,16 @@ namespace CyvaNo
 
 		public void SetCompleteTimeSeriesDateList(ArrayList dates)
 		{
+			Changed(m_complete_date_list, dates);
 			m_complete_date_list = dates;
-			Changed();
 		}
 
 		public ArrayList GetCompleteTimeSeriesDateList() { return m_complete_date_list; }
 
 		public void SetReducedTimeSeriesDateList(ArrayList dates)
 		{
+			Changed(m_reduced_date_list, dates);
 			m_reduced_date_list = dates;
-			Changed();
 		}
 
 		/// <summary>
@@ -247,14 +295,14 @@ namespace CyvaNo
 
 		public void SetCommonBeginDateIndex(int index)
 		{
+			Changed(m_common_begin_date_index, index);
 			m_common_begin_date_index = index;
-			Changed();
 		}
 
 		public void SetCommonEndDateIndex(int index)
 		{
+			Changed(m_common_end_date_index, index);
 			m_common_end_date_index = index;
-			Changed();
 		}
 		#endregion
 
@@ -262,15 +310,15 @@ namespace CyvaNo
 		public RETURN_ESTIMATION_TYPES GetActiveReturnType() { return m_active_return_type; }
 		public void SetActiveReturnType(RETURN_ESTIMATION_TYPES type)
 		{
+			Changed(m_active_return_type, type);
 			m_active_return_type = type;
-			Changed();
 		}
 
 		public RISK_ESTIMATION_TYPES GetActiveRiskType() { return m_active_risk_type; }
 		public void SetActiveRiskType(RISK_ESTIMATION_TYPES type)
 		{
+			Changed(m_active_risk_type, type);
 			m_active_risk_type = type;
-			Changed();
 		}
 
 		public void SetActiveReturnMatrix(mwArray* matrix) { SetMatrix(MATRIX.ActiveReturn, matrix); }
@@ -366,8 +414,8 @@ namespace CyvaNo
 				row->m_weights.m_pr = Library.NativeMethods.mclGetEmptyArray();
 				m_optimal_rows[OptimalKey(source, display_order)] = (IntPtr)row;
 			}
+			Changed(Values(&row->m_weights), Values(weights));
 			Assign(&row->m_weights, weights);
-			Changed();
 		}
 
 		/// <summary>
@@ -401,9 +449,12 @@ namespace CyvaNo
 		public void SetCashFlowAnalysisRowStruct(CashFlowAnalysisRowStruct row)
 		{
 			if (m_cashflow_row == null)
+			{
 				m_cashflow_row = (CashFlowAnalysisRowStruct*)Alloc(sizeof(CashFlowAnalysisRowStruct));
+				Changed();
+			}
+			Changed(*m_cashflow_row, row);
 			*m_cashflow_row = row;
-			Changed();
 		}
 
 		/// <summary>
@@ -416,10 +467,10 @@ namespace CyvaNo
 
 		public void SetCashFlowNote(int period, object note)
 		{
+			Changed(GetCashFlowNote(period), note);
 			while (m_cashflow_notes.Count <= period)
 				m_cashflow_notes.Add(null);
 			m_cashflow_notes[period] = note;
-			Changed();
 		}
 
 		public TaxAnalysisRowStruct* GetTaxAnalysisRowStruct() { return m_tax_row; }
@@ -427,9 +478,12 @@ namespace CyvaNo
 		public void SetTaxAnalysisRowStruct(TaxAnalysisRowStruct row)
 		{
 			if (m_tax_row == null)
+			{
 				m_tax_row = (TaxAnalysisRowStruct*)Alloc(sizeof(TaxAnalysisRowStruct));
+				Changed();
+			}
+			Changed(*m_tax_row, row);
 			*m_tax_row = row;
-			Changed();
 		}
 
 		public HigherMomentsAnalysisRowStruct* GetHigherMomentsAnalysisRowStruct() { return m_higher_moments_row; }
@@ -450,8 +504,8 @@ namespace CyvaNo
 		{
 			if (portfolio >= 1 && portfolio <= 3)
 			{
+				Changed(m_portfolio_names[portfolio], name);
 				m_portfolio_names[portfolio] = name;
-				Changed();
 			}
 		}
 		#endregion
@@ -460,19 +514,16 @@ namespace CyvaNo
 		public void AddPortfolioConstraint(QP_DLL_OPERATORS op, double rhs, CONSTRAINT_TYPES type, int display_row, bool is_enabled)
 		{
 			m_portfolio_constraints.Add(new PortfolioConstraintRowStruct(type, op, rhs, display_row, is_enabled));
-			Changed();
 		}
 
 		public void AddAssetConstraint(string instrument_id, CONSTRAINT_TYPES type, QP_DLL_OPERATORS op, double rhs, int display_row, bool is_enabled)
 		{
 			m_asset_constraints.Add(new AssetConstraintRowStruct(instrument_id, type, op, rhs, display_row, is_enabled));
-			Changed();
 		}
 
 		public void AddGroupConstraint(string group_name1, string group_name2, CONSTRAINT_TYPES type, QP_DLL_OPERATORS op, double rhs, int display_row, bool is_enabled)
 		{
 			m_group_constraints.Add(new GroupConstraintRowStruct(group_name1, group_name2, type, op, rhs, display_row, is_enabled));
-			Changed();
 		}
 
 		public ArrayList GetPortfolioConstraintList() { return m_portfolio_constraints; }
@@ -482,25 +533,21 @@ namespace CyvaNo
 		public void ClearAllPortfolioConstraints()
 		{
 			m_portfolio_constraints.Clear();
-			Changed();
 		}
 
 		public void ClearAllAssetConstraints()
 		{
 			m_asset_constraints.Clear();
-			Changed();
 		}
 
 		public void ClearAllGroupConstraints()
 		{
 			m_group_constraints.Clear();
-			Changed();
 		}
 
 		public void AddGroupDefinition(string group_name, string group_type, int display_row)
 		{
 			m_group_definitions.Add(new GroupDefinitionRowStruct(group_name, group_type, display_row));
-			Changed();
 		}
 
 		public ArrayList GetGroupDefinitionList() { return m_group_definitions; }
@@ -532,14 +579,12 @@ namespace CyvaNo
 			if (definition == null)
 				return false;
 			m_group_definitions.Remove(definition);
-			Changed();
 			return true;
 		}
 
 		public void ClearAllGroupDefinitions()
 		{
 			m_group_definitions.Clear();
-			Changed();
 		}
 
 		private GroupDefinitionRowStruct FindGroupDefinition(string group_name, string group_type)
@@ -561,7 +606,6 @@ namespace CyvaNo
 			if (definition != null)
 			{
 				definition.GetAllAssetScalars().Clear();
-				Changed();
 			}
 		}
 
@@ -574,10 +618,36 @@ namespace CyvaNo
 			if (definition != null)
 			{
 				definition.GetAllAssetScalars().Add(new AssetScalarRowStruct(instrument_id, scalar));
-				Changed();
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// The constraints and group definitions as text, one line each, in no particular order.
+		/// </summary>
+		private string ConstraintsState()
+		{
+			ArrayList lines = new ArrayList();
+			foreach (ArrayList list in new ArrayList[] { m_portfolio_constraints, m_asset_constraints, m_group_constraints })
+			{
+				foreach (ConstraintRowStruct c in list)
+				{
+					AssetConstraintRowStruct asset = c as AssetConstraintRowStruct;
+					GroupConstraintRowStruct group = c as GroupConstraintRowStruct;
+					lines.Add(((object)c).GetType().Name + "|" + c.GetType() + "|" + c.GetOperator() + "|" + c.GetRHSValue().ToString("R") + "|" + c.GetDisplayRow() + "|" + c.GetIsEnabled()
+						+ "|" + (asset == null ? "" : asset.GetInstrumentId()) + "|" + (group == null ? "" : group.GetGroupName1() + "|" + group.GetGroupName2()));
+				}
+			}
+			foreach (GroupDefinitionRowStruct definition in m_group_definitions)
+			{
+				string line = definition.GetGroupName() + "|" + definition.GetGroupType() + "|" + definition.GetDisplayRow();
+				foreach (AssetScalarRowStruct scalar in definition.GetAllAssetScalars())
+					line += "|" + scalar.GetInstrumentId() + "=" + scalar.GetScalarValue().ToString("R");
+				lines.Add(line);
+			}
+			lines.Sort(StringComparer.Ordinal);
+			return string.Join("\n", (string[])lines.ToArray(typeof(string)));
+		}
 
 		/// <summary>
 		/// The state for the debug window: flags, dimensions, matrix sizes, rows and lists.
@@ -585,7 +655,7 @@ namespace CyvaNo
 		public string GetStateString()
 		{
 			StringBuilder s = new StringBuilder();
-			s.AppendLine("Changes to document: " + m_changes_to_doc);
+			s.AppendLine("Changes to document: " + GetChangesToDocFlag());
 			s.AppendLine("Estimations read-only: " + m_estimations_read_only);
 			s.AppendLine("Return estimates dirty: " + m_return_estimates_dirty + ", risk estimates dirty: " + m_risk_estimates_dirty);
 			s.AppendLine("After-tax estimates: " + m_is_after_tax_estimates);

@@ -11,8 +11,8 @@ namespace CyvaNo
 		/// </summary>
 		public void ClearAllOptimalWeights()
 		{
+			Changed(m_optimal_rows.Count, 0);
 			m_optimal_rows = new SortedDictionary<long, System.IntPtr>();
-			Changed();
 		}
 	}
 }

@@ -58,6 +58,8 @@ namespace CyvaNo
                     m_document_in_memory_only = false;
                     m_document_in_use = file;
 
+                    // As at start, the steps that fill in their defaults do so before the mark is cleared.
+                    FormFlowControlManager.Instance().LoadXceedForms();
                     BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
                 }
 
@@ -294,6 +296,7 @@ namespace CyvaNo
                     m_document_in_memory_only = true;
                     m_document_in_use = DocumentManager.GetNewDocumentFilename();
 
+                    FormFlowControlManager.Instance().LoadXceedForms();
                     BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
                 }
 
