@@ -18,7 +18,6 @@ namespace AlnoBex
 			m_frm_main = frm_main;
 			m_version_string = version_string;
 			m_log_file_name = log_file_name;
-			m_width = Width;
 			m_txt_exception_detail.Text = exception.ToString();
 			m_txt_exception_detail.Visible = false;
 			Closed += new EventHandler(OnFormClosed);

@@ -213,6 +213,9 @@ namespace AlnoBex
             // Close the splash screen as soon as this dialog loads, so it does not stay on screen
             // beside it.
             FormSplash.CloseSplash();
+            // The width the details toggle keeps, taken once the form is scaled to its font (Mono
+            // scales it on load).
+            m_width = Width;
         }
 
         /// -----------------------------------------------------------------------------
