@@ -44,7 +44,9 @@ namespace Janus.Windows.ButtonBar
 		internal void Rebuild()
 		{
 			SuspendLayout();
-			Controls.Clear();
+			// The old labels and links are disposed, not only removed, so that none stays behind.
+			while (Controls.Count > 0)
+				Controls[0].Dispose();
 			int y = 0;
 			for (int g = 0; g < m_groups.Count; g++)
 			{
