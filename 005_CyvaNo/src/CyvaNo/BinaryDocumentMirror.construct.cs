@@ -18,7 +18,9 @@ namespace CyvaNo
 
 		public void SetTaxVector(string column, ArrayList values)
 		{
-			Changed(m_tax_vectors[column], values);
+			// The calculated effective tax rates are computed from the other vectors.
+			if (column != HelperTaxes.CALCULATED_EFFECTIVE_TAX_RATE)
+				Changed(m_tax_vectors[column], values);
 			m_tax_vectors[column] = values;
 		}
 	}

@@ -12,7 +12,9 @@ namespace CyvaNo
 	/// analyses read and write the mirror. Its matrices are mwArrays and its native rows live in
 	/// unmanaged memory it owns, so the helpers' pointers into them stay valid for the process.
 	/// Each change to the case's content marks the document as changed, a value set again as it was
-	/// does not; loading and saving clear the mark afterwards (ClearChangesToDocFlag).
+	/// does not, nor does what the helpers compute from the case (the series' returns, dates and
+	/// conversions, the estimates and active matrices, the market weights, the calculated
+	/// effective tax rates); loading and saving clear the mark afterwards (ClearChangesToDocFlag).
 	/// </summary>
 	public unsafe partial class BinaryDocumentMirror
 	{
@@ -128,19 +130,17 @@ namespace CyvaNo
 
 		/// <summary>
 		/// Marks the case changed when a value is set to other than it held; lists (ArrayList, and
-		/// the values of a matrix) are compared item by item.
+		/// the values of a matrix) are compared item by item, no list counting as an empty one.
 		/// </summary>
 		private void Changed(object old_value, object new_value)
 		{
-			// No list and an empty list are the same; items that compare equal are the same.
 			IList old_list = (old_value ?? new ArrayList()) as IList;
 			IList new_list = (new_value ?? new ArrayList()) as IList;
 			if (old_list != null && new_list != null && old_list.Count == new_list.Count)
 			{
 				for (int i = 0; i < old_list.Count; i++)
 				{
-					if (!object.Equals(old_list[i], new_list[i]) && !(old_list[i] is IComparable && new_list[i] != null
-						&& old_list[i].GetType() == new_list[i].GetType() && ((IComparable)old_list[i]).CompareTo(new_list[i]) == 0))
+					if (!object.Equals(old_list[i], new_list[i]))
 					{
 						Changed();
 						return;
@@ -195,7 +195,10 @@ namespace CyvaNo
 
 		private void SetMatrix(MATRIX which, mwArray* input)
 		{
-			Changed(Values(m_matrices + (int)which), Values(input));
+			// Only the portfolios' weights, costs and bounds are the user's; the other matrices
+			// are computed.
+			if (which >= MATRIX.ActiveCurrentWeights && which <= MATRIX.ActiveMaxWeights)
+				Changed(Values(m_matrices + (int)which), Values(input));
 			Assign(m_matrices + (int)which, input);
 		}
 
@@ -269,7 +272,6 @@ namespace CyvaNo
 
 		public void SetCompleteTimeSeriesDateList(ArrayList dates)
 		{
-			Changed(m_complete_date_list, dates);
 			m_complete_date_list = dates;
 		}
 
@@ -277,7 +279,6 @@ namespace CyvaNo
 
 		public void SetReducedTimeSeriesDateList(ArrayList dates)
 		{
-			Changed(m_reduced_date_list, dates);
 			m_reduced_date_list = dates;
 		}
 
@@ -295,13 +296,11 @@ namespace CyvaNo
 
 		public void SetCommonBeginDateIndex(int index)
 		{
-			Changed(m_common_begin_date_index, index);
 			m_common_begin_date_index = index;
 		}
 
 		public void SetCommonEndDateIndex(int index)
 		{
-			Changed(m_common_end_date_index, index);
 			m_common_end_date_index = index;
 		}
 		#endregion

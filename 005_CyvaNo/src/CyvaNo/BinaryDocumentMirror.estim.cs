@@ -30,7 +30,6 @@ namespace CyvaNo
 
 		public void SetReturnEstimationMatrix(mwArray* matrix, RETURN_ESTIMATION_TYPES type)
 		{
-			Changed(Values(ReturnRow(type)), Values(matrix));
 			Assign(ReturnRow(type), matrix);
 		}
 
@@ -44,7 +43,6 @@ namespace CyvaNo
 		public void SetMarketWeightsMatrix(mwArray* matrix)
 		{
 			ReturnRow(RETURN_ESTIMATION_TYPES.None);
-			Changed(Values(m_market_weights), Values(matrix));
 			Assign(m_market_weights, matrix);
 		}
 
