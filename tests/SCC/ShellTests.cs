@@ -96,6 +96,41 @@ namespace Tests
 			Assert.Equal(2, cancelled.Count);
 		}
 
+		// The main form past its licence check, as a passed check leaves it: its step forms loaded
+		// and the case unchanged.
+		class LicensedMain : FormMain
+		{
+			protected override void OnLoad(EventArgs e)
+			{
+				FormFlowControlManager.Instance().LoadXceedForms();
+				BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+			}
+		}
+
+		// Exit: on a new case File > Exit closes the main form; under Mono closing validates every
+		// step's controls, and an error there would stop the close.
+		[Fact]
+		public void FileExitClosesTheMainFormOnANewCase()
+		{
+			LicensedMain main = new LicensedMain();
+			List<Exception> thrown = new List<Exception>();
+			System.Threading.ThreadExceptionEventHandler handler = delegate(object sender, System.Threading.ThreadExceptionEventArgs e) { thrown.Add(e.Exception); };
+			Application.ThreadException += handler;
+			try
+			{
+				main.Show();
+				main.OnNewFileClick(null, null);
+				typeof(FormMain).GetMethod("OnFileExitClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(main, new object[] { null, null });
+			}
+			finally
+			{
+				Application.ThreadException -= handler;
+				new FormMain();
+			}
+			Assert.Empty(thrown);
+			Assert.True(main.IsDisposed);
+		}
+
 		// Navigation: Next and Back pass over a step whose button is disabled.
 		[Fact]
 		public void NextAndBackSkipADisabledStep()
@@ -114,6 +149,33 @@ namespace Tests
 			{
 				fcm.EnableDisableForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RISK_ESTIMATION, true, true);
 				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+			}
+		}
+
+		// Changed mark: only moving through all the steps of a new case, as a licence with all
+		// features allows, leaves it unchanged.
+		[Fact]
+		public void MovingThroughTheStepsLeavesANewCaseUnchanged()
+		{
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			DocumentManager.DoOnCreateNewClick();
+			try
+			{
+				foreach (FormFlowControlManager.FLOW_CONTROL_MANAGER form in Enum.GetValues(typeof(FormFlowControlManager.FLOW_CONTROL_MANAGER)))
+				{
+					if (form == FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_NONE)
+						continue;
+					fcm.EnableDisableForm(form, true, true);
+					fcm.DoHotButtonForm(form);
+					Assert.Equal(form, fcm.GetCurrentForm());
+				}
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				FormMain.Instance().UpdateForLicenseInformation();
 			}
 		}
 
@@ -152,7 +214,8 @@ namespace Tests
 			}
 		}
 
-		// Open: a case file of another version is refused with a message, and the case in use stays.
+		// Open: a case file of another version is refused with a message, and the case in use stays,
+		// unchanged.
 		[Fact]
 		public void ACaseFileOfAnotherVersionIsRefused()
 		{
@@ -162,6 +225,7 @@ namespace Tests
 			old.DocumentElement.SetAttribute("m_schema_version_number", "0.9");
 			old.Save(file);
 			string in_use = DocumentManager.GetDocumentInUse();
+			BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
 			List<string> dismissed = new List<string>();
 			Timer timer = new Timer();
 			timer.Interval = 200;
@@ -190,6 +254,7 @@ namespace Tests
 			}
 			Assert.Equal(new[] { "Incorrect version of case file" }, dismissed.ToArray());
 			Assert.Equal(in_use, DocumentManager.GetDocumentInUse());
+			Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
 		}
 
 		// Status log: a logged message is dated and kept in the log.

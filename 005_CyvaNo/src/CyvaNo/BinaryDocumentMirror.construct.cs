@@ -18,8 +18,10 @@ namespace CyvaNo
 
 		public void SetTaxVector(string column, ArrayList values)
 		{
+			// The calculated effective tax rates are computed from the other vectors.
+			if (column != HelperTaxes.CALCULATED_EFFECTIVE_TAX_RATE)
+				Changed(m_tax_vectors[column], values);
 			m_tax_vectors[column] = values;
-			Changed();
 		}
 	}
 }

@@ -31,7 +31,6 @@ namespace CyvaNo
 		public void SetReturnEstimationMatrix(mwArray* matrix, RETURN_ESTIMATION_TYPES type)
 		{
 			Assign(ReturnRow(type), matrix);
-			Changed();
 		}
 
 		public bool GetMarketWeightsMatrix(mwArray* output)
@@ -45,7 +44,6 @@ namespace CyvaNo
 		{
 			ReturnRow(RETURN_ESTIMATION_TYPES.None);
 			Assign(m_market_weights, matrix);
-			Changed();
 		}
 
 	}
