@@ -22,10 +22,22 @@ namespace CyvaNo
 		private const string USD = "USD";
 
 		// The matrices of the selected period (the reduced dates from the scenario's start to its
-		// end date) follow every change of the date list or of the period.
+		// end date) follow every change of the date list or of the period, the returns matrix
+		// (dates x instruments) among them.
 		public override unsafe void OnTimeSeriesDateListChange()
 		{
 			ArrayList dates = GetSelectedDates();
+			double[,] selected = GetSelectedReturns();
+			double[][] columns = new double[selected.GetLength(1)][];
+			for(int j = 0; j < columns.Length; j++)
+			{
+				columns[j] = new double[dates.Count];
+				for(int t = 0; t < dates.Count; t++)
+					columns[j][t] = selected[t, j];
+			}
+			mwArray returns = ToMatrix(columns, dates.Count);
+			BinaryDocumentMirror.Instance().SetReturnsMatrix(&returns);
+			Library.NativeMethods.ref_count_obj_release(returns.m_pr);
 			mwArray to_usd = ToMatrix(ConvertToUSDColumns(dates), dates.Count);
 			mwArray usd_to_base = ToMatrix(new double[][] { ConvertUSDToBaseColumn(dates) }, dates.Count);
 			mwArray inflation = ToMatrix(new double[][] { InflationColumn(dates) }, dates.Count);
