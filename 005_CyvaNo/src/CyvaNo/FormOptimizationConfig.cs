@@ -1236,6 +1236,16 @@ protected static bool                          m_group_definition_refreshing=fal
 		public void FSODeActivate()
 		{
 			DoOnDeActivate();
+			// The parametric view comes back as ShowFSOTab took it away; the full-scale panel is
+			// closed before DoOnUtilityCheckChanged reopens the parametric parameters.
+			m_btn_optimize.Visible=true;
+			m_btn_fso_optimize.Visible=false;
+			m_pnl_parametric_optimization.Closed = false;
+			m_pnl_fullscale_optimization.Closed = true;
+			m_pnl_utility_plot.Closed = true;
+			m_pnl_ui_utility.Closed = true;
+			m_pnl_utility_horizon.Closed = true;
+			DoOnUtilityCheckChanged();
 		}
 
 		//-----------------------------------------------------------------------------
