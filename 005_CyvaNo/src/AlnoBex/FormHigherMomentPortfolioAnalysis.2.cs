@@ -323,6 +323,36 @@ namespace AlnoBex
 			return period_returns;
 		}
 
+		/// <summary>
+		/// The mean utility of the period returns under the utility of the full-scale run (its type
+		/// and parameters); NaN before a run or without returns.
+		/// </summary>
+		private unsafe double MeanUtility(double[] returns)
+		{
+			BinaryDocumentMirror.OptimalPortfolioRowStruct* fso = BinaryDocumentMirror.Instance().GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
+			if (fso == null || returns == null || returns.Length == 0)
+				return double.NaN;
+			double total = 0.0, dU;
+			foreach (double R in returns)
+				total += HelperFullScaleOptimization.EvaluateUtility(fso->m_utility_type, fso->m_gamma1, fso->m_gamma2, fso->m_theta, fso->m_A, fso->m_B, fso->m_lambda1, fso->m_lambda2, R, out dU);
+			return total / returns.Length;
+		}
+
+		// The utility less that of the full-scale portfolio over the same returns, in %.
+		private double RelativeUtility(double utility)
+		{
+			return HelperFullScaleOptimization.Instance().CalculateRelativeUtility(utility, MeanUtility(GetPeriodReturns(GetWeights(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale)))) * 100.0;
+		}
+
+		// The risk aversion of the full-scale run's mean-variance equivalent, for the full-scale
+		// portfolios; NaN for the others.
+		private unsafe double RiskAversion(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO type)
+		{
+			BinaryDocumentMirror.OptimalPortfolioRowStruct* mv = BinaryDocumentMirror.Instance().GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 2);
+			bool full_scale = (type == PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale || type == PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScaleMeanVariance);
+			return (full_scale && mv != null) ? mv->m_risk_aversion_coefficient : double.NaN;
+		}
+
 		// The portfolio the buttons name.
 		private PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO GetCheckedPortfolio()
 		{
@@ -339,8 +369,8 @@ namespace AlnoBex
 		/// the confidence on the portfolio value, or the probability of a return below the
 		/// threshold) empirically and for a normal distribution with the same mean and standard
 		/// deviation, their spread, the success rate (share of returns at or above the threshold),
-		/// the mean return (%), skewness, excess kurtosis and the Jarque-Bera test at
-		/// m_jbtest_significance; the histogram in the chart and the allocation.
+		/// the utility and relative utility, the mean return (%), skewness, excess kurtosis and the
+		/// Jarque-Bera test at m_jbtest_significance; the histogram in the chart and the allocation.
 		/// </summary>
 		public void PopulatePortfolioDistributionData()
 		{
@@ -349,6 +379,7 @@ namespace AlnoBex
 			double[] weights = GetWeights(GetCheckedPortfolio());
 			double[] returns = GetPeriodReturns(weights);
 			double[] moments = HelperHigherMoments.CalculateHigherMoments(returns);
+			double utility = MeanUtility(returns);
 			bool var = m_rdb_var.Checked;
 			double empirical, analytical;
 			if (var)
@@ -367,6 +398,8 @@ namespace AlnoBex
 			SetResult(DISTRIBUTION_ROWS.RISK_MEASURE_ANALYTICAL, analytical);
 			SetResult(DISTRIBUTION_ROWS.RISK_MEASURE_SPREAD, empirical - analytical);
 			SetResult(DISTRIBUTION_ROWS.SUCCESS_RATE, success);
+			SetResult(DISTRIBUTION_ROWS.UTILITY, utility);
+			SetResult(DISTRIBUTION_ROWS.RELATIVE_UTILITY, RelativeUtility(utility));
 			SetResult(DISTRIBUTION_ROWS.RETURN, moments[(int)HelperHigherMoments.MOMENTS.MEAN] * 100.0);
 			SetResult(DISTRIBUTION_ROWS.SKEWNESS, moments[(int)HelperHigherMoments.MOMENTS.SKEWNESS]);
 			SetResult(DISTRIBUTION_ROWS.KURTOSIS, moments[(int)HelperHigherMoments.MOMENTS.KURTOSIS]);
@@ -424,6 +457,7 @@ namespace AlnoBex
 			}
 			PopulateAllocationAdditionalSummary(ALLOCATION_ADDITIONAL_ROWS.RETURN, NaNTest(moments[(int)HelperHigherMoments.MOMENTS.MEAN] * 100.0));
 			PopulateAllocationAdditionalSummary(ALLOCATION_ADDITIONAL_ROWS.RISK, NaNTest(moments[(int)HelperHigherMoments.MOMENTS.STANDARD_DEVIATION] * 100.0));
+			PopulateAllocationAdditionalSummary(ALLOCATION_ADDITIONAL_ROWS.RISK_AVERSION, NaNTest(RiskAversion(GetCheckedPortfolio())));
 			m_xcd_allocation.Refresh();
 			m_grd_allocation.Refetch();
 		}
@@ -435,8 +469,8 @@ namespace AlnoBex
 
 		/// <summary>
 		/// Weights (%) of the current, benchmark and full-scale portfolios side by side, with the
-		/// return and risk (mean and standard deviation of the period returns, %), skewness and
-		/// excess kurtosis of each below; the summary and higher-moment tables from the same
+		/// utility, relative utility, return and risk (mean and standard deviation of the period
+		/// returns, %), skewness and excess kurtosis of each below; the summary and higher-moment tables from the same
 		/// values.
 		/// </summary>
 		public void PopulatePortfoliosTableData()
@@ -462,10 +496,14 @@ namespace AlnoBex
 				double[] weights = GetWeights(types[p]);
 				if (weights == null)
 					continue;
-				double[] moments = HelperHigherMoments.CalculateHigherMoments(GetPeriodReturns(weights));
+				double[] returns = GetPeriodReturns(weights);
+				double[] moments = HelperHigherMoments.CalculateHigherMoments(returns);
+				double utility = MeanUtility(returns);
 				int column = (int)columns[p];
 				for (int i = 0; i < names.Length && i < weights.Length; i++)
 					m_tbl_portfolios.Rows[i][column] = weights[i] * 100.0;
+				UpdateData(m_tbl_portfolios, names.Length + (int)PORTFOLIO_TABLE_ADDITIONAL_ROWS.UTILITY, column, NaNTest(utility));
+				UpdateData(m_tbl_portfolios, names.Length + (int)PORTFOLIO_TABLE_ADDITIONAL_ROWS.RELATIVE_UTILITY, column, NaNTest(RelativeUtility(utility)));
 				UpdateData(m_tbl_portfolios, names.Length + (int)PORTFOLIO_TABLE_ADDITIONAL_ROWS.RETURN, column, NaNTest(moments[(int)HelperHigherMoments.MOMENTS.MEAN] * 100.0));
 				UpdateData(m_tbl_portfolios, names.Length + (int)PORTFOLIO_TABLE_ADDITIONAL_ROWS.RISK, column, NaNTest(moments[(int)HelperHigherMoments.MOMENTS.STANDARD_DEVIATION] * 100.0));
 				UpdateData(m_tbl_portfolios, names.Length + (int)PORTFOLIO_TABLE_ADDITIONAL_ROWS.SKEWNESS, column, NaNTest(moments[(int)HelperHigherMoments.MOMENTS.SKEWNESS]));
@@ -478,6 +516,8 @@ namespace AlnoBex
 					: (types[p] == GetCheckedPortfolio()) ? (int)SUMMARY_ROWS.SELECTED : -1;
 				if (summary_row >= 0 && summary_row < m_tbl_summary.Rows.Count)
 				{
+					m_tbl_summary.Rows[summary_row][(int)SUMMARY_COLUMNS.UTILITY] = NaNTest(utility);
+					m_tbl_summary.Rows[summary_row][(int)SUMMARY_COLUMNS.RELATIVE_UTILITY] = NaNTest(RelativeUtility(utility));
 					m_tbl_summary.Rows[summary_row][(int)SUMMARY_COLUMNS.RETURN] = NaNTest(moments[(int)HelperHigherMoments.MOMENTS.MEAN] * 100.0);
 					m_tbl_summary.Rows[summary_row][(int)SUMMARY_COLUMNS.RISK] = NaNTest(moments[(int)HelperHigherMoments.MOMENTS.STANDARD_DEVIATION] * 100.0);
 					m_tbl_summary.Rows[summary_row][(int)SUMMARY_COLUMNS.SKEWNESS] = NaNTest(moments[(int)HelperHigherMoments.MOMENTS.SKEWNESS]);
