@@ -325,7 +325,14 @@ namespace CyvaNo
 				m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_NAME] = (rows != null && i < rows.Length && !rows[i].IsNull("m_name")) ? rows[i].m_name : (i + 1).ToString();
 				m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_WEIGHT] = w[i];
 			}
+			// A calculation that fails or does not run leaves its results empty, not the last ones.
 			m_results->portfolio = Double.NaN;
+			mwArray* vectors = &m_results->var_sensitivity;
+			for (int i = 0; i < 4; i++)
+			{
+				Library.NativeMethods.ref_count_obj_release(vectors[i].m_pr);
+				vectors[i] = NewArray();
+			}
 			switch (type)
 			{
 				case ASSET_LEVEL_RISK_ANALYSIS_TYPE.VARSensitivty:
@@ -372,9 +379,16 @@ namespace CyvaNo
 			m_xcd_asset_risk_analysis.Invalidate();
 		}
 
-		// Return and risk of the portfolio, and over benchmarks 1 and 2 (relative figures).
+		// Return and risk of the portfolio, and over benchmarks 1 and 2 (relative figures); the
+		// risk aversion the optimal portfolio or alternative was found with.
 		private void PopulateQuickSummary()
 		{
+			HelperAssetLevelRiskAnalysis helper = HelperAssetLevelRiskAnalysis.Instance();
+			BinaryDocumentMirror.OptimalPortfolioRowStruct* optimal = null;
+			if (helper.GetSelectedPortfolio() == PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal)
+				optimal = BinaryDocumentMirror.Instance().GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
+			else if (helper.GetSelectedPortfolio() == PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative)
+				optimal = BinaryDocumentMirror.Instance().GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.Increment, helper.GetOptimalPortfolioDisplayOrder());
 			for (int r = 0; r < (int)QUICK_SUMMARY_ROWS.QS_ROW_COUNT; r++)
 			{
 				m_tbl_quick_summary.Rows.Add(m_tbl_quick_summary.NewRow());
@@ -384,6 +398,8 @@ namespace CyvaNo
 			m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_AVERSION][(int)QUICK_SUMMARY_COLUMNS.QS_ROW_TITLE] = "Risk aversion";
 			m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RETURN][(int)QUICK_SUMMARY_COLUMNS.QS_ABS] = m_portfolio_inputs->portfolio_return;
 			m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RISK][(int)QUICK_SUMMARY_COLUMNS.QS_ABS] = m_portfolio_inputs->portfolio_risk;
+			if (optimal != null && !Double.IsNaN(optimal->m_risk_aversion_coefficient))
+				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_AVERSION][(int)QUICK_SUMMARY_COLUMNS.QS_ABS] = optimal->m_risk_aversion_coefficient;
 			if (!Double.IsNaN(m_portfolio_inputs->relative_risk))
 			{
 				m_tbl_quick_summary.Rows[(int)QUICK_SUMMARY_ROWS.QS_RETURN][(int)QUICK_SUMMARY_COLUMNS.QS_REL] = m_portfolio_inputs->relative_return;

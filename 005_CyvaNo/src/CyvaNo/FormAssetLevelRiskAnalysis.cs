@@ -400,8 +400,8 @@ namespace CyvaNo
             bool simulation_option = (m_bbr_analysis_method.SelectedItem.Index == (int)ANALYSIS_ITEMS.SIMULATION);
             // In simulation mode the empirical figures are recomputed only when
             // CheckSimulationSavedMatchCurrent reports that the saved simulation matches these
-            // inputs. Otherwise no calculation runs, and the grid below is filled from whatever
-            // m_results already holds.
+            // inputs. Otherwise no calculation runs, and the grid below shows the empty results
+            // RepopulateForm left in m_results.
             bool results_up_to_date = CheckSimulationSavedMatchCurrent(*inputs);
             if (simulation_option ) {
                 if (results_up_to_date) {
