@@ -414,12 +414,12 @@ namespace CyvaNo
 			}
 		}
 
-		// The name of the instrument at display position i.
+		// The name of the instrument at display position i (0-based; display orders count from 1).
 		private static string InstrumentName(Document.InstrumentRow[] rows, int i)
 		{
 			foreach (Document.InstrumentRow row in rows)
 			{
-				if (row.m_display_order == i && !row.IsNull("m_name"))
+				if (row.m_display_order == i + 1 && !row.IsNull("m_name"))
 					return row.m_name;
 			}
 			return rows[i].IsNull("m_name") ? "" : rows[i].m_name;
