@@ -525,7 +525,7 @@ namespace AlnoBex
 			if (values == null || attribute_values == null)
 			{
 				m_result_names = new string[0];
-				FormatDataGrid(m_is_income_form, m_is_income_form ? m_rdb_incomepotential.Checked : m_rdb_wealthpotential.Checked, IsProbabilityShown(), null);
+				FormatDataGrid(m_is_income_form, m_is_income_form ? m_rdb_incomepotential.Checked : m_rdb_wealthpotential.Checked, IsProbabilityShown(), new double[0][,]);
 				chart.Invalidate();
 				return;
 			}
@@ -590,14 +590,15 @@ namespace AlnoBex
 
 		/// <summary>
 		/// Binds the data grid to the table of the measure and lists the results: for the
-		/// distributions the percentiles at the horizon, else one row per year. Null results
-		/// clear it.
+		/// distributions the percentiles at the horizon, else one row per year. No results clear
+		/// it; null results keep the rows listed and only bind and format the grid.
 		/// </summary>
 		protected void FormatDataGrid(bool is_income, bool is_potential, bool is_target, double[][,] results)
 		{
 			bool is_distribution = !is_potential && !is_target;
 			DataTable table = is_distribution ? m_tbl_data_distribution : m_tbl_data_potential;
-			table.Rows.Clear();
+			if (results != null)
+				table.Rows.Clear();
 			if (results != null && results.Length > 0)
 			{
 				int rows = results[0].GetLength(0);

@@ -938,7 +938,7 @@ namespace AlnoBex
 					//clear the result window
 					this.RepopulateForm();
 
-					//clear the data grid
+					//format the data grid
 					if(m_is_income_form == true)
 						this.FormatDataGrid(m_is_income_form, m_rdb_incomepotential.Checked, m_rdb_targetincomepol.Checked, null);
 					else
@@ -1032,7 +1032,7 @@ namespace AlnoBex
 			m_nmr_confidence.Enabled = false;
 			m_nmr_targetwealth.Enabled = false;
 			m_nmr_target_income.Enabled = false;
-			m_nmr_effective_tax_rate.Enabled = true;
+			m_nmr_effective_tax_rate.Enabled = m_chk_effective_tax.Checked;
 
 			//hide/show unused parameters
 			m_nmr_targethorizon.Visible = true;
@@ -1474,8 +1474,9 @@ namespace AlnoBex
 			if(m_loading_from_document == false)
 			{
 				// The spinner follows the check box only for user changes, not while values are
-				// loaded.
+				// loaded; the rate it stands for (0 unticked) is stored and the results recomputed.
 				m_nmr_effective_tax_rate.Enabled = m_chk_effective_tax.Checked;
+				DoOnAnalysisParamsChange();
 			}
 		}
 
