@@ -22,7 +22,7 @@ namespace Tests
 		}
 
 		// The two monthly series the selection form would hand over.
-		static void SelectTwoAssets()
+		internal static void SelectTwoAssets()
 		{
 			LoadSeriesAndCase();
 			DataTable selected = new DataTable();

@@ -129,6 +129,29 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BootstrapVaRDrawsFromTheSelectedReturnsOfTheCase()
+		{
+			// Two monthly series as the selection step hands them over; their selected returns
+			// become the case's returns matrix, which the bootstrap draws months from.
+			ConstructTests.SelectTwoAssets();
+			double[,] selected = HelperReturnConditioning.Instance().GetSelectedReturns();
+			double[] r = new double[selected.GetLength(0)];
+			for (int t = 0; t < r.Length; t++)
+				r[t] = 0.5 * selected[t, 0] + 0.5 * selected[t, 1];
+			HelperSimulation.Instance().SetSimulationMethodToDocument(SIMULATION_METHOD.BOOTSTRAP);
+			HelperSimulation.Instance().SetParametersToDocument(2000, 1.0);
+			double var, analytic;
+
+			Assert.True(Portfolio.CalculateAbsMCVaR(&var, Matrix(2, 1, 0.5, 0.5), 100.0, 1.0, 0.05));
+			// Near the normal VaR of the twelve-month sum of the portfolio's returns.
+			HelperPortfolioLevelRiskAnalysis.CommonPortfolioLevelRiskInputs inputs = Inputs(1.0);
+			inputs.portfolio_return = 12.0 * MathNet.Numerics.Statistics.Statistics.Mean(r);
+			inputs.portfolio_risk = Math.Sqrt(12.0) * MathNet.Numerics.Statistics.Statistics.StandardDeviation(r);
+			Portfolio.CalculateAbsVAR(&analytic, &inputs, 1.0);
+			Assert.InRange(var, 0.8 * analytic, 1.2 * analytic);
+		}
+
+		[Fact]
 		public void RiskBudgetsSumToThePortfolioVaRAndAttributionsToOne()
 		{
 			HelperAssetLevelRiskAnalysis.CommonAssetLevelRiskInputs inputs = AssetInputs();
