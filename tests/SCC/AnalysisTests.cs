@@ -86,6 +86,37 @@ namespace Tests
 		}
 
 		[Fact]
+		public unsafe void UtilityRowsTakeTheFullScaleRunsUtilityOverThePortfoliosReturns()
+		{
+			ConstructTests.SelectTwoAssets();
+			Mirror.SetDataFrequency(DATA_FREQUENCY.Monthly);
+			Mirror.SetReturnsMatrix(Matrix(5, 2, -0.02, -0.01, 0.0, 0.01, 0.02, -0.04, -0.02, 0.0, 0.02, 0.04));
+			Mirror.SetActiveCurrentWeightsMatrix(Matrix(2, 1, 0.5, 0.5));
+			// A log-utility run that holds asset 1; its mean-variance equivalent at risk aversion 2.5.
+			Mirror.SetOptimalWeights(Matrix(2, 1, 1.0, 0.0), OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 1);
+			Mirror.SetOptimalWeights(Matrix(2, 1, 1.0, 0.0), OPTIMIZATION_PARAM_SOURCE_TYPES.FullScale, 2);
+			HelperFullScaleOptimization.Instance().WriteFSOParamsToBinDoc((int)UTILITY_TYPES.POWER, 12, 1.0, 0, 0, 0, 0, 0, 0);
+			HelperFullScaleOptimization.Instance().WriteMVORiskAversionToBinDoc(2.5);
+			double fso = 0.0, current = 0.0;
+			for (int t = 0; t < 5; t++)
+			{
+				fso += Math.Log(1.0 + 0.01 * (t - 2)) / 5;
+				current += Math.Log(1.0 + 0.015 * (t - 2)) / 5;
+			}
+
+			using (AlnoBex.FormHigherMomentPortfolioAnalysis form = new AlnoBex.FormHigherMomentPortfolioAnalysis())
+			{
+				form.PopulatePortfoliosTableData();
+				System.Data.DataTable table = (System.Data.DataTable)typeof(AlnoBex.FormHigherMomentPortfolioAnalysis).GetField("m_tbl_portfolios", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+				int utility = 2 + (int)AlnoBex.FormHigherMomentPortfolioAnalysis.PORTFOLIO_TABLE_ADDITIONAL_ROWS.UTILITY;
+				Assert.Equal(fso, (double)table.Rows[utility][(int)AlnoBex.FormHigherMomentPortfolioAnalysis.PORTFOLIO_TABLE_COLUMNS.FSO], 12);
+				Assert.Equal(current, (double)table.Rows[utility][(int)AlnoBex.FormHigherMomentPortfolioAnalysis.PORTFOLIO_TABLE_COLUMNS.CURRENT], 12);
+				// Relative utility: the difference to the full-scale portfolio, in %.
+				Assert.Equal((current - fso) * 100.0, (double)table.Rows[utility + 1][(int)AlnoBex.FormHigherMomentPortfolioAnalysis.PORTFOLIO_TABLE_COLUMNS.CURRENT], 10);
+			}
+		}
+
+		[Fact]
 		public void RiskMeasuresAreEmpiricalOrForTheNormalWithTheSameMoments()
 		{
 			double[] series = { -0.02, -0.01, 0.0, 0.01, 0.02 };

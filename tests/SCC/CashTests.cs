@@ -108,6 +108,34 @@ namespace Tests
 			Assert.Equal(100000.0 * System.Math.Pow(1.01, 24), wealth[0, 2], 6);
 		}
 
+		static T Field<T>(object form, string name)
+		{
+			return (T)typeof(FormCashFlowAnalysis).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+		}
+
+		[Fact]
+		public void APortfolioTickListsItsWealthAndTheTaxTickIsHonoured()
+		{
+			Case(0.05, 0.0, SIMULATION_METHOD.MONTE_CARLO);
+			Mirror.SetActiveCurrentWeightsMatrix(Matrix(1.0));
+			using (FormCashFlowAnalysis form = new FormCashFlowAnalysis())
+			{
+				form.OnFormActivate();
+				Field<System.Windows.Forms.RadioButton>(form, "m_rdb_wealthdistribution").Checked = true;
+				Field<System.Windows.Forms.CheckBox>(form, "m_chk_current").Checked = true;
+				System.Data.DataTable data = Field<System.Data.DataTable>(form, "m_tbl_data_distribution");
+				// The median at the horizon: 110,000 * 1.05, (115,500 + 10,000) * 1.05, ...
+				Assert.Equal(148863.75, (double)data.Rows[2][1], 6);
+
+				System.Windows.Forms.CheckBox tax = Field<System.Windows.Forms.CheckBox>(form, "m_chk_effective_tax");
+				tax.Checked = true;
+				Field<System.Windows.Forms.NumericUpDown>(form, "m_nmr_effective_tax_rate").Value = 0.2m;
+				Assert.Equal(144951.04, (double)data.Rows[2][1], 6);
+				tax.Checked = false;
+				Assert.Equal(148863.75, (double)data.Rows[2][1], 6);
+			}
+		}
+
 		[Fact]
 		public void IncomeIsTheAnnuityTheWealthBuysAfterTaxesLeavingTheRemainder()
 		{

@@ -85,6 +85,27 @@ namespace Tests
 			Mirror.ClearAllPortfolioConstraints();
 		}
 
+		static Janus.Windows.UI.Dock.UIPanel Panel(FormOptimizationConfig form, string name)
+		{
+			return (Janus.Windows.UI.Dock.UIPanel)typeof(FormOptimizationConfig).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+		}
+
+		[Fact]
+		public void LeavingTheFullScaleStepBringsTheParametricViewBack()
+		{
+			SetUpTwoAssets();
+			using (FormOptimizationConfig form = new FormOptimizationConfig())
+			{
+				form.ShowFSOTab();
+				Assert.True(Panel(form, "m_pnl_parametric_optimization").Closed);
+				form.FSODeActivate();
+				Assert.False(Panel(form, "m_pnl_parametric_optimization").Closed);
+				Assert.False(Panel(form, "m_pnl_parameters_parametric").Closed);
+				Assert.True(Panel(form, "m_pnl_fullscale_optimization").Closed);
+				Assert.True(Panel(form, "m_pnl_utility_plot").Closed);
+			}
+		}
+
 		[Fact]
 		public void FullScaleOptimisationImprovesTheUtilityOfEqualWeights()
 		{

@@ -151,6 +151,52 @@ namespace Tests
 			Assert.InRange(var, 0.8 * analytic, 1.2 * analytic);
 		}
 
+		static T Field<T>(object form, string name)
+		{
+			return (T)form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+		}
+
+		[Fact]
+		public void PortfolioRiskAllocationRowsAreNamedInDisplayOrder()
+		{
+			ConstructTests.SelectTwoAssets();
+			SetTwoAssetEstimates();
+			BinaryDocumentMirror.Instance().SetActiveCurrentWeightsMatrix(Matrix(2, 1, 0.6, 0.4));
+			Portfolio.SetSelectedPortfolio(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current);
+			using (FormPortfolioLevelRiskAnalysis form = new FormPortfolioLevelRiskAnalysis())
+			{
+				form.RepopulateForm(PORTFOLIO_LEVEL_RISK_ANALYSIS_TYPE.VAR);
+				System.Data.DataTable allocations = Field<System.Data.DataTable>(form, "m_tbl_allocations");
+				Assert.Equal("US", allocations.Rows[0][0]);
+				Assert.Equal("Europe", allocations.Rows[1][0]);
+			}
+		}
+
+		[Fact]
+		public void AssetRiskShowsTheOptimalRiskAversionAndNoStaleResults()
+		{
+			ConstructTests.SelectTwoAssets();
+			SetTwoAssetEstimates();
+			BinaryDocumentMirror.Instance().SetOptimalWeights(Matrix(2, 1, 0.7, 0.3), OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
+			BinaryDocumentMirror.Instance().GetOptimalWeightsRowStruct(OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1)->m_risk_aversion_coefficient = 3.0;
+			Asset.SetSelectedPortfolio(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal);
+			using (FormAssetLevelRiskAnalysis form = new FormAssetLevelRiskAnalysis())
+			{
+				form.RepopulateForm(ASSET_LEVEL_RISK_ANALYSIS_TYPE.RiskBudget);
+				System.Data.DataTable summary = Field<System.Data.DataTable>(form, "m_tbl_quick_summary");
+				System.Data.DataTable results = Field<System.Data.DataTable>(form, "m_tbl_results");
+				Assert.Equal(3.0, summary.Rows[(int)FormAssetLevelRiskAnalysis.QUICK_SUMMARY_ROWS.QS_AVERSION][(int)FormAssetLevelRiskAnalysis.QUICK_SUMMARY_COLUMNS.QS_ABS]);
+				Assert.IsType<double>(results.Rows[0][(int)FormAssetLevelRiskAnalysis.RESULT_COLUMNS.RC_RESULT]);
+
+				// Simulation without a run for this horizon computes nothing and shows nothing.
+				Janus.Windows.ButtonBar.ButtonBar method = Field<Janus.Windows.ButtonBar.ButtonBar>(form, "m_bbr_analysis_method");
+				method.SelectedItem = method.Groups[0].Items[1];
+				HelperSimulation.Instance().SetParametersToDocument(1000, 7.0);
+				form.RepopulateForm(ASSET_LEVEL_RISK_ANALYSIS_TYPE.RiskBudget);
+				Assert.Equal(DBNull.Value, results.Rows[0][(int)FormAssetLevelRiskAnalysis.RESULT_COLUMNS.RC_RESULT]);
+			}
+		}
+
 		[Fact]
 		public void RiskBudgetsSumToThePortfolioVaRAndAttributionsToOne()
 		{
