@@ -318,7 +318,7 @@ namespace AlnoBex
 			mwArray* weights = mwCommon.CreatePointer();
 			CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO[] fixed_portfolios = {
 				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark1,
-				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale };
+				CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Benchmark2, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.FullScale, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal };
 			foreach (CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO portfolio in fixed_portfolios)
 			{
 				if (CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, portfolio, 0))
@@ -327,10 +327,11 @@ namespace AlnoBex
 					texts.Add(CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(portfolio, 0));
 				}
 			}
-			for (int order = 1; CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order); ++order)
+			// The optimal portfolio is one (order 1 always); the alternatives are numbered.
+			for (int order = 1; CyvaNo.HelperPortfolioAnalysis.Instance().GetSelectedPortfolioAsMatrix(weights, CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order); ++order)
 			{
-				values.Add(PortfolioItemValue(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order));
-				texts.Add(String.Format("{0} {1}", CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Optimal, order), order));
+				values.Add(PortfolioItemValue(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order));
+				texts.Add(CyvaNo.HelperCustomReportConfig.Instance().GetPortfolioNameFromEnumType(CyvaNo.PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.OptimalAlternative, order));
 			}
 			Library.NativeMethods.ref_count_obj_release(weights->m_pr);
 			System.Runtime.InteropServices.Marshal.FreeHGlobal((IntPtr)weights);
