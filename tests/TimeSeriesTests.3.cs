@@ -60,6 +60,34 @@ namespace Tests
 			Assert.Contains("Value=\"0.0500000\" Name=\"Client Hedge Fund\"", File.ReadAllText(Path.Combine(Path.GetDirectoryName(source), "custom-cache.xml")));
 		}
 
+		// Values typed into the data-entry page's new-record row, one after the other, add the months
+		// after the last one, dated by the page as the row is entered.
+		[Fact]
+		public void ValuesTypedIntoTheNewRowAddTheNextMonths()
+		{
+			string source = Path.Combine(TempDir("TimeSeriesTests-newrow"), "custom.xml");
+			File.Copy(Path.Combine(s_base_dir, "Document/TimeSeries/tsdocument-prop.xml"), source, true);
+			Assert.True(DataAccess.LoadFromCommandFile(source, Path.Combine(s_base_dir, "Document/TimeSeries/tsdocument.xsd")));
+			DlgEnterTimeData page = new DlgEnterTimeData(new Form(), "Monthly");
+			page.Show();
+			Janus.Windows.GridEX.GridEX grid = (Janus.Windows.GridEX.GridEX)typeof(DlgEnterTimeData).GetField("m_data_grid", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+			DataTable table = (DataTable)grid.DataSource;
+			int months = table.Rows.Count;
+
+			foreach (string value in new[] { "0.011", "0.022" })
+			{
+				grid.CurrentCell = grid.Rows[grid.RowCount].Cells[1];
+				grid.BeginEdit(true);
+				grid.EditingControl.Text = value;
+				grid.CurrentCell = grid.Rows[0].Cells[1];
+			}
+			page.Dispose();
+
+			Assert.Equal(months + 2, table.Rows.Count);
+			Assert.Equal(new object[] { "01/2010", "0.0110000" }, new[] { table.Rows[months][0], table.Rows[months][1] });
+			Assert.Equal(new object[] { "02/2010", "0.0220000" }, new[] { table.Rows[months + 1][0], table.Rows[months + 1][1] });
+		}
+
 		// Update, with a valid zip picked, copies its series file over the vendor file before the
 		// dialog deletes the extracted copy.
 		[Fact]

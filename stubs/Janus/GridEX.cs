@@ -64,6 +64,7 @@ namespace Janus.Windows.GridEX
 
 		private object m_edit_start_value;
 		private bool m_raising_cell_updated;
+		private Hashtable m_new_row_values = new Hashtable();
 
 		public GridEX()
 		{
@@ -235,6 +236,79 @@ namespace Janus.Windows.GridEX
 		public void CancelCurrentEdit()
 		{
 			CancelEdit();
+		}
+
+		/// <summary>
+		/// A bound grid's new-record row stays the grid's last row, holding the values set on it,
+		/// until the user edits it (the DataGridView would add a record as soon as the row is
+		/// entered, and under Mono drops and adds it again as the current cell moves).
+		/// </summary>
+		protected override void OnUserAddedRow(DataGridViewRowEventArgs e)
+		{
+			if (DataSource == null) base.OnUserAddedRow(e);
+		}
+
+		/// <summary>
+		/// Entering a bound grid's new-record row leaves the list at its last record: the
+		/// DataGridView would move the list to the row's position, which the list takes as its last
+		/// record, and then move the current cell back there.
+		/// </summary>
+		protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+		{
+			if (DataSource != null && rowIndex > 0 && rowIndex == NewRowIndex) BindingContext[DataSource, DataMember].Position = rowIndex - 1;
+			return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+		}
+
+		/// <summary>
+		/// Editing the new-record row adds a record holding its values to the bound table, and
+		/// edits that record. It is added to the table itself: Mono's DataView reports a record
+		/// added with AddNew as added again when it is committed, and the grid would show it twice.
+		/// </summary>
+		public override bool BeginEdit(bool selectAll)
+		{
+			if (CurrentCell != null && DataSource != null && CurrentRow.IsNewRow && !CurrentCell.ReadOnly && !IsCurrentCellInEditMode)
+			{
+				System.Data.DataTable table = ((System.Data.DataView)((CurrencyManager)BindingContext[DataSource, DataMember]).List).Table;
+				System.Data.DataRow record = table.NewRow();
+				foreach (DictionaryEntry value in m_new_row_values) record[Columns[(int)value.Key].DataPropertyName] = value.Value;
+				m_new_row_values.Clear();
+				int column = CurrentCell.ColumnIndex;
+				table.Rows.Add(record);
+				foreach (DataGridViewRow row in Rows)
+				{
+					System.Data.DataRowView view = row.DataBoundItem as System.Data.DataRowView;
+					if (view != null && view.Row == record) CurrentCell = row.Cells[column];
+				}
+			}
+			return base.BeginEdit(selectAll);
+		}
+
+		/// <summary>Sets a cell's value; a cell of a bound grid's new-record row keeps it until the row is edited.</summary>
+		internal void SetCellValue(DataGridViewCell cell, object value)
+		{
+			if (DataSource != null && cell.OwningRow.IsNewRow)
+			{
+				m_new_row_values[cell.ColumnIndex] = value;
+				InvalidateCell(cell);
+			}
+			else cell.Value = value;
+		}
+
+		internal object GetCellValue(DataGridViewCell cell)
+		{
+			return DataSource != null && cell.OwningRow.IsNewRow ? m_new_row_values[cell.ColumnIndex] : cell.Value;
+		}
+
+		protected override void OnCellFormatting(DataGridViewCellFormattingEventArgs e)
+		{
+			if (DataSource != null && e.RowIndex == NewRowIndex && m_new_row_values.Contains(e.ColumnIndex)) e.Value = m_new_row_values[e.ColumnIndex];
+			base.OnCellFormatting(e);
+		}
+
+		protected override void OnDataSourceChanged(EventArgs e)
+		{
+			m_new_row_values.Clear();
+			base.OnDataSourceChanged(e);
 		}
 
 		internal void ReplaceColumn(DataGridViewColumn old_column, DataGridViewColumn new_column)
@@ -799,8 +873,8 @@ namespace Janus.Windows.GridEX
 
 		public object Value
 		{
-			get { return m_cell.Value; }
-			set { m_cell.Value = value; }
+			get { return ((GridEX)m_cell.DataGridView).GetCellValue(m_cell); }
+			set { ((GridEX)m_cell.DataGridView).SetCellValue(m_cell, value); }
 		}
 
 		public string Text
