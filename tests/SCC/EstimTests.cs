@@ -142,6 +142,27 @@ namespace Tests
 			}
 		}
 
+		// Changed mark: showing the return step leaves the case unchanged, editing an input it keeps marks it.
+		[Fact]
+		public void EditingAReturnInputMarksTheCase()
+		{
+			ConstructTests.SelectTwoAssets();
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+			fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RETURN_ESTIMATION);
+			try
+			{
+				Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
+				NumericUpDown tau = Field<NumericUpDown>(FormReturnEstimation.m_bm_form_return_estimation.m_form_return_estimation, "m_nmr_tau");
+				tau.Value += tau.Increment;
+				Assert.True(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+			}
+		}
+
 		[Fact]
 		public void RiskEstimatesStoredForTheirType()
 		{

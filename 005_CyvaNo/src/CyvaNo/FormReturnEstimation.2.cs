@@ -29,6 +29,8 @@ namespace CyvaNo
 		private double m_in_market_return, m_in_risk_free, m_in_tau, m_in_risk_aversion, m_in_anchor_index, m_in_anchor_value;
 		private double[] m_in_views, m_in_confidence;
 		private bool m_in_use_mle;
+		// The inputs the case keeps (InputsState) as the step last held them.
+		private string m_inputs_state;
 
 		#region Initialization
 		private void InitializeComponent()
@@ -359,6 +361,23 @@ namespace CyvaNo
 			m_loading_from_document = loading;
 		}
 
+		// The return inputs the case keeps, as text: the parameters, each instrument's view,
+		// confidence and market weight, and the Black-Litterman views.
+		private static string InputsState()
+		{
+			HelperReturns helper = HelperReturns.Instance();
+			double[][] pick;
+			double[] views, confidence;
+			helper.GetBlackLittermanViews(out pick, out views, out confidence);
+			string state = string.Join("|", new object[] { helper.m_market_return, helper.m_risk_free, helper.m_tau, helper.m_risk_aversion, helper.m_anchor_instrument, helper.m_anchor_return });
+			double[] weights = helper.GetMarketWeights();
+			for (int i = 0; i < DocumentNavigation.GetNumInstruments(); i++)
+				state += "|" + Value(helper.m_views, i) + " " + Value(helper.m_confidence, i) + " " + Value(weights, i);
+			foreach (double[] row in pick)
+				state += "|" + string.Join(" ", row);
+			return state + "|" + string.Join(" ", views) + "|" + string.Join(" ", confidence);
+		}
+
 		private static object Value(double[] values, int i)
 		{
 			return (i < values.Length && !double.IsNaN(values[i])) ? (object)values[i] : DBNull.Value;
@@ -470,6 +489,10 @@ namespace CyvaNo
 				BinaryDocumentMirror.Instance().SetRiskEstimatesDirty(true);
 			}
 			RecalculatePreTaxReturns(type, false);
+			// Inputs other than those the step last held are an edit of the case.
+			if (InputsState() != m_inputs_state)
+				BinaryDocumentMirror.Instance().SetChangesToDocFlag();
+			m_inputs_state = InputsState();
 			HelperReturns.Instance().RefreshActiveReturnMatrix();
 			RepopulateForm();
 		}

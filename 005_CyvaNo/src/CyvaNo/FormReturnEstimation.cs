@@ -199,6 +199,7 @@ namespace CyvaNo
             LoadInputsFromCase();
 
             HelperReturns.Instance().SetDefaultMarketWeights();
+            m_inputs_state = InputsState();
             // Recalculates only when the document marks estimates dirty and they are editable, and
             // clears the dirty flag afterwards. A read-only document keeps its stored estimates.
             if (BinaryDocumentMirror.Instance().GetReturnEstimatesDirty() && !BinaryDocumentMirror.Instance().IsEstimationsReadOnly())
