@@ -85,6 +85,27 @@ namespace Tests
 			Mirror.ClearAllPortfolioConstraints();
 		}
 
+		// Changed mark: the step of a new case, shown after that of a mean-variance case, leaves it unchanged.
+		[Fact]
+		public void TheOptimisationStepOfANewCaseLeavesItUnchanged()
+		{
+			ConstructTests.SelectTwoAssets();
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			HelperOptimization.Instance().SetOptimizationType(OPTIMIZATION_OBJECTIVE_TYPES.MV);
+			fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION);
+			try
+			{
+				DocumentManager.DoOnCreateNewClick();
+				fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION);
+				Assert.False(Mirror.GetChangesToDocFlag());
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				ConstructTests.SelectTwoAssets();
+			}
+		}
+
 		static Janus.Windows.UI.Dock.UIPanel Panel(FormOptimizationConfig form, string name)
 		{
 			return (Janus.Windows.UI.Dock.UIPanel)typeof(FormOptimizationConfig).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);

@@ -539,8 +539,10 @@ protected static bool                          m_group_definition_refreshing=fal
 			string item_text;
 
 			// The Tag text must parse as Int16 and equal an OPTIMIZATION_OBJECTIVE_TYPES value.
-			// The type is stored in the helper before any control on the form changes.
-			HelperOptimization.Instance().SetOptimizationType((OPTIMIZATION_OBJECTIVE_TYPES)(Convert.ToInt16(obj.ToString())));
+			// The type is stored in the helper before any control on the form changes; a button
+			// being unchecked (another chosen, or none for a new case) stores nothing.
+			if((sender as Janus.Windows.EditControls.UIRadioButton).Checked)
+				HelperOptimization.Instance().SetOptimizationType((OPTIMIZATION_OBJECTIVE_TYPES)(Convert.ToInt16(obj.ToString())));
 
 			//As a default, disable risk_aversion,tracking_risk and tracking_ratio controls.			
 			m_lbl_risk_aversion.Enabled = false;

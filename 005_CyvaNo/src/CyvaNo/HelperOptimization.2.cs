@@ -54,8 +54,9 @@ namespace CyvaNo
 			Document.OptimizationRow config = GetOptimizationConfig();
 			if( config != null )
 			{
+				if( config["m_optimization_type"].ToString() != type.ToString() )
+					BinaryDocumentMirror.Instance().SetChangesToDocFlag();
 				config.m_optimization_type = type.ToString();
-				BinaryDocumentMirror.Instance().SetChangesToDocFlag();
 			}
 		}
 
