@@ -85,6 +85,29 @@ namespace Tests
 			Mirror.ClearAllPortfolioConstraints();
 		}
 
+		// Optimize takes the risk aversion the step shows, though the case holds none yet (a new case).
+		[Fact]
+		public void OptimizeTakesTheRiskAversionTheStepShows()
+		{
+			ConstructTests.SelectTwoAssets();
+			SetUpTwoAssets();
+			HelperOptimization.Instance().GetOptimizationConfig()["m_risk_aversion"] = DBNull.Value;
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION);
+			try
+			{
+				FormOptimizationConfig form = FormOptimizationConfig.m_bm_form_optimization_config.m_form_optimization_config;
+				typeof(FormOptimizationConfig).GetMethod("DoOnOptimizeClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(form, new object[] { form });
+				Assert.Equal(0, HelperOptimization.Instance().GetOptimizationErrorCode());
+				double[] w = Weights(OPTIMIZATION_PARAM_SOURCE_TYPES.User, 1);
+				Assert.Equal(1.0, w[0] + w[1], 6);
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+			}
+		}
+
 		// Changed mark: the step of a new case, shown after that of a mean-variance case, leaves it unchanged.
 		[Fact]
 		public void TheOptimisationStepOfANewCaseLeavesItUnchanged()

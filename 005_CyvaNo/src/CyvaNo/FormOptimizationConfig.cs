@@ -632,6 +632,8 @@ protected static bool                          m_group_definition_refreshing=fal
 
 			//Save all changes to the constraints before optimizing.
 			PushConstraintsToBinDocFromDisplay();
+			// The parameters shown are those optimised, as for the full-scale optimisation.
+			DoOnOptimizationParametersChanged(sender);
 
 			// On success MoveToOptimal runs before the flow switches to the portfolio analysis
 			// form. On failure the screen stays here and reports the error code.
