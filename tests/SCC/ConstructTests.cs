@@ -21,15 +21,15 @@ namespace Tests
 			DocumentManager.Instance();
 		}
 
-		// The two monthly series the selection form would hand over.
-		internal static void SelectTwoAssets()
+		// The two monthly series the selection form would hand over, in the display orders given.
+		internal static void SelectTwoAssets(int first = 1, int second = 2)
 		{
 			LoadSeriesAndCase();
 			DataTable selected = new DataTable();
 			for (int i = 0; i < (int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.COUNT; i++)
 				selected.Columns.Add();
-			selected.Rows.Add("US Large Cap Equity", "US", "", "Asset", "Zenrifen", "", "Monthly", 1, false, 0);
-			selected.Rows.Add("Europe Equity", "Europe", "", "Asset", "Zenrifen", "", "Monthly", 2, false, 0);
+			selected.Rows.Add("US Large Cap Equity", "US", "", "Asset", "Zenrifen", "", "Monthly", first, false, 0);
+			selected.Rows.Add("Europe Equity", "Europe", "", "Asset", "Zenrifen", "", "Monthly", second, false, 0);
 			Assert.True(HelperAssetSelection.Instance().OnAssetSelectionFormDeactivate(selected));
 		}
 
@@ -80,6 +80,20 @@ namespace Tests
 			// The returns run 01/2000-12/2009; both series have values from 01/2002 (row 24).
 			Assert.Equal(24, BinaryDocumentMirror.Instance().GetCommonBeginDateIndex());
 			Assert.Equal(119, BinaryDocumentMirror.Instance().GetCommonEndDateIndex());
+		}
+
+		// Moving an instrument up keeps the current weights of the instruments, in their new order.
+		[Fact]
+		public unsafe void AMovedInstrumentKeepsItsCurrentWeight()
+		{
+			SelectTwoAssets();
+			HelperPortfolioConstruction construction = HelperPortfolioConstruction.Instance();
+			construction.SetCurrentWeightToDocument(construction.GetInstrumentRowByDisplayOrder(1).m_instrument_id, 0.7);
+			construction.SetCurrentWeightToDocument(construction.GetInstrumentRowByDisplayOrder(2).m_instrument_id, 0.3);
+			SelectTwoAssets(2, 1);
+			mwArray* weights = mwCommon.CreatePointer();
+			Assert.True(construction.GetCurrentWeights(weights));
+			Assert.Equal(new[] { 0.3, 0.7 }, HelperReturns.ReadValues(weights));
 		}
 
 		// A row moved up twice shows and is saved in its new order; Save As with the step still

@@ -81,6 +81,10 @@ namespace CyvaNo
 				RefreshNumberOfInstruments();
 				RefreshPeriodicity();
 				FireOnInstrumentsChange();
+				// The weights of the instruments still chosen stay in the case, in their new order.
+				construction.RefreshCurrentWeightsMatrix();
+				construction.RefreshBenchmark1WeightsMatrix();
+				construction.RefreshBenchmark2WeightsMatrix();
 			}
 
 			ArrayList keys = CreateTimeSeriesKeyList(datatable);
