@@ -172,6 +172,23 @@ namespace Tests
 			}
 		}
 
+		// Europe moved up: the instruments' table order is not their display order.
+		[Fact]
+		public void AssetRiskResultRowsAreNamedInDisplayOrder()
+		{
+			ConstructTests.SelectTwoAssets(2, 1);
+			SetTwoAssetEstimates();
+			BinaryDocumentMirror.Instance().SetActiveCurrentWeightsMatrix(Matrix(2, 1, 0.6, 0.4));
+			Asset.SetSelectedPortfolio(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current);
+			using (FormAssetLevelRiskAnalysis form = new FormAssetLevelRiskAnalysis())
+			{
+				form.RepopulateForm(ASSET_LEVEL_RISK_ANALYSIS_TYPE.RiskBudget);
+				System.Data.DataTable results = Field<System.Data.DataTable>(form, "m_tbl_results");
+				Assert.Equal("Europe", results.Rows[0][(int)FormAssetLevelRiskAnalysis.RESULT_COLUMNS.RC_NAME]);
+				Assert.Equal("US", results.Rows[1][(int)FormAssetLevelRiskAnalysis.RESULT_COLUMNS.RC_NAME]);
+			}
+		}
+
 		[Fact]
 		public void AssetRiskShowsTheOptimalRiskAversionAndNoStaleResults()
 		{

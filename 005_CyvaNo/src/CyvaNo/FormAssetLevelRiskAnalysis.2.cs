@@ -315,7 +315,7 @@ namespace CyvaNo
 			m_is_simulation = (m_bbr_analysis_method.SelectedItem.Index == (int)ANALYSIS_ITEMS.SIMULATION);
 
 			double[] w = HelperPortfolioLevelRiskAnalysis.ReadVector(m_weights);
-			Document.InstrumentRow[] rows = DocumentNavigation.GetInstrumentRows();
+			string[] names = DocumentNavigation.GetInstrumentNames();
 			int n = w.Length;
 			for (int i = 0; i < n + (int)RESULT_ROWS_EXTRA_INFO.RR_TOTAL_EXTRA_ROWS; i++)
 			{
@@ -323,7 +323,7 @@ namespace CyvaNo
 			}
 			for (int i = 0; i < n; i++)
 			{
-				m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_NAME] = (rows != null && i < rows.Length && !rows[i].IsNull("m_name")) ? rows[i].m_name : (i + 1).ToString();
+				m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_NAME] = (i < names.Length) ? names[i] : (i + 1).ToString();
 				m_tbl_results.Rows[i][(int)RESULT_COLUMNS.RC_WEIGHT] = w[i];
 			}
 			// A calculation that fails or does not run leaves its results empty, not the last ones.
