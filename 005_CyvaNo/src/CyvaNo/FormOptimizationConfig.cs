@@ -539,8 +539,10 @@ protected static bool                          m_group_definition_refreshing=fal
 			string item_text;
 
 			// The Tag text must parse as Int16 and equal an OPTIMIZATION_OBJECTIVE_TYPES value.
-			// The type is stored in the helper before any control on the form changes.
-			HelperOptimization.Instance().SetOptimizationType((OPTIMIZATION_OBJECTIVE_TYPES)(Convert.ToInt16(obj.ToString())));
+			// The type is stored in the helper before any control on the form changes; a button
+			// being unchecked (another chosen, or none for a new case) stores nothing.
+			if((sender as Janus.Windows.EditControls.UIRadioButton).Checked)
+				HelperOptimization.Instance().SetOptimizationType((OPTIMIZATION_OBJECTIVE_TYPES)(Convert.ToInt16(obj.ToString())));
 
 			//As a default, disable risk_aversion,tracking_risk and tracking_ratio controls.			
 			m_lbl_risk_aversion.Enabled = false;
@@ -630,6 +632,8 @@ protected static bool                          m_group_definition_refreshing=fal
 
 			//Save all changes to the constraints before optimizing.
 			PushConstraintsToBinDocFromDisplay();
+			// The parameters shown are those optimised, as for the full-scale optimisation.
+			DoOnOptimizationParametersChanged(sender);
 
 			// On success MoveToOptimal runs before the flow switches to the portfolio analysis
 			// form. On failure the screen stays here and reports the error code.
