@@ -284,6 +284,7 @@ namespace Janus.Windows.UI.Dock
 			{
 				m_tab_strip = new FlowLayoutPanel();
 				m_tab_strip.Height = 24;
+				m_tab_strip.WrapContents = false;
 				Controls.Add(m_tab_strip);
 			}
 			m_tab_strip.Controls.Clear();
@@ -303,6 +304,16 @@ namespace Janus.Windows.UI.Dock
 			if ((m_selected_panel == null || m_selected_panel.Closed) && first != null)
 			{
 				m_selected_panel = first;
+			}
+			// Tabs wider together than the group are made as narrow as their captions, as Janus
+			// shrinks them.
+			int wide = 0;
+			foreach (Control tab in m_tab_strip.Controls) wide += Math.Max(tab.Width, tab.PreferredSize.Width) + tab.Margin.Horizontal;
+			foreach (Control tab in m_tab_strip.Controls)
+			{
+				if (wide <= area.Width) break;
+				tab.AutoSize = false;
+				tab.Width = TextRenderer.MeasureText(tab.Text, tab.Font).Width + 12;
 			}
 			m_tab_strip.Visible = true;
 			m_tab_strip.Bounds = new Rectangle(area.X, area.Y, area.Width, m_tab_strip.Height);
