@@ -194,6 +194,9 @@ namespace AlnoBex
 			this.Text = "Full-Scale Optimization";
 			this.StartPosition = FormStartPosition.CenterParent;
 			this.Activated += new System.EventHandler(this.OnFormActivated);
+			// .NET activates the form in Show, before StartFSO sends the first weights; Mono activates
+			// it later or, with no window manager, never, so the bars are made on load as well.
+			this.Load += new System.EventHandler(this.OnFormActivated);
 			this.Deactivate += new System.EventHandler(this.OnFormDeActivate);
 			this.ResumeLayout(false);
 		}
