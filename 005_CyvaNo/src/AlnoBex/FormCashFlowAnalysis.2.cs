@@ -11,8 +11,9 @@ namespace AlnoBex
 	public partial class FormCashFlowAnalysis
 	{
 		// The thread that built the form; the Populate*Results overloads close the status window
-		// when they run on another one.
+		// when they run on another one, but for a report's start.
 		private Thread m_ui_thread;
+		private bool m_is_report_start;
 		// Labels of the portfolios of the shown results, by column.
 		private string[] m_result_names = new string[0];
 
@@ -503,7 +504,7 @@ namespace AlnoBex
 			}
 			finally
 			{
-				if (Thread.CurrentThread != m_ui_thread && FormStatus.Instance() != null)
+				if (Thread.CurrentThread != m_ui_thread && !m_is_report_start && FormStatus.Instance() != null)
 					FormStatus.Instance().CloseStatus();
 			}
 		}
@@ -685,15 +686,24 @@ namespace AlnoBex
 		}
 
 		// Each report shows its measure: the radio is chosen, then the results are computed and
-		// handed over by OnReportDataInitializeHandler.
+		// handed over by OnReportDataInitializeHandler. The status window stays the report
+		// builder's to close.
 		private void OnMeasureReportStart(WPAReports.WPAReportsBaseClass rpt, RadioButton measure, string name)
 		{
 			if (FormStatus.Instance() != null)
 				FormStatus.Instance().UpdateStatusMessage(string.Format("Generating report ({0}) ...", name));
-			if (!measure.Checked)
-				measure.Checked = true;
-			else
-				RepopulateForm();
+			m_is_report_start = true;
+			try
+			{
+				if (!measure.Checked)
+					measure.Checked = true;
+				else
+					RepopulateForm();
+			}
+			finally
+			{
+				m_is_report_start = false;
+			}
 		}
 
 		protected void OnWealthDistributionReportStartHandler(WPAReports.WPAReportsBaseClass rpt)
