@@ -720,7 +720,7 @@ namespace AlnoBex
 			for (int t = 0; t < periods; ++t)
 			{
 				DataRow row = m_tbl_cumulativereturns.NewRow();
-				row[(int)CUMULGROWTH_TABLE_COLUMNS.DATE] = (dates != null && t < dates.Count) ? dates[t].ToString() : (t + 1).ToString();
+				row[(int)CUMULGROWTH_TABLE_COLUMNS.DATE] = (dates != null && t < dates.Count) ? ((CyvaNo.HelperTimeSeries.TimeSeriesDate)dates[t]).GetDateString() : (t + 1).ToString();
 				for (int n = 0; n < 3; ++n)
 				{
 					if (growth[n] != null)
