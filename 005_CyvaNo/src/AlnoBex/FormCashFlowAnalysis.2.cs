@@ -686,12 +686,16 @@ namespace AlnoBex
 		}
 
 		// Each report shows its measure: the radio is chosen, then the results are computed and
-		// handed over by OnReportDataInitializeHandler. The status window stays the report
+		// handed over by OnReportDataInitializeHandler. An income measure is computed with the
+		// form in its income mode, as the income step shows it. The status window stays the report
 		// builder's to close.
 		private void OnMeasureReportStart(WPAReports.WPAReportsBaseClass rpt, RadioButton measure, string name)
 		{
 			if (FormStatus.Instance() != null)
 				FormStatus.Instance().UpdateStatusMessage(string.Format("Generating report ({0}) ...", name));
+			bool was_income = m_is_income_form;
+			m_is_income_form = measure == m_rdb_incomedistribution || measure == m_rdb_targetincomepol || measure == m_rdb_incomepotential;
+			m_pnl_incomeanalysismethod.Closed = !m_is_income_form;
 			m_is_report_start = true;
 			try
 			{
@@ -703,6 +707,8 @@ namespace AlnoBex
 			finally
 			{
 				m_is_report_start = false;
+				m_is_income_form = was_income;
+				m_pnl_incomeanalysismethod.Closed = !was_income;
 			}
 		}
 
