@@ -450,25 +450,28 @@ namespace CyvaNo
 
 		protected void OnVARReportStartHandler(WPAReportsBaseClass rpt)
 		{
-			ReportStart("Value at Risk");
+			ReportStart("Value at Risk", m_rdb_var);
 		}
 
 		protected void OnPOLReportStartHandler(WPAReportsBaseClass rpt)
 		{
-			ReportStart("Probability of Loss");
+			ReportStart("Probability of Loss", m_rdb_prob_of_loss);
 		}
 
 		protected void OnJPOLReportStartHandler(WPAReportsBaseClass rpt)
 		{
-			ReportStart("Joint Probability of Loss");
+			ReportStart("Joint Probability of Loss", m_rdb_jprob_of_loss);
 		}
 
-		private void ReportStart(string report_name)
+		// Each report shows its measure: the radio is chosen and the step computes it for the
+		// portfolio chosen there.
+		private void ReportStart(string report_name, UIRadioButton measure)
 		{
 			if (FormStatus.Instance() != null)
 			{
 				FormStatus.Instance().UpdateStatusMessage(String.Format("Generating report ({0}) ...", report_name));
 			}
+			measure.Checked = true;
 		}
 
 		protected void OnVARReportDataInitializeHandler(WPAReportsBaseClass rpt)
