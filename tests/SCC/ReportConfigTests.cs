@@ -112,6 +112,41 @@ namespace Tests
 			Assert.Equal("Test Author", xls.GetCellValue(FindRow(xls, "Author Name"), 2));
 		}
 
+		// The asset-level risk pages each carry the step's figures for their own measure, whatever
+		// measure the step showed.
+		[Fact]
+		public void AssetRiskReportPagesCarryTheirOwnMeasure()
+		{
+			WPALicenseManager.InitFromString(null, null, null);
+			ConstructTests.SelectTwoAssets();
+			RiskTests.SetTwoAssetEstimates();
+			BinaryDocumentMirror.Instance().SetActiveCurrentWeightsMatrix(Matrices.Matrix(2, 1, 0.6, 0.4));
+			HelperAssetLevelRiskAnalysis.Instance().SetSelectedPortfolio(PORTFOLIO_ANALYSIS_SELECTED_PORTFOLIO.Current);
+			HelperAssetLevelRiskAnalysis.Instance().SetAssetLevelRiskAnalysisType(ASSET_LEVEL_RISK_ANALYSIS_TYPE.RiskBudget);
+			using (FormPrintReports form = new FormPrintReports())
+			{
+				foreach (DataRow row in GridTable(form, "m_grd_reportlist").Rows)
+					row[(int)FormPrintReports.FORMLIST_COLUMN.FLAG] = row[(int)FormPrintReports.FORMLIST_COLUMN.NAME].ToString().Contains("Risk Budgets") || row[(int)FormPrintReports.FORMLIST_COLUMN.NAME].ToString().Contains("Sensitivities");
+				typeof(FormPrintReports).GetMethod("DoOnGenerateClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, null);
+			}
+			foreach (Form viewer in new List<Form>(System.Linq.Enumerable.OfType<Form>(Application.OpenForms)))
+				if (viewer is CynoVan.FormFlexCelReportViewer) viewer.Close();
+
+			System.Collections.Hashtable forms = (System.Collections.Hashtable)typeof(FormFlowControlManager).GetField("m_hsh_form_id_to_form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(FormFlowControlManager.Instance());
+			FormAssetLevelRiskAnalysis step = (FormAssetLevelRiskAnalysis)((BaseModuleControl)forms[FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_ASSET_RISK_ANALYSIS]).GetFormPointer();
+			DataTable results = (DataTable)typeof(FormAssetLevelRiskAnalysis).GetField("m_tbl_results", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(step);
+			XlsFile xls = new XlsFile();
+			xls.Open(new FlxRptWFPCustomReport().GetReportOutputPath());
+			string[] pages = { "Risk Budgets", "Continuous Risk Budgets", "VaR Sensitivities" };
+			ASSET_LEVEL_RISK_ANALYSIS_TYPE[] measures = { ASSET_LEVEL_RISK_ANALYSIS_TYPE.RiskBudget, ASSET_LEVEL_RISK_ANALYSIS_TYPE.CRiskBudget, ASSET_LEVEL_RISK_ANALYSIS_TYPE.VARSensitivty };
+			for (int i = 0; i < 3; i++)
+			{
+				step.RepopulateForm(measures[i]);
+				xls.ActiveSheetByName = pages[i];
+				Assert.Equal((double)results.Rows[0][1], (double)xls.GetCellValue(FindRow(xls, results.Rows[0][0]), 2), 10);
+			}
+		}
+
 		// The Portfolio Analysis report: its pages are visible, the template sheets hidden, and the
 		// sections of the report step carry the case, client and author given.
 		[Fact]

@@ -29,7 +29,7 @@ namespace Tests
 		}
 
 		// Two uncorrelated assets of 8% and 4% return and 20% risk; benchmark 1 holds the second.
-		static void SetTwoAssetEstimates()
+		internal static void SetTwoAssetEstimates()
 		{
 			BinaryDocumentMirror mirror = BinaryDocumentMirror.Instance();
 			mirror.SetActiveReturnMatrix(Matrix(2, 1, 0.08, 0.04));

@@ -640,15 +640,22 @@ namespace CyvaNo
 
         protected void OnReportStartHandler(WPAReportsBaseClass rpt) {
             // Any report type other than CONTINUOUS_RISK_BUDGETS and VAR_SENSITIVITIES is labelled as risk budgets.
+            // Each report shows its measure: the radio is chosen and the step computes it, on the
+            // form's thread (the builder calls this from its own while the status window shows).
             string report_name = "Risk Budgets";
+            UIRadioButton measure = m_rdb_risk_budget;
             if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.CONTINUOUS_RISK_BUDGETS) {
                     report_name = "Continuous Risk Budgets";
+                    measure = m_rdb_c_risk_budget;
             }
             else if (rpt.GetWPATemplateReportType() == WPAReportsBaseClass.WPATemplateReportType.VAR_SENSITIVITIES ) {
                 report_name = "VaR Sensitivities";
+                measure = m_rdb_var;
             }
 
             if (FormStatus.Instance() != null) FormStatus.Instance().UpdateStatusMessage(String.Format("Generating report ({0}) ...", report_name));
+            MethodInvoker choose = delegate { measure.Checked = true; };
+            if (InvokeRequired) Invoke(choose); else choose();
         }
 
         /// <summary>
