@@ -466,7 +466,12 @@ namespace Janus.Windows.GridEX
 		{
 			if (DropDown != null)
 			{
+				string text = m_drop_down_editor.Text;
 				DropDown(this, new ColumnActionEventArgs(CurrentColumn));
+				// The handler may have rebuilt the value list: the open list shows it.
+				m_drop_down_editor.Items.Clear();
+				foreach (object item in ((DataGridViewComboBoxCell)CurrentCell).Items) m_drop_down_editor.Items.Add(item);
+				m_drop_down_editor.SelectedIndex = m_drop_down_editor.Items.IndexOf(text);
 			}
 		}
 
@@ -671,10 +676,19 @@ namespace Janus.Windows.GridEX
 			DataGridViewComboBoxColumn combo = m_column as DataGridViewComboBoxColumn;
 			if (combo != null)
 			{
-				combo.Items.Clear();
+				// A new template, filled before it is set: Mono hands a change of a template's items to
+				// the open drop-down of any column (and fails on one with nothing picked).
+				DataGridViewComboBoxCell template = new GridEXValueListCell();
 				foreach (GridEXValueListItem item in m_value_list)
 				{
-					combo.Items.Add(item.Text);
+					template.Items.Add(item.Text);
+				}
+				combo.CellTemplate = template;
+				foreach (DataGridViewRow row in m_grid.Rows)
+				{
+					DataGridViewComboBoxCell cell = (DataGridViewComboBoxCell)row.Cells[combo.Index];
+					cell.Items.Clear();
+					cell.Items.AddRange(template.Items);
 				}
 			}
 			m_column.HeaderText = Caption;
