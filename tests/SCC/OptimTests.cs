@@ -150,6 +150,35 @@ namespace Tests
 			}
 		}
 
+		// Constraints grid: the Type drop-down of an added constraint opens with the constraint types.
+		[Fact]
+		public void TheTypeDropDownOfAnAddedConstraintOffersTheTypes()
+		{
+			ConstructTests.SelectTwoAssets();
+			FormFlowControlManager fcm = FormFlowControlManager.Instance();
+			fcm.SetCurrentForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION);
+			try
+			{
+				System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+				// The step's own form (a test that makes another one takes over the static).
+				System.Collections.Hashtable forms = (System.Collections.Hashtable)typeof(FormFlowControlManager).GetField("m_hsh_form_id_to_form", any).GetValue(fcm);
+				FormOptimizationConfig form = (FormOptimizationConfig)((BaseModuleControl)forms[FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_CONFIGURE_OPTIMIZATION]).GetFormPointer();
+				((Janus.Windows.UI.Dock.UIPanelGroup)typeof(FormOptimizationConfig).GetField("m_pnl_bottom_tabs", any).GetValue(form)).SelectedPanel = Panel(form, "m_pnl_bottom_constraints");
+				typeof(FormOptimizationConfig).GetMethod("AddNewConstraintToGrid", any).Invoke(form, null);
+				Janus.Windows.GridEX.GridEX grid = (Janus.Windows.GridEX.GridEX)typeof(FormOptimizationConfig).GetField("m_grd_constraints", any).GetValue(form);
+				grid.CurrentCell = grid.Rows[grid.Rows.Count - 1].Cells[(int)FormOptimizationConfig.CONSTRAINT_COLUMNS.TYPE];
+				Assert.True(grid.BeginEdit(false));
+				System.Windows.Forms.ComboBox editor = (System.Windows.Forms.ComboBox)grid.EditingControl;
+				typeof(System.Windows.Forms.ComboBox).GetMethod("OnDropDown", any).Invoke(editor, new object[] { EventArgs.Empty });
+				Assert.Equal(new object[] { "Weight", "Return", "Ratio" }, System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Cast<object>(editor.Items)));
+				grid.CancelEdit();
+			}
+			finally
+			{
+				fcm.DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+			}
+		}
+
 		[Fact]
 		public void FullScaleOptimisationImprovesTheUtilityOfEqualWeights()
 		{
