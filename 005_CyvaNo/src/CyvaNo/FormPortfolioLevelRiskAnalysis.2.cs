@@ -464,14 +464,15 @@ namespace CyvaNo
 		}
 
 		// Each report shows its measure: the radio is chosen and the step computes it for the
-		// portfolio chosen there.
+		// portfolio chosen there, on the form's thread (the builder calls this from its own).
 		private void ReportStart(string report_name, UIRadioButton measure)
 		{
 			if (FormStatus.Instance() != null)
 			{
 				FormStatus.Instance().UpdateStatusMessage(String.Format("Generating report ({0}) ...", report_name));
 			}
-			measure.Checked = true;
+			MethodInvoker choose = delegate { measure.Checked = true; };
+			if (InvokeRequired) Invoke(choose); else choose();
 		}
 
 		protected void OnVARReportDataInitializeHandler(WPAReportsBaseClass rpt)
