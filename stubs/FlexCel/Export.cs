@@ -132,8 +132,8 @@ namespace FlexCel.Render
 			if (m_page < m_pages.Count)
 			{
 				if (AntiAliasedText) e.Graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-				// Print graphics count in 1/100 inch.
-				e.Graphics.ScaleTransform(100f / 72f, 100f / 72f);
+				// The pages are laid out in points.
+				e.Graphics.PageUnit = GraphicsUnit.Point;
 				m_pages[m_page].Draw(e.Graphics);
 				m_page++;
 			}
