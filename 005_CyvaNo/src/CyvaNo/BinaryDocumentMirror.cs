@@ -157,19 +157,11 @@ namespace CyvaNo
 		/// The dimensions of a matrix followed by its values; none for an empty matrix, whatever
 		/// its dimensions.
 		/// </summary>
-		private static double[] Values(mwArray* matrix)
+		private static ArrayList Values(mwArray* matrix)
 		{
-			if (Library.NativeMethods.array_ref_is_empty(matrix->m_pr))
-				return new double[0];
-			int handle = Library.NativeMethods.array_ref_get_dimensions(matrix->m_pr);
-			double* dims = stackalloc double[2];
-			Library.NativeMethods.array_ref_get_numeric_mxDouble(handle, dims, 2);
-			Library.NativeMethods.ref_count_obj_release(handle);
-			double[] values = new double[2 + (int)(dims[0] * dims[1])];
-			values[0] = dims[0];
-			values[1] = dims[1];
-			fixed (double* p = values)
-				Library.NativeMethods.array_ref_get_numeric_mxDouble(matrix->m_pr, p + 2, values.Length - 2);
+			ArrayList values = new ArrayList(HelperReturns.ReadValues(matrix));
+			if (values.Count > 0)
+				values.Insert(0, Dimensions(matrix));
 			return values;
 		}
 
