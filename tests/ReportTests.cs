@@ -109,6 +109,21 @@ namespace Tests
 				FlexCel.Winforms.FlexCelPreview preview = (FlexCel.Winforms.FlexCelPreview)typeof(CynoVan.FormFlexCelReportViewer)
 					.GetField("m_flxcel_preview", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer);
 				Assert.True(preview.TotalPages > 0);
+
+				// Open of another output, after paging on in a longer one, counts the new file's pages.
+				CustomReport longer = new CustomReport(m_dir);
+				for (int i = 0; i < 2; i++)
+				{
+					DistributionMetricsReport page = new DistributionMetricsReport(m_dir);
+					page.SetOnDataInitializeHandler(FillDistributionMetrics);
+					longer.AddSubReport(page);
+				}
+				longer.RunFlexCelReport();
+				viewer.LoadFile(longer.GetReportOutputPath());
+				preview.StartPage = preview.TotalPages;
+				viewer.LoadFile(rpt.GetReportOutputPath());
+				object box = typeof(CynoVan.FormFlexCelReportViewer).GetField("edPage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(viewer);
+				Assert.Equal("Page 1 of " + preview.TotalPages, ((System.Windows.Forms.Control)box).Text);
 			}
 		}
 

@@ -75,7 +75,9 @@ namespace FlexCel.Winforms
 			if (m_document != null) m_document.Reset();
 			m_start_page = 1;
 			UpdateScrollSize();
+			AutoScrollPosition = Point.Empty;
 			if (ThumbnailSmall != null) ThumbnailSmall.InvalidatePreview();
+			if (StartPageChanged != null) StartPageChanged(this, EventArgs.Empty);
 		}
 
 		private float PixelsPerPoint { get { return m_zoom * (m_document == null ? 96f : m_document.Resolution) / 72f; } }
