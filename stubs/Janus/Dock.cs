@@ -309,12 +309,12 @@ namespace Janus.Windows.UI.Dock
 			// shrinks them.
 			int wide = 0;
 			foreach (Control tab in m_tab_strip.Controls) wide += Math.Max(tab.Width, tab.PreferredSize.Width) + tab.Margin.Horizontal;
-			foreach (Control tab in m_tab_strip.Controls)
-			{
-				if (wide <= area.Width) break;
-				tab.AutoSize = false;
-				tab.Width = TextRenderer.MeasureText(tab.Text, tab.Font).Width + 12;
-			}
+			if (wide > area.Width)
+				foreach (Control tab in m_tab_strip.Controls)
+				{
+					tab.AutoSize = false;
+					tab.Width = TextRenderer.MeasureText(tab.Text, tab.Font).Width + 12;
+				}
 			m_tab_strip.Visible = true;
 			m_tab_strip.Bounds = new Rectangle(area.X, area.Y, area.Width, m_tab_strip.Height);
 			area = new Rectangle(area.X, area.Y + m_tab_strip.Height, area.Width, area.Height - m_tab_strip.Height);
