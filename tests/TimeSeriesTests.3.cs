@@ -44,6 +44,10 @@ namespace Tests
 		public void SavingEditedCustomSeriesWritesTheSourceAndItsCache()
 		{
 			string source = Path.Combine(TempDir("TimeSeriesTests-save"), "custom.xml");
+			// A file that does not read is refused with its error, and the tool goes on.
+			File.WriteAllText(source, "<TSDocument>");
+			using (Answer("TimeSeriesUT", DialogResult.OK))
+				Assert.False(DataAccess.LoadFromCommandFile(source, Path.Combine(s_base_dir, "Document/TimeSeries/tsdocument.xsd")));
 			File.Copy(Path.Combine(s_base_dir, "Document/TimeSeries/tsdocument-prop.xml"), source, true);
 			Assert.True(DataAccess.LoadFromCommandFile(source, Path.Combine(s_base_dir, "Document/TimeSeries/tsdocument.xsd")));
 			DataTable table = DataAccess.GetData(DataAccess.FreqType.Monthly);

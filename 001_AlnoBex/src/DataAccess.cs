@@ -720,8 +720,8 @@ namespace AlnoBex
 			
 			m_base_dir = System.Windows.Forms.Application.StartupPath;
 			// When run from a \debug or \release build folder, the base directory is taken one
-			// level up so that Document\TimeSeries resolves beside it. A StartupPath of 6 or 7
-			// characters that does not end in \debug would make the 8-character Substring throw.
+			// level up so that Document\TimeSeries resolves beside it. The \release check runs
+			// only when StartupPath has at least 8 characters.
 			if (System.Windows.Forms.Application.StartupPath.Length >= 6)
 			{
 				x = System.Windows.Forms.Application.StartupPath.Substring(
@@ -731,7 +731,7 @@ namespace AlnoBex
 					m_base_dir = System.Windows.Forms.Application.StartupPath.Substring(
 						0, System.Windows.Forms.Application.StartupPath.Length - 6);
 				}
-				else
+				else if (System.Windows.Forms.Application.StartupPath.Length >= 8)
 				{
 					x = System.Windows.Forms.Application.StartupPath.Substring(
 						System.Windows.Forms.Application.StartupPath.Length - 8, 8);
@@ -759,7 +759,7 @@ namespace AlnoBex
 				{
 					m_base_dir = System.Windows.Forms.Application.StartupPath.Substring(0, System.Windows.Forms.Application.StartupPath.Length - 6);
 				}
-				else
+				else if (System.Windows.Forms.Application.StartupPath.Length >= 8)
 				{
 					path = System.Windows.Forms.Application.StartupPath.Substring(System.Windows.Forms.Application.StartupPath.Length - 8, 8);
 					if (path.ToLower().CompareTo("\\release") == 0)
@@ -886,6 +886,8 @@ namespace AlnoBex
 				System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(filename);
 				reader.XmlResolver = null;
 				reader.WhitespaceHandling = System.Xml.WhitespaceHandling.None;
+				try
+				{
 				System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
 				xmlDoc.Load(reader);
 				reader.Close();
@@ -916,6 +918,16 @@ namespace AlnoBex
 
 				DataAccess._Filename = filename;
 				DataAccess._ds = tmp;
+				}
+				catch (System.Exception ex)
+				{
+					ret = false;
+					DataAccess.ShowDialog(string.Format("{0} \n {1}", ex.Message, ex.StackTrace));
+				}
+				finally
+				{
+					reader.Close();
+				}
 			}
 			
 			// Overwrites the value LoadFromCommandFile returned, so callers need to read _ds or
@@ -1830,7 +1842,7 @@ namespace AlnoBex
 									string[] ar = (string[])a[i];							
 									// Values beyond the last column are dropped. Empty cells clear
 									// the target.
-									for (int j = col; j < System.Math.Min(col + ar.Length, dt.Columns.Count); j++)
+									for (int j = System.Math.Max(col, 1); j < System.Math.Min(col + ar.Length, dt.Columns.Count); j++)
 									{
 										if (ar[j - col].Length > 0)
 										{
@@ -1991,7 +2003,14 @@ namespace AlnoBex
 				System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(file);
 				reader.XmlResolver = null;
 				System.Xml.XmlDocument xmlDoc = new System.Xml.XmlDocument();
-				xmlDoc.Load(reader);
+				try
+				{
+					xmlDoc.Load(reader);
+				}
+				finally
+				{
+					reader.Close();
+				}
 				if (xmlDoc.DocumentElement.HasAttribute("m_schema_version_number"))
 				{
 					System.Xml.XmlAttribute xmlAtt = xmlDoc.DocumentElement.GetAttributeNode("m_schema_version_number");
@@ -2015,7 +2034,6 @@ namespace AlnoBex
 					System.Windows.Forms.MessageBox.Show(string.Format("The data file {0} is out of date and cannot be used by this version of TimeSeriesUT.exe. "
 																		+ "Please contact support.", file), "Incorrect version of data file");
 				}
-				reader.Close();
 			}
 			return success;
 		}
