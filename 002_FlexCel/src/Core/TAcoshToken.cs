@@ -12,10 +12,11 @@ namespace FlexCel.Core
 		}
 
 		/// <summary>
-		/// Below 1, the square root of x - 1 gives NaN, so no error value is returned.
+		/// Below 1, the square root of x - 1 gives NaN, so a #NUM! error value is returned.
 		/// </summary>
 		protected override object Calc(double x)
 		{
+			if (x < 1) return TFlxFormulaErrorValue.ErrNum;
 			return Math.Log(x + Math.Sqrt(x + 1) * Math.Sqrt(x - 1));
 		}
 	}
