@@ -16,6 +16,7 @@ namespace FlexCel.Core
 		/// </summary>
 		protected override object Calc(double x)
 		{
+			if (Math.Abs(x) >= 1) return TFlxFormulaErrorValue.ErrNum;
 			return (Math.Log(1 + x) - Math.Log(1 - x)) / 2;
 		}
 	}
