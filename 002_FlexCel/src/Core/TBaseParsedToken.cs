@@ -650,6 +650,7 @@ namespace FlexCel.Core
 				{
 					SetupArray(ref ArrValues[v], ref ArrValues[v + 1], Values[v], Values[v+1], ref MaxRow, ref MaxCol);
 				}
+				if (ArrValues.Length == 1) GetMaxArrayDim(ArrValues[0], ref MaxRow, ref MaxCol);
 			
 				object[,] ArrResult = new object[MaxRow, MaxCol];
 
