@@ -133,10 +133,10 @@ namespace FlexCel.Core
 			// pattern of 25 end with low=2, so the match falls back to position 1 (20). If low
 			// becomes -1, every value was greater and the result is #N/A.
 			low--;
-			Found = low >= 0;
 			// The approximate match is returned only when the fallback cell has the same type as
 			// the pattern, so a number is never answered with the text cell next to it.
-			if (Found && SameType(Xls.GetCellValueAndRecalc(Sheet, Row1, Col1 + low, STotal.InSubTotal), SearchPattern)) return CellValue(Xls, Sheet, Row1, Row2, index, ref STotal, Col1 + low);
+			Found = low >= 0 && SameType(Xls.GetCellValueAndRecalc(Sheet, Row1, Col1 + low, STotal.InSubTotal), SearchPattern);
+			if (Found) return CellValue(Xls, Sheet, Row1, Row2, index, ref STotal, Col1 + low);
 			return TFlxFormulaErrorValue.ErrNA;	
 		}
 
@@ -148,6 +148,7 @@ namespace FlexCel.Core
 
 		private object LookupBinary(object[,] valArray, int low, int high, object SearchPattern, int index, out bool Found)
 		{
+			int start = low;
 			while (low < high)
 			{
 				int middle = (low + high) / 2;
@@ -156,7 +157,7 @@ namespace FlexCel.Core
 				{
 					object bin = LookupBinary(valArray, middle + 1, high, SearchPattern, index, out Found);
 					if (Found) return bin;
-					return LookupBinary(valArray, low, middle - 1, SearchPattern, index, out Found);
+					return LookupBinary(valArray, low, middle, SearchPattern, index, out Found);
 				}
 				else
 				{
@@ -172,8 +173,8 @@ namespace FlexCel.Core
 			}
 
 			low--;
-			Found = low >= 0;
-			if (Found && SameType(valArray[0, low], SearchPattern)) return CellValue(valArray, index, low);
+			Found = low >= start && SameType(valArray[0, low], SearchPattern);
+			if (Found) return CellValue(valArray, index, low);
 			return TFlxFormulaErrorValue.ErrNA;	
 		}
 	}
@@ -294,8 +295,8 @@ namespace FlexCel.Core
 			// whose key is not greater than the pattern, and only if that key has the same type as
 			// the pattern.
 			low--;
-			Found = low >= 0;
-			if (Found && SameType(Xls.GetCellValueAndRecalc(Sheet, Row1 + low, Col1, STotal.InSubTotal), SearchPattern)) return CellValue(Xls, Sheet, Col1, Col2, index, ref STotal, Row1 + low);
+			Found = low >= 0 && SameType(Xls.GetCellValueAndRecalc(Sheet, Row1 + low, Col1, STotal.InSubTotal), SearchPattern);
+			if (Found) return CellValue(Xls, Sheet, Col1, Col2, index, ref STotal, Row1 + low);
 			return TFlxFormulaErrorValue.ErrNA;
 		}
 
@@ -307,6 +308,7 @@ namespace FlexCel.Core
 
 		private object LookupBinary(object[,] valArray, int low, int high, object SearchPattern, int index, out bool Found)
 		{
+			int start = low;
 			while (low < high)
 			{
 				int middle = (low + high) / 2;
@@ -315,7 +317,7 @@ namespace FlexCel.Core
 				{
 					object bin = LookupBinary(valArray, middle + 1, high, SearchPattern, index, out Found);
 					if (Found) return bin;
-					return LookupBinary(valArray, low, middle - 1, SearchPattern, index, out Found);
+					return LookupBinary(valArray, low, middle, SearchPattern, index, out Found);
 				}
 				else
 				{
@@ -331,8 +333,8 @@ namespace FlexCel.Core
 			}
 
 			low--;
-			Found = low >= 0;
-			if (Found && SameType(valArray[low, 0], SearchPattern)) return CellValue(valArray, index, low);
+			Found = low >= start && SameType(valArray[low, 0], SearchPattern);
+			if (Found) return CellValue(valArray, index, low);
 			return TFlxFormulaErrorValue.ErrNA;	
 		}
 	}
