@@ -72,10 +72,10 @@ namespace FlexCel.Core
 			for (int i = FStartArg; i < FArgCount; i++)
 			{
 				object v  = FTokenList.EvaluateToken(wi, f, STotal);
-				if (!IgnoreErrs && v is TFlxFormulaErrorValue) return v;
-                
                 object[,] v2 = v as object[,];
                 if (v2 != null) v = f.AggArray(v2);
+
+				if (!IgnoreErrs && v is TFlxFormulaErrorValue) return v;
 
                 TAverageValue av = v as TAverageValue;
 				if (av != null)
@@ -186,7 +186,7 @@ namespace FlexCel.Core
 			}
 			double d;
 			if (!TBaseParsedToken.GetDouble(v, out d)) return TFlxFormulaErrorValue.ErrValue;
-			return new TAverageValue(Sum * d, ValueCount + 1);
+			return new TAverageValue(ValueCount == 0 ? d : Sum * d, ValueCount + 1);
 		}
 
 		internal object AddSquaredDiff(object v, double Avg)

@@ -82,9 +82,9 @@ namespace FlexCel.Core
 			for (int i = FStartArg; i < FArgCount; i++)
 			{
 				object v  = FTokenList.EvaluateToken(wi, f, STotal);
-				if (v is TFlxFormulaErrorValue) return v;
 				object[,] v2 = v as object[,];
 				if (v2 != null) v = f.AggArray(v2);
+				if (v is TFlxFormulaErrorValue) return v;
 				TAverageValue av = v as TAverageValue;
 				if (av != null)
 				{
