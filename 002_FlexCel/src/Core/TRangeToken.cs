@@ -40,6 +40,7 @@ namespace FlexCel.Core
 		{
 			// Mixed sheets or books give null, and that null is then passed to the next expand
 			// call as its first range.
+			if (c1 == null) return null;
 			if (c1[0].Sheet != c1[1].Sheet) return null; //3d refs are not supported
 			if (c2[0].Sheet != c1[1].Sheet) return null; 
 			if (c1[0].Sheet != c2[0].Sheet) return null;
