@@ -703,8 +703,8 @@ namespace FlexCel.Core
             bool converg = false;
             // Walks outward from the term at floor(Mean), scaling terms relative to it (that term
             // counts as 1), so no factorial or power is formed; num/sum then normalizes. Stops
-            // when a term drops to 1e-12 or k passes 100000.
-            for (int k = region + 1; !converg && k <= 100000; k++)
+            // when a term drops to 1e-12 or k passes 100000 steps above the mode.
+            for (int k = region + 1; !converg && k <= region + 100000; k++)
             {
                 double numT = denT * Mean / k;
                 sum += numT;
@@ -962,7 +962,7 @@ namespace FlexCel.Core
             double eps = 1e-12;
             // Integer division gives floor(MM*n/NN), the approximate mode; NN is 1030 or more on
             // every shown call, so it is never zero here.
-            int region = MM * n / NN;
+            int region = (int)((long)MM * n / NN);
             sum += 1;
             if (region == x) num += 1;
 
