@@ -128,8 +128,8 @@ namespace FlexCel.Core
 
 		protected override void Process(object v, ref double Result)
 		{	
-			// Every matching non-empty cell is counted.
-			if (v != null) Result++;
+			// Every matching cell is counted, empty ones included.
+			Result++;
 		}
 	}
 }
