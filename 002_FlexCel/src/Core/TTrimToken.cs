@@ -12,12 +12,14 @@ namespace FlexCel.Core
 		}
 
 		/// <summary>
-		/// String.Trim removes every whitespace character at the ends, but leaves runs of inner
-		/// spaces as they are.
+		/// String.Trim removes every whitespace character at the ends, and each run of inner
+		/// spaces becomes one space.
 		/// </summary>
 		protected override object Calc(string s)
 		{
-			return s.Trim(); //Excel docs say that only space characters are removed, but Excel implementation actually removes also \t \r and \n. We will trim the result for best compatibility.
+			string r = s.Trim(); //Excel docs say that only space characters are removed, but Excel implementation actually removes also \t \r and \n. We will trim the result for best compatibility.
+			while (r.IndexOf("  ", StringComparison.Ordinal) >= 0) r = r.Replace("  ", " ");
+			return r;
 		}
 	}
 }
