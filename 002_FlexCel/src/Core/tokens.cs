@@ -326,9 +326,9 @@ namespace FlexCel.Core
             if (err != null) return err;
             if (wi.IsArrayFormula)
             {
-                object[,] ret = new object[End.Col - Start.Col + 1, 1];
+                object[,] ret = new object[1, End.Col - Start.Col + 1];
                 for (int j = Start.Col; j <= End.Col; j++)
-                    ret[j - Start.Col, 0] = (double)j;
+                    ret[0, j - Start.Col] = (double)j;
 
                 return UnPack(ret);
             }
@@ -474,8 +474,11 @@ namespace FlexCel.Core
         protected override object Calc(double[] x)
         {
             // x[0] is the divisor and x[1] the number. The % operator keeps the sign of the
-            // number.
-            return (double)(x[1] % x[0]);            
+            // number, so a nonzero remainder is shifted to take the sign of the divisor.
+            if (x[0] == 0) return TFlxFormulaErrorValue.ErrDiv0;
+            double r = x[1] % x[0];
+            if (r != 0 && (r < 0) != (x[0] < 0)) r += x[0];
+            return r;            
         }
     }
     #endregion
@@ -591,7 +594,7 @@ namespace FlexCel.Core
 
             for (int i=0; i>Num; i--)
             {
-                if (ret == Tmp) return val;
+                if (Tmp == 0) return val;
                 Tmp /= 10;
                 add *= 10;
                 ret = DoRound(Tmp);
