@@ -165,9 +165,9 @@ namespace FlexCel.Pdf
 
             if (ttData == null)
             {
-                String winFontFolder = Environment.GetFolderPath(Environment.SpecialFolder.Windows);
+                String winFontFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
 
-                // The combined path is built only when the Windows folder path is non-empty.
+                // The combined path is built only when the system folder path is non-empty.
                 if (winFontFolder != null && winFontFolder.Length > 0) winFontFolder = Path.Combine(Path.Combine(winFontFolder, TPdfTokens.GetString(TPdfToken.UpDir)), TPdfTokens.GetString(TPdfToken.FontFolder));
 
                 if (FontEvents.OnGetFontFolder != null)
