@@ -463,6 +463,7 @@ namespace FlexCel.Core
                 if (!TryParseUnquotedSheet(Xls, Sheets, out LocalXls, out sheet1, out sheet2)) return false;
 
                 if (i < 1 || i >= s.Length || s[i] != TFormulaMessages.TokenChar(TFormulaToken.fmExternalRef)) return false;
+                i++;
             }
             else
             {
