@@ -44,9 +44,10 @@ namespace FlexCel.Report
 		internal static void ParseDbName(TRichString aDataSetValue, out string DataSetName, out string Column, out TRichString DefaultValue, bool CanHaveEmptyCol)
 		{
 			string aDBName = aDataSetValue.ToString();
-			// The last separator splits the tag, so a dataset name may itself contain the
+			// The last separator before any default value splits the tag, so a dataset name may itself contain the
 			// separator. For example "a.b.col" gives dataset "a.b" and column "col".
-			int lastBrk = aDBName.LastIndexOf(ReportTag.DbSeparator);
+			int firstParam = aDBName.IndexOf(ReportTag.ParamDelim);
+			int lastBrk = (firstParam < 0? aDBName: aDBName.Substring(0, firstParam)).LastIndexOf(ReportTag.DbSeparator);
 			if (lastBrk < 0)
 			{
 				if (!CanHaveEmptyCol) FlxMessages.ThrowException(FlxErr.ErrExpectingDataSetColumn, aDBName);
@@ -179,7 +180,9 @@ namespace FlexCel.Report
 
 			// A missing table yields a null Table, which is reported as a band that cannot be
 			// found.
-			VirtualDataTable vdt = mdrs[aTableName].Table;
+			TDataSourceInfo dsInfo;
+			mdrs.TryGetValue(aTableName, out dsInfo);
+			VirtualDataTable vdt = dsInfo == null? null: dsInfo.Table;
 			if (vdt == null) FlxMessages.ThrowException(FlxErr.ErrBandCanNotBeFound, aTableName, string.Empty);
 
 			FDataSource = new TFlexCelDataSource(aTableName, vdt, fr.ExtraRelations, null, string.Empty);
