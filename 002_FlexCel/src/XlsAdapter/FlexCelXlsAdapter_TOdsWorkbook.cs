@@ -272,7 +272,10 @@ namespace FlexCel.XlsAdapter
 					else if (tx[i] == 'Z') 
 					{
 						i++;
-						AddText(Res, Path.GetFullPath(Workbook.ActiveFileName), htmlVersion, encoding, State, ref LastAtt);
+						string FolderName = string.IsNullOrEmpty(Workbook.ActiveFileName) ? null : Path.GetDirectoryName(Path.GetFullPath(Workbook.ActiveFileName));
+						if (FolderName == null) FolderName = string.Empty;
+						else if (!FolderName.EndsWith(Path.DirectorySeparatorChar.ToString())) FolderName += Path.DirectorySeparatorChar;
+						AddText(Res, FolderName, htmlVersion, encoding, State, ref LastAtt);
 					}
 					else 
                     {
