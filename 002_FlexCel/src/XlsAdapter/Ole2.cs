@@ -83,12 +83,12 @@ namespace FlexCel.XlsAdapter
 
       internal long SectToStPos(long Sect)
       {
-         return (Sect << uSectorShift) + 512 + StartOfs;
+         return ((Sect + 1) << uSectorShift) + StartOfs;
       }
 
       internal long SectToStPos(long Sect, long Ofs)
       {
-         return (Sect << uSectorShift) + 512 + Ofs;
+         return ((Sect + 1) << uSectorShift) + Ofs;
       }
 
       #region Properties
@@ -334,7 +334,7 @@ namespace FlexCel.XlsAdapter
          set
          {
             string s = value.PadRight(0x20, '\0');
-            NameSize = s.Length * 2;
+            NameSize = value.Length * 2;
             System.Text.Encoding.Unicode.GetBytes(s, 0, s.Length, Data, 0);
          }
       }
