@@ -145,7 +145,7 @@ namespace FlexCel.XlsAdapter
 		internal long TotalRangeSize(TXlsCellRange CellRange)
 		{
 			long Result = 0;
-			for (int i = CellRange.Top; i <= CellRange.Bottom; i++)
+			for (int i = CellRange.Top; i <= CellRange.Bottom && i < Count; i++)
 			{
 				Result += this[i].TotalRangeSize(CellRange);
 			}
