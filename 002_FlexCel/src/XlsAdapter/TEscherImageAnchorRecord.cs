@@ -331,7 +331,7 @@ namespace FlexCel.XlsAdapter
 
         internal override void RestoreObjectCoords(TSheet dSheet)
         {
-            if (dSheet == null) return;
+            if (dSheet == null || SaveRect == null) return;
 
             switch (AnchorType)
             {
