@@ -262,6 +262,12 @@ namespace FlexCel.XlsAdapter
             BlipPtr.CopyTo(Result.BlipPtr, 0);
 			BlipPos.CopyTo(Result.BlipPos, 0);Result.FShapeName = FShapeName;
 			Result.FFileName = FFileName;
+			Result.FCropArea = (TCropArea)FCropArea.Clone();
+			Result.FTransparentColor = FTransparentColor;
+			Result.FBrightness = FBrightness;
+			Result.FContrast = FContrast;
+			Result.FGamma = FGamma;
+			Result.Rotation = Rotation;
             // When the copy goes to a different workbook drawing group, each image is cloned into
             // that group's store. An identical image already in the store is reused, and the
             // duplicate clone is destroyed.
@@ -470,7 +476,7 @@ namespace FlexCel.XlsAdapter
 			long complexPos = rId * 6;
             // Store positions are fixed up first so that the BStorePos values reported are
             // current.
-            if (DwgCache != null) DwgCache.Blip.FixBSEPositions();
+            if (DwgCache != null && DwgCache.Blip != null) DwgCache.Blip.FixBSEPositions();
 			for (int i = 0; i < rId; i++)
 			{
 				if (Pos + 6 > TotalDataSize) 
