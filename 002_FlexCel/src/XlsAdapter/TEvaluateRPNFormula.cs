@@ -411,14 +411,14 @@ namespace FlexCel.XlsAdapter
 			Xls.GetSheetsFromExternSheet(ExternSheet, out Sheet1, out Sheet2, out external, out SupBook);
 			if (!external)
 			{
-				Push(TokenBuilder, new TRef3dToken(null, Sheet1 + 1, Sheet2 + 1, Rw1, grBit1 & ColMask, ((grBit1 & 0x8000) != 0), ((grBit1 & 0x4000) != 0)));
+				Push(TokenBuilder, new TRef3dToken(null, Sheet1 + 1, Sheet2 + 1, Rw1, grBit1 & ColMask, ((grBit1 & 0x8000) == 0), ((grBit1 & 0x4000) == 0)));
 			}
 			else
 			{
 				ExcelFile ExternalXls = Xls.GetSupportingFile(SupBook);
 				if (ExternalXls != null)
 				{
-					Push(TokenBuilder, new TRef3dToken(SupBook, Sheet1 + 1, Sheet2 + 1, Rw1, grBit1 & ColMask, ((grBit1 & 0x8000) != 0), ((grBit1 & 0x4000) != 0)));
+					Push(TokenBuilder, new TRef3dToken(SupBook, Sheet1 + 1, Sheet2 + 1, Rw1, grBit1 & ColMask, ((grBit1 & 0x8000) == 0), ((grBit1 & 0x4000) == 0)));
 				}
 				else
 				{
