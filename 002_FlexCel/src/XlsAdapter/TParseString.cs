@@ -184,7 +184,7 @@ namespace FlexCel.XlsAdapter
 			switch (RefMode)
 			{
 				case TFmReturnType.Ref:
-					if (ForcedArrayClass && OriginalRefMode == TFmReturnType.Ref)
+					if (ForcedArrayClass && OriginalRefMode != TFmReturnType.Ref)
 					{
 						SetLastRefOp(aptg, TFmReturnType.Array);
 					}
