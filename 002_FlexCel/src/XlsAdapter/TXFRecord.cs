@@ -514,7 +514,7 @@ namespace FlexCel.XlsAdapter
 
 		/// <summary>
 		/// After the entry is removed, every cached position beyond it moves down by one to follow
-		/// the list. If the deleted bytes were not cached, no positions are shifted.
+		/// the list. The deleted bytes are dropped from the cache only when cached at this position.
 		/// </summary>
 		internal override void OnDelete(TBaseRecord r, int index)
 		{
@@ -525,20 +525,20 @@ namespace FlexCel.XlsAdapter
 			byte[] Data = ((TxBaseRecord)r).Data;
 			TCachedXFData aHash = MakeHash(Data);
 			int Position;
-			if (FSortedXfCache.TryGetValue(aHash, out Position)) 
+			if (FSortedXfCache.TryGetValue(aHash, out Position) && Position == index) 
 			{
 				FSortedXfCache.Remove(aHash);
+			}
 				
-				// Keys are copied first because values are changed while iterating, which a live
-				// Hashtable key enumeration does not allow.
-				ArrayList RefreshedValues = new ArrayList(FSortedXfCache.Keys);
+			// Keys are copied first because values are changed while iterating, which a live
+			// Hashtable key enumeration does not allow.
+			ArrayList RefreshedValues = new ArrayList(FSortedXfCache.Keys);
 
-				foreach (TCachedXFData key in RefreshedValues)
+			foreach (TCachedXFData key in RefreshedValues)
+			{
+				if ((int)FSortedXfCache[key] > index)
 				{
-					if ((int)FSortedXfCache[key] > Position)
-					{
-						FSortedXfCache[key] = (int)FSortedXfCache[key] - 1;
-					}
+					FSortedXfCache[key] = (int)FSortedXfCache[key] - 1;
 				}
 			}
 		}
