@@ -258,7 +258,7 @@ namespace AlnoBex
 			if(this.m_data_grid.RowCount > 0)
 			{
 				// Delete is offered only when the first or last row is selected.
-				if(m_data_grid.GetRow(0).Selected == true || m_data_grid.GetRow(dt.Rows.Count -1).Selected == true)
+				if(m_data_grid.GetRow(0).Selected == true || m_data_grid.GetRow(m_data_grid.RowCount -1).Selected == true)
 				{
 					m_mnu_delete_ros.Enabled = true;
 				}
@@ -274,7 +274,7 @@ namespace AlnoBex
 				// into this slot.
 				if(m_data_grid.GetRow(i).Selected == true)
 				{
-					this.dt.Rows[i].Delete();
+					((DataRowView)m_data_grid.GetRow(i).DataRow).Delete();
 					i--;
 				}
 			}
