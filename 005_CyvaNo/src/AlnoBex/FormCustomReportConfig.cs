@@ -1055,11 +1055,21 @@ namespace AlnoBex
 					{
 						// The target is clamped to 0, so a drop outside any row puts a multi-row
 						// selection at the top rather than appending it.
+						int insert_index = System.Math.Max(target_index, 0);
 						do
 						{
+							int row_index = Convert.ToInt32(m_list_source_index[i]);
+							// within the same grid, rows already moved form a block at insert_index
+							if (sender == m_source && i < m_list_source_index.Count - 1)
+							{
+								if (row_index >= insert_index)
+									row_index += m_list_source_index.Count - 1 - i;
+								else
+									--insert_index;
+							}
 							
 							// perform the move/copy
-							this.DoOnSectionRowDoubleClicked((m_source as Janus.Windows.GridEX.GridEX), Convert.ToInt32(m_list_source_index[i]), System.Math.Max(target_index, 0));
+							this.DoOnSectionRowDoubleClicked((m_source as Janus.Windows.GridEX.GridEX), row_index, insert_index);
 							--i;	
 						} while(i >= 0);
 					}
@@ -1371,7 +1381,7 @@ namespace AlnoBex
 				{
 					
 					// open the logo image, create a byte array from it
-					System.IO.FileStream imgStream = new System.IO.FileStream(logo_path, System.IO.FileMode.Open);
+					System.IO.FileStream imgStream = new System.IO.FileStream(logo_path, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 					// The whole file is read into memory and handed to the report as raw bytes.
 					byte[] fileBytes = new byte[imgStream.Length];
 					fileBytes.Initialize();
