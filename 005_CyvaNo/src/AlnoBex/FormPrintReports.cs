@@ -414,9 +414,9 @@ namespace AlnoBex
 				FormFlowControlManager.Instance().NotifyActivateForm(CyvaNo.FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_PORTFOLIO_ANALYSIS);
 			}
 
-			if (l_report_fcm_list.Contains((int)COMBINED_REPORT_TYPE.HIGHER_MOMENTS))
+			if (l_report_fcm_list.Contains((int)COMBINED_REPORT_TYPE.TURBULENT_RISK_REGIME))
 			{
-				FormFlowControlManager.Instance().NotifyActivateForm(CyvaNo.FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_HIGHER_MOMENTS_ANALYSIS);
+				FormFlowControlManager.Instance().NotifyActivateForm(CyvaNo.FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_RISK_ESTIMATION);
 			}
 
 			if (l_report_fcm_list.Contains((int)COMBINED_REPORT_TYPE.HIGHER_MOMENTS))
