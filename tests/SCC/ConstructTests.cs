@@ -80,6 +80,16 @@ namespace Tests
 			// The returns run 01/2000-12/2009; both series have values from 01/2002 (row 24).
 			Assert.Equal(24, BinaryDocumentMirror.Instance().GetCommonBeginDateIndex());
 			Assert.Equal(119, BinaryDocumentMirror.Instance().GetCommonEndDateIndex());
+
+			// A series chosen a second time carries its number, and the step shows it with it again.
+			DataRow again = selected.NewRow();
+			again.ItemArray = selected.Rows[0].ItemArray;
+			again[(int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.DISPLAY_ORDER] = 3;
+			again[(int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.DUPLICATE_ASSET_ID] = 1;
+			selected.Rows.Add(again);
+			Assert.True(HelperAssetSelection.Instance().OnAssetSelectionFormDeactivate(selected));
+			Call(form, "RepopulateForm");
+			Assert.Equal(1, System.Convert.ToInt32(selected.Rows[2][(int)HelperAssetSelection.SELECTED_ASSETS_COLUMNS.DUPLICATE_ASSET_ID]));
 		}
 
 		// Moving an instrument up keeps the current weights of the instruments, in their new order.

@@ -409,7 +409,7 @@ namespace CyvaNo {
       string [] tokens = asset_id.Split(delimiter);
       // An id with exactly two underscores, such as "A_B_7", takes its third token as the number,
       // here 7. A non-numeric third token makes Convert.ToInt32 throw.
-      if (tokens.Length == 3) {
+      if (tokens.Length == 3 && asset_id.IndexOf(m_dup_asset_id_delim) == -1) {
         return_value = Convert.ToInt32(tokens[2]);
       }
       int index = asset_id.IndexOf(m_dup_asset_id_delim);
@@ -887,11 +887,11 @@ namespace CyvaNo {
                   new HelperTimeSeries.TimeSeriesDate( ts_freq_em , str );
 
           //index by date
-          index.m_observation_dates.Add( tsd );
           // This maps each date to a table of series name to series row for that date. It is
           // created on first sight and shared by all later rows with the same date.
           Hashtable observations_by_frequency = (Hashtable)index.m_observation_date_to_observations[tsd.GetDateString()];
           if( observations_by_frequency == null ) {
+            index.m_observation_dates.Add( tsd );
             observations_by_frequency = new Hashtable();
             index.m_observation_date_to_observations[tsd.GetDateString()] = observations_by_frequency;
           }
@@ -907,6 +907,7 @@ namespace CyvaNo {
         }//for
 
         //refresh the date indexes
+        index.m_observation_date_to_index.Clear();
         this.RefreshDateIndex( index.m_observation_dates , index.m_observation_date_to_index );
 
       }//for
