@@ -64,7 +64,7 @@ namespace CyvaNo
 
 	/// <summary>
 	/// height is scaled by 21 pixels plus a fixed margin; for example, 10 gives 10*21 + 66 = 276.
-	/// Outside 150 to 600 it is 150; the user can enlarge the dialog up to 600.
+	/// It is held between 150 and 600; the user can enlarge the dialog up to 600.
 	/// </summary>
 	public void CustomInit(int height)
 	{
@@ -78,7 +78,9 @@ namespace CyvaNo
 	    int width = 700;
 	    int newHeight = height * 21 + 0x42;
 
-	    if(newHeight >= 600 || newHeight <= 150 )
+	    if(newHeight >= 600 )
+		newHeight = 600;
+	    else if(newHeight <= 150 )
 		newHeight = 150;
 
 	    Size = new Size(width, newHeight);
