@@ -1059,7 +1059,7 @@ protected static bool                          m_group_definition_refreshing=fal
 			if(found)
 			{
 				//Delete the whole row if any cell in a row is selected
-				m_tbl_constraints.Rows.RemoveAt(selected_row_index);
+				m_tbl_constraints.Rows.Remove(((DataRowView)g_row[selected_row_index].DataRow).Row);
 
 				m_grd_constraints.Update();
 				m_grd_constraints.Refresh();
