@@ -347,7 +347,7 @@ namespace CyvaNo
 					if(old_val.CompareTo(m_cmb_end_date.Text) != 0 &&
 						old_val.CompareTo(new_val) != 0)
 					{
-						if(m_cmb_start_date.Items.IndexOf(new_val) >= 0)
+						if(m_cmb_end_date.Items.IndexOf(new_val) >= 0)
 						{
 							HelperPortfolioConstruction.Instance().SetEndDate(m_cmb_end_date.Text);
 							changed = true;
