@@ -192,6 +192,7 @@ namespace CyvaNo
 
 		public void SetAlmeRioSplash()
 		{
+			m_pbx_generic.SendToBack();
 			m_pbx_zenrifen.SendToBack();
 			m_pbx_wfp.SendToBack();
 		}
