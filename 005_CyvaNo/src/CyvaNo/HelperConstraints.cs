@@ -565,9 +565,9 @@ namespace CyvaNo
 				if ( constraints_row != null )
 				{
 					Document.GroupConstraintsRow[] group_constraints = constraints_row.GetGroupConstraintsRows();
-					// Only the first GroupConstraints row is read. If that array is empty, this
-					// index throws.
-					if ( group_constraints[0] != null )
+					// Only the first GroupConstraints row is read. If that array is empty,
+					// nothing is loaded.
+					if ( group_constraints.Length >= 1 && group_constraints[0] != null )
 					{
 						Document.GroupConstraintRow[] rows = group_constraints[0].GetGroupConstraintRows();
 
