@@ -265,8 +265,10 @@ namespace CyvaNo
 		//----------------------------------------------------------------------------------------------------
 		public bool SaveCustomReportSettingsFromBinaryDocumentMirror()
 		{
-			// Unlike the load path, there is no null check, so this assumes a settings row exists.
+			// Like the load path, returns false when no settings row exists.
 			Document.CustomReportSettingsRow r = Instance().GetCustomReportSettingsRow();
+			if (r == null)
+				return false;
 			ClearCustomReportSectionsInXmlDocument();
 			ClearCustomReportVariablesInXmlDocument();
 
@@ -316,8 +318,8 @@ namespace CyvaNo
 				BinaryDocumentMirror.CustomReportVariableStruct crvs = loader.m_list_report_variables[ii] as BinaryDocumentMirror.CustomReportVariableStruct;
 				// Every value is stored as its ToString() text, so after a reload
 				// GetCustomReportVariable returns a string, not the original type. A null value
-				// would throw here.
-				AddCustomReportVariableXmlNode(crvs.m_field_name, crvs.m_value.ToString());
+				// is stored as null.
+				AddCustomReportVariableXmlNode(crvs.m_field_name, crvs.m_value == null ? null : crvs.m_value.ToString());
 			}
 			return true;
 		}
