@@ -19,9 +19,9 @@ namespace RENDALIN
 				
 				if(index != -1)
 				{
-					// The path is always reopened under LocalMachine, whatever hive reg_key came
-					// from, and opened writable so extra entries can be deleted.
-					m_reg_key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(reg_key.Name.Substring(index+1), true);
+					// The path is reopened under the same hive that reg_key came from,
+					// and opened writable so extra entries can be deleted.
+					m_reg_key = GetHive(reg_key.Name.Substring(0, index)).OpenSubKey(reg_key.Name.Substring(index+1), true);
 					
 					if(m_reg_key != null)
 					{
@@ -54,6 +54,18 @@ namespace RENDALIN
 		public static int GetMaxEntries()
 		{
 			return m_max_entries;
+		}
+
+		private static RegistryKey GetHive(string name)
+		{
+			switch(name)
+			{
+				case "HKEY_CURRENT_USER": return Registry.CurrentUser;
+				case "HKEY_USERS": return Registry.Users;
+				case "HKEY_CLASSES_ROOT": return Registry.ClassesRoot;
+				case "HKEY_CURRENT_CONFIG": return Registry.CurrentConfig;
+				default: return Registry.LocalMachine;
+			}
 		}
 
 		private static Microsoft.Win32.RegistryKey m_reg_key;
