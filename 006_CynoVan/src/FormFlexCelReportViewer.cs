@@ -923,7 +923,10 @@ namespace CynoVan
 			m_timer.Enabled = true;
 			m_pdf_thread.Start();
 					
-			m_pdf_thread.Join();
+			while (!m_pdf_thread.Join((int)m_timer.Interval))
+			{
+				Application.DoEvents();
+			}
 			m_timer.Enabled = false;
 
 			return true;
