@@ -71,7 +71,7 @@ namespace WPALauncher
                 version_string = the_key.GetValue("DisplayVersion").ToString();
                 if (version_string.CompareTo("7.6") == 0)
                 {
-                    version_string = the_key.GetValue("InstallLocation").ToString();
+                    version_string = the_key.GetValue("InstallLocation") as string;
                 }
                 else
                 {
