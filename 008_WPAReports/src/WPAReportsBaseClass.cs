@@ -248,6 +248,7 @@ namespace WPAReports
 							masterFile.SetCellValue(Row, 1, "");
 							// The range covers columns 1 to 10 from the keepStart row to the
 							// keepEnd row, scoped to sheet xx.
+							keepRowsRange = "keeprows_" + cmtIx.ToString();
 							TXlsNamedRange def = new TXlsNamedRange( keepRowsRange, 0, xx, rowEnd, 1, Row, 10, 0, "");
 							masterFile.SetNamedRange (def);
 							cmtIx++;
