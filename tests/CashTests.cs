@@ -5,7 +5,7 @@ using static Tests.Matrices;
 
 namespace Tests
 {
-	// Cash-flow setup (J18), wealth analysis (J19) and income analysis (J20): the schedule of the
+	// Cash-flow setup, wealth analysis and income analysis: the schedule of the
 	// setup, the wealth paths it feeds and the measures taken over them.
 	[Collection("Program")]
 	public unsafe class CashTests
