@@ -9,12 +9,12 @@ internal partial class Module
 	/// <summary>
 	/// The runtime's NaN, cached by the InitializeNaN methods.
 	/// </summary>
-	private static double jy;
+	private static double m_nan;
 
 	/// <summary>
 	/// Raises the runtime's error; called when a runtime call returns -1.
 	/// </summary>
-	private static void ben()
+	private static void RaiseError()
 	{
 		Library.NativeMethods.ben();
 	}
@@ -22,7 +22,7 @@ internal partial class Module
 	/// <summary>
 	/// The first value of the matrix, NaN when it is empty.
 	/// </summary>
-	private static unsafe double ber(mwArray* array)
+	private static unsafe double FirstValue(mwArray* array)
 	{
 		double value = double.NaN;
 		if (!Library.NativeMethods.array_ref_is_empty(array->m_pr))
@@ -33,7 +33,7 @@ internal partial class Module
 	/// <summary>
 	/// Whether the matrix is empty; the one caller passes false for the flag.
 	/// </summary>
-	private static unsafe bool ceh(mwArray* array, bool flag)
+	private static unsafe bool IsEmpty(mwArray* array, bool flag)
 	{
 		return Library.NativeMethods.array_ref_is_empty(array->m_pr);
 	}
@@ -59,47 +59,47 @@ internal partial class Module
 	private static readonly int[] JointProbabilityOfLossInputArrays = { 0x78 };
 	private static readonly int[] RiskBudgetInputArrays = { 0x28, 0x30, 0x38 };
 
-	private static unsafe void brk(OptimizerInput* input) { ConstructArrays(input, OptimizerInputArrays); }
-	private static unsafe void brl(OptimizerInput* input) { DestructArrays(input, OptimizerInputArrays); }
-	private static unsafe void but(ValueAtRiskInput* input) { ConstructArrays(input, ValueAtRiskInputArrays); }
-	private static unsafe void buu(ValueAtRiskInput* input) { DestructArrays(input, ValueAtRiskInputArrays); }
-	private static unsafe void bwc(VaRToolsInput* input) { ConstructArrays(input, VaRToolsInputArrays); }
-	private static unsafe void bwd(VaRToolsInput* input) { DestructArrays(input, VaRToolsInputArrays); }
-	private static unsafe void bya(ProbabilityOfLossInput* input) { ConstructArrays(input, ProbabilityOfLossInputArrays); }
-	private static unsafe void byb(ProbabilityOfLossInput* input) { DestructArrays(input, ProbabilityOfLossInputArrays); }
-	private static unsafe void cab(JointProbabilityOfLossInput* input) { ConstructArrays(input, JointProbabilityOfLossInputArrays); }
-	private static unsafe void cac(JointProbabilityOfLossInput* input) { DestructArrays(input, JointProbabilityOfLossInputArrays); }
-	private static unsafe void cda(RiskBudgetInput* input) { ConstructArrays(input, RiskBudgetInputArrays); }
-	private static unsafe void cdb(RiskBudgetInput* input) { DestructArrays(input, RiskBudgetInputArrays); }
+	private static unsafe void ConstructOptimizerInput(OptimizerInput* input) { ConstructArrays(input, OptimizerInputArrays); }
+	private static unsafe void DestructOptimizerInput(OptimizerInput* input) { DestructArrays(input, OptimizerInputArrays); }
+	private static unsafe void ConstructValueAtRiskInput(ValueAtRiskInput* input) { ConstructArrays(input, ValueAtRiskInputArrays); }
+	private static unsafe void DestructValueAtRiskInput(ValueAtRiskInput* input) { DestructArrays(input, ValueAtRiskInputArrays); }
+	private static unsafe void ConstructVaRToolsInput(VaRToolsInput* input) { ConstructArrays(input, VaRToolsInputArrays); }
+	private static unsafe void DestructVaRToolsInput(VaRToolsInput* input) { DestructArrays(input, VaRToolsInputArrays); }
+	private static unsafe void ConstructProbabilityOfLossInput(ProbabilityOfLossInput* input) { ConstructArrays(input, ProbabilityOfLossInputArrays); }
+	private static unsafe void DestructProbabilityOfLossInput(ProbabilityOfLossInput* input) { DestructArrays(input, ProbabilityOfLossInputArrays); }
+	private static unsafe void ConstructJointProbabilityOfLossInput(JointProbabilityOfLossInput* input) { ConstructArrays(input, JointProbabilityOfLossInputArrays); }
+	private static unsafe void DestructJointProbabilityOfLossInput(JointProbabilityOfLossInput* input) { DestructArrays(input, JointProbabilityOfLossInputArrays); }
+	private static unsafe void ConstructRiskBudgetInput(RiskBudgetInput* input) { ConstructArrays(input, RiskBudgetInputArrays); }
+	private static unsafe void DestructRiskBudgetInput(RiskBudgetInput* input) { DestructArrays(input, RiskBudgetInputArrays); }
 
 	// A calculator keeps its settings in the compiled library, which is not part of the source;
 	// of the calculator Module.cs reads only the calculated flag at +4. Configuring it clears that
-	// flag, and bvx sets it to the value given.
-	private static unsafe void buo(ValueAtRiskCalculator* calculator, double value, double horizon,
+	// flag, and SetVaRToolsCalculated sets it to the value given.
+	private static unsafe void ConfigureValueAtRiskCalculator(ValueAtRiskCalculator* calculator, double value, double horizon,
 		double confidence, double frequency, double rebalancing, bool flag)
 	{
 		*((byte*)calculator + 4) = 0;
 	}
 
-	private static unsafe void bvw(VaRToolsCalculator* calculator, double value, mwArray* returns,
+	private static unsafe void ConfigureVaRToolsCalculator(VaRToolsCalculator* calculator, double value, mwArray* returns,
 		mwArray* risks, mwArray* weights, mwArray* correlation, double horizon, double frequency,
 		double rebalancing, double confidence, double delta, mwArray* indicator, bool flag)
 	{
 		*((byte*)calculator + 4) = 0;
 	}
 
-	private static unsafe void bvx(VaRToolsCalculator* calculator, bool calculated)
+	private static unsafe void SetVaRToolsCalculated(VaRToolsCalculator* calculator, bool calculated)
 	{
 		*((byte*)calculator + 4) = (byte)(calculated ? 1 : 0);
 	}
 
-	private static unsafe void bxv(ProbabilityOfLossCalculator* calculator, double horizon,
+	private static unsafe void ConfigureProbabilityOfLossCalculator(ProbabilityOfLossCalculator* calculator, double horizon,
 		double loss, double frequency, double rebalancing, bool flag)
 	{
 		*((byte*)calculator + 4) = 0;
 	}
 
-	private static unsafe void ccv(RiskBudgetCalculator* calculator, double value, double horizon,
+	private static unsafe void ConfigureRiskBudgetCalculator(RiskBudgetCalculator* calculator, double value, double horizon,
 		double frequency, double rebalancing, double confidence)
 	{
 		*((byte*)calculator + 4) = 0;

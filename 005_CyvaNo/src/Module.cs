@@ -52,7 +52,7 @@ internal partial class Module
     extern public static unsafe void* @new(uint p0);
     /// <summary>
     /// Assignment between two native array handles. The helpers in this class treat a -1 result as
-    /// failure and call ben().
+    /// failure and call RaiseError().
     /// </summary>
     [SuppressUnmanagedCodeSecurity, MethodImpl(MethodImplOptions.Unmanaged|MethodImplOptions.PreserveSig)]
     extern public static unsafe int array_ref_set(array_ref* p0, array_ref* p1);
@@ -437,8 +437,8 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                // A -1 status from the engine is routed to ben() instead of being ignored.
-                ben();
+                // A -1 status from the engine is routed to RaiseError() instead of being ignored.
+                RaiseError();
             }
         }
         return target;
@@ -456,8 +456,8 @@ internal partial class Module
     {
         *(double*)row = 10000.0;
         *(double*)((ulong)(int)row + (ulong)0x8) = 0.0;
-        *(double*)((ulong)(int)row + (ulong)0x10) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x18) = jy;
+        *(double*)((ulong)(int)row + (ulong)0x10) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x18) = m_nan;
         *(double*)((ulong)(int)row + (ulong)0x20) = 0.03;
         *(double*)((ulong)(int)row + (ulong)0x28) = 0.0;
         *(double*)((ulong)(int)row + (ulong)0x30) = 0.0;
@@ -491,53 +491,53 @@ internal partial class Module
         *(int*)((ulong)(int)row + (ulong)0xB4) = 0;
     }
     /// <summary>
-    /// Caches the engine's NaN in jy. Rows initialised afterwards use jy as the "unset" marker, so
-    /// one of these must run first or jy stays at its default 0.0.
+    /// Caches the engine's NaN in m_nan. Rows initialised afterwards use m_nan as the "unset" marker, so
+    /// one of these must run first or m_nan stays at its default 0.0.
     /// </summary>
     public static void InitializeNaN1()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Same caching as InitializeNaN1. Each of the numbered variants writes the same shared field.
     /// </summary>
     public static void InitializeNaN2()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN3()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
-    /// Resets an optimal-portfolio row. The doubles become NaN (from jy) and the three ints at 40,
+    /// Resets an optimal-portfolio row. The doubles become NaN (from m_nan) and the three ints at 40,
     /// 0x2C and 0x30 become -1, so later code can tell unset from zero. Offset 0x38 gets 1, and the
     /// byte at 0x80 is cleared.
     /// </summary>
     public static unsafe void InitializeRow(CyvaNo.BinaryDocumentMirror.OptimalPortfolioRowStruct* row)
     {
-        *(double*)((ulong)(int)row + (ulong)0x8) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x10) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x18) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x20) = jy;
+        *(double*)((ulong)(int)row + (ulong)0x8) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x10) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x18) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x20) = m_nan;
         *(int*)((ulong)(int)row + (ulong)40) = -1;
         *(int*)((ulong)(int)row + (ulong)0x2C) = -1;
         *(int*)((ulong)(int)row + (ulong)0x30) = -1;
         *(int*)((ulong)(int)row + (ulong)0x34) = 0;
         *(int*)((ulong)(int)row + (ulong)0x38) = 1;
-        *(double*)((ulong)(int)row + (ulong)0x40) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x48) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x50) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x58) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x60) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x68) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x70) = jy;
-        *(double*)((ulong)(int)row + (ulong)0x78) = jy;
+        *(double*)((ulong)(int)row + (ulong)0x40) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x48) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x50) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x58) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x60) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x68) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x70) = m_nan;
+        *(double*)((ulong)(int)row + (ulong)0x78) = m_nan;
         *(sbyte*)((ulong)(int)row + (ulong)0x80) = 0;
     }
     public static void InitializeNaN4()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Field-by-field copy: six doubles and a trailing byte at 0x30. Any new field must be added
@@ -558,23 +558,23 @@ internal partial class Module
     }
     public static void InitializeNaN5()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN6()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN7()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN8()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN9()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Default tax row: rates of 0.35, 0.05, 0.15 and 0.2, then a zero int at 0x20. It returns the
@@ -593,11 +593,11 @@ internal partial class Module
     }
     public static void InitializeNaN10()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN11()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Copies the engine array at offset 0x18 into the three result slots at offsets 0, 8 and 0x10,
@@ -614,7 +614,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)results + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         mwArray* target = (mwArray*)((ulong)(int)results + (ulong)8);
@@ -623,7 +623,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         target = (mwArray*)((ulong)(int)results + (ulong)0x10);
@@ -632,17 +632,17 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
     public static void InitializeNaN12()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     public static void InitializeNaN13()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Returns the raw char buffer of an engine string. Its handle lives at offset 8, not 4 as it
@@ -654,7 +654,7 @@ internal partial class Module
     }
     public static void InitializeNaN14()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// Copies one optimal-portfolio row into another. The engine array goes through array_ref_set;
@@ -669,7 +669,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)row + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)other + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         *(double*)((ulong)(int)row + (ulong)0x8) = *(double*)((ulong)(int)other + (ulong)0x8);
@@ -705,7 +705,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)row + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)other + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         mwArray* source = (mwArray*)((ulong)(int)other + (ulong)8);
@@ -715,7 +715,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         *(double*)((ulong)(int)row + (ulong)0x10) = *(double*)((ulong)(int)other + (ulong)0x10);
@@ -730,7 +730,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         source = (mwArray*)((ulong)(int)other + (ulong)0x40);
@@ -740,7 +740,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         source = (mwArray*)((ulong)(int)other + (ulong)0x48);
@@ -750,7 +750,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         *(double*)((ulong)(int)row + (ulong)0x50) = *(double*)((ulong)(int)other + (ulong)0x50);
@@ -770,7 +770,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)row + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)other + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         mwArray* source = (mwArray*)((ulong)(int)other + (ulong)8);
@@ -780,7 +780,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)source + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
         *(sbyte*)((ulong)(int)row + (ulong)0x10) = *(sbyte*)((ulong)(int)other + (ulong)0x10);
@@ -796,7 +796,7 @@ internal partial class Module
     }
     public static void InitializeNaN15()
     {
-        jy = mclGetNaN();
+        m_nan = mclGetNaN();
     }
     /// <summary>
     /// The library is released before the runtime because the library depends on the runtime. The
@@ -835,7 +835,7 @@ internal partial class Module
     {
         if ((array_ref_set_numeric_mxInt32((array_ref*)*(int*)((ulong)(int)array + (ulong)4), buffer, len)) == -1)
         {
-            ben();
+            RaiseError();
         }
     }
     [return: MarshalAs(UnmanagedType.U1)]
@@ -911,7 +911,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)value + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -943,7 +943,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)value + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -959,7 +959,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)value + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -975,7 +975,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)views_indiciator + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -991,7 +991,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)covariance + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1007,7 +1007,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)prior_returns + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1027,7 +1027,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)indicator + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1067,7 +1067,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)pretax + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1083,7 +1083,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)rates + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1131,7 +1131,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)input + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)expected_risk + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1147,7 +1147,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)correlation + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1310,7 +1310,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)indicator_matrix + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1358,7 +1358,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)pretax + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1374,7 +1374,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)rates + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1528,7 +1528,7 @@ internal partial class Module
     [SpecialName]
     public static unsafe OptimizerFSOInput* Construct(OptimizerFSOInput* input)
     {
-        brk((OptimizerInput*)input);
+        ConstructOptimizerInput((OptimizerInput*)input);
         return input;
     }
     /// <summary>
@@ -1536,7 +1536,7 @@ internal partial class Module
     /// </summary>
     public static unsafe void Destruct(OptimizerFSOInput* input)
     {
-        brl((OptimizerInput*)input);
+        DestructOptimizerInput((OptimizerInput*)input);
     }
     public static unsafe mwArray* GetSeries(OptimizerFSOInput* input)
     {
@@ -1550,7 +1550,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1741,7 +1741,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)expected_returns + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1778,7 +1778,7 @@ internal partial class Module
                 return;
             }
             // Execution continues past this error report into the second-slot copy below.
-            ben();
+            RaiseError();
         }
         mwArray* second = (mwArray*)((ulong)(int)input + (ulong)80);
         if ((int)benchmark_weights != (int)second)
@@ -1787,7 +1787,7 @@ internal partial class Module
                 (array_ref*)*(int*)((ulong)(int)second + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)benchmark_weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1803,7 +1803,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)current_weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1819,7 +1819,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)transaction_costs + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1835,7 +1835,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)starting_points + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1851,7 +1851,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)min_weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1867,7 +1867,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)max_weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1883,7 +1883,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)covariance + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1899,7 +1899,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)correlation + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1915,7 +1915,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)risk + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1935,7 +1935,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)constraints + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -1974,7 +1974,7 @@ internal partial class Module
     public static unsafe void Build(
         ValueAtRiskDirector* director, ValueAtRiskInput* Input, ValueAtRiskCalculator* Calculator)
     {
-        buo(
+        ConfigureValueAtRiskCalculator(
             Calculator, GetPortfolioValue(Input), GetHorizon(Input), GetVarConfidence(Input), GetFrequency(Input),
             GetRebalancingFrequency(Input), GetFlag(Input));
         SetPortfolioInputs(Calculator, GetPortfolioReturn(Input), GetPortfolioRisk(Input), GetWeights(Input));
@@ -2039,7 +2039,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2054,7 +2054,7 @@ internal partial class Module
     }
     /// <summary>
     /// Valid means every scalar is non-NaN, the horizon is at least 0, the return and risk arrays
-    /// are not NaN according to ber(), and the weights are non-empty.
+    /// are not NaN according to FirstValue(), and the weights are non-empty.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool IsValid(ValueAtRiskInput* input)
@@ -2065,8 +2065,8 @@ internal partial class Module
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x18)) &&
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x20)) &&
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x10)) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)0x2C))) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)0x34))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)0x2C))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)0x34))) &&
             !array_ref_is_empty((array_ref*)*(int*)((ulong)(int)input + (ulong)0x48)))
         {
             valid = 1;
@@ -2084,12 +2084,12 @@ internal partial class Module
     [SpecialName]
     public static unsafe ValueAtRiskSampleInput* Construct(ValueAtRiskSampleInput* input)
     {
-        but((ValueAtRiskInput*)input);
+        ConstructValueAtRiskInput((ValueAtRiskInput*)input);
         return input;
     }
     public static unsafe void Destruct(ValueAtRiskSampleInput* input)
     {
-        buu((ValueAtRiskInput*)input);
+        DestructValueAtRiskInput((ValueAtRiskInput*)input);
     }
     public static unsafe mwArray* GetSeries(ValueAtRiskSampleInput* input)
     {
@@ -2103,7 +2103,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2128,14 +2128,14 @@ internal partial class Module
     {
     }
     /// <summary>
-    /// The calculator is configured from all input fields, then bvx is called with false.
+    /// The calculator is configured from all input fields, then SetVaRToolsCalculated is called with false.
     /// </summary>
     public static unsafe void Build(VaRToolsDirector* director, VaRToolsInput* input, VaRToolsCalculator* calculator)
     {
-        bvw(calculator, GetPortfolioValue(input), GetReturns(input), GetRisks(input), GetWeights(input),
+        ConfigureVaRToolsCalculator(calculator, GetPortfolioValue(input), GetReturns(input), GetRisks(input), GetWeights(input),
             GetCorrelation(input), GetHorizon(input), GetFrequency(input), GetRebalancingFrequency(input),
             GetVarConfidence(input), GetDelta(input), GetIndicator(input), GetFlag(input));
-        bvx(calculator, false);
+        SetVaRToolsCalculated(calculator, false);
     }
     public static unsafe double GetPortfolioValue(VaRToolsInput* input)
     {
@@ -2157,7 +2157,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)indicator + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2173,7 +2173,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)returns + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2189,7 +2189,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)risks + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2205,7 +2205,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2221,7 +2221,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)correlation + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2283,8 +2283,8 @@ internal partial class Module
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x10)) &&
             *(double*)((ulong)(int)input + (ulong)0x10) >= 0.0 &&
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x18)) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)0x3C))) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)0x44))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)0x3C))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)0x44))) &&
             !array_ref_is_empty((array_ref*)*(int*)((ulong)(int)input + (ulong)80)) &&
             !array_ref_is_empty((array_ref*)*(int*)((ulong)(int)input + (ulong)0x58)))
         {
@@ -2303,12 +2303,12 @@ internal partial class Module
     [SpecialName]
     public static unsafe VaRToolsSampleInput* Construct(VaRToolsSampleInput* input)
     {
-        bwc((VaRToolsInput*)input);
+        ConstructVaRToolsInput((VaRToolsInput*)input);
         return input;
     }
     public static unsafe void Destruct(VaRToolsSampleInput* input)
     {
-        bwd((VaRToolsInput*)input);
+        DestructVaRToolsInput((VaRToolsInput*)input);
     }
     public static unsafe mwArray* GetSeries(VaRToolsSampleInput* input)
     {
@@ -2322,7 +2322,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2355,7 +2355,7 @@ internal partial class Module
         ProbabilityOfLossCalculator* Calculator)
     {
         byte flag = *(byte*)((ulong)(int)Input + (ulong)0x20);
-        bxv(Calculator, GetHorizon(Input), GetPercentageLoss(Input), GetFrequency(Input),
+        ConfigureProbabilityOfLossCalculator(Calculator, GetHorizon(Input), GetPercentageLoss(Input), GetFrequency(Input),
             GetRebalancingFrequency(Input), flag != 0);
         SetPortfolioInputs(Calculator, GetPortfolioReturn(Input), GetPortfolioRisk(Input), GetWeights(Input));
     }
@@ -2411,7 +2411,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2422,12 +2422,12 @@ internal partial class Module
     [SpecialName]
     public static unsafe ProbabilityOfLossSampleInput* Construct(ProbabilityOfLossSampleInput* input)
     {
-        bya((ProbabilityOfLossInput*)input);
+        ConstructProbabilityOfLossInput((ProbabilityOfLossInput*)input);
         return input;
     }
     public static unsafe void Destruct(ProbabilityOfLossSampleInput* input)
     {
-        byb((ProbabilityOfLossInput*)input);
+        DestructProbabilityOfLossInput((ProbabilityOfLossInput*)input);
     }
     public static unsafe mwArray* GetSeries(ProbabilityOfLossSampleInput* input)
     {
@@ -2441,7 +2441,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2586,7 +2586,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)hist_ret + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2650,12 +2650,12 @@ internal partial class Module
     public static unsafe JointProbabilityOfLossSampleInput* Construct(
         JointProbabilityOfLossSampleInput* input)
     {
-        cab((JointProbabilityOfLossInput*)input);
+        ConstructJointProbabilityOfLossInput((JointProbabilityOfLossInput*)input);
         return input;
     }
     public static unsafe void Destruct(JointProbabilityOfLossSampleInput* input)
     {
-        cac((JointProbabilityOfLossInput*)input);
+        DestructJointProbabilityOfLossInput((JointProbabilityOfLossInput*)input);
     }
     public static unsafe mwArray* GetSeries(JointProbabilityOfLossSampleInput* input)
     {
@@ -2669,7 +2669,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2685,7 +2685,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights1 + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2701,7 +2701,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)wieghts2 + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2774,7 +2774,7 @@ internal partial class Module
     public static unsafe void Build(
         RiskBudgetDirector* director, RiskBudgetInput* Input, RiskBudgetCalculator* Calculator)
     {
-        ccv(
+        ConfigureRiskBudgetCalculator(
             Calculator, GetPortfolioValue(Input), GetHorizon(Input), GetFrequency(Input),
             GetRebalancingFrequency(Input), GetVarConfidence(Input));
         SetPortfolioInputs(Calculator, GetPortfolioReturn(Input), GetPortfolioRisk(Input), GetAssetWeights(Input));
@@ -2831,7 +2831,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)portfolio_return + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2847,7 +2847,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)portfolio_risk + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2863,7 +2863,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)asset_weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2880,8 +2880,8 @@ internal partial class Module
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x18)) &&
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x20)) &&
             !double.IsNaN(*(double*)((ulong)(int)input + (ulong)0x10)) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)40))) &&
-            !double.IsNaN(ber((mwArray*)((ulong)(int)input + (ulong)0x30))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)40))) &&
+            !double.IsNaN(FirstValue((mwArray*)((ulong)(int)input + (ulong)0x30))) &&
             !array_ref_is_empty((array_ref*)*(int*)((ulong)(int)input + (ulong)60)))
         {
             valid = 1;
@@ -2899,12 +2899,12 @@ internal partial class Module
     [SpecialName]
     public static unsafe RiskBudgetSampleInput* Construct(RiskBudgetSampleInput* input)
     {
-        cda((RiskBudgetInput*)input);
+        ConstructRiskBudgetInput((RiskBudgetInput*)input);
         return input;
     }
     public static unsafe void Destruct(RiskBudgetSampleInput* input)
     {
-        cdb((RiskBudgetInput*)input);
+        DestructRiskBudgetInput((RiskBudgetInput*)input);
     }
     public static unsafe mwArray* GetSeries(RiskBudgetSampleInput* input)
     {
@@ -2918,7 +2918,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)series + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -2933,7 +2933,7 @@ internal partial class Module
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool IsEmptyArray(mwArray* input)
     {
-        return ceh(input, false);
+        return IsEmpty(input, false);
     }
     public static unsafe void Destroy(BootstrapReturnsSimulationCalculator* calculator)
     {
@@ -3002,7 +3002,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)expected_return + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3018,7 +3018,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)expected_risk + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3034,7 +3034,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)correlation + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3054,7 +3054,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3156,7 +3156,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)input + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3172,7 +3172,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3188,7 +3188,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)expected_returns + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3312,7 +3312,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)input + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3324,7 +3324,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3344,7 +3344,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)weights + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3360,7 +3360,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3376,7 +3376,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3529,7 +3529,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3604,7 +3604,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)input + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3620,7 +3620,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3636,7 +3636,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3652,7 +3652,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3668,7 +3668,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
@@ -3770,7 +3770,7 @@ internal partial class Module
             if (-1 == array_ref_set((array_ref*)*(int*)((ulong)(int)target + (ulong)4),
                 (array_ref*)*(int*)((ulong)(int)@in + (ulong)4)))
             {
-                ben();
+                RaiseError();
             }
         }
     }
