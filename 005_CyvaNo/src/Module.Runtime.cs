@@ -1,7 +1,7 @@
 using CyvaNo;
 
 /// <summary>
-/// The short-named members the decompiled Module.cs calls but does not hold. They work through
+/// The members the decompiled Module.cs calls but does not hold. They work through
 /// the runtime stand-in (Library.NativeMethods), not through Module's externs.
 /// </summary>
 internal partial class Module
@@ -33,7 +33,7 @@ internal partial class Module
 	/// <summary>
 	/// Whether the matrix is empty; the one caller passes false for the flag.
 	/// </summary>
-	private static unsafe bool IsEmpty(mwArray* array, bool flag)
+	private static unsafe bool MatrixIsEmpty(mwArray* array, bool flag)
 	{
 		return Library.NativeMethods.array_ref_is_empty(array->m_pr);
 	}

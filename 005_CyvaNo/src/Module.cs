@@ -2928,12 +2928,12 @@ internal partial class Module
         return !array_ref_is_empty((array_ref*)*(int*)((ulong)(int)input + (ulong)0x4C));
     }
     /// <summary>
-    /// Defers to ceh with false.
+    /// Defers to MatrixIsEmpty with false.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
     public static unsafe bool IsEmptyArray(mwArray* input)
     {
-        return IsEmpty(input, false);
+        return MatrixIsEmpty(input, false);
     }
     public static unsafe void Destroy(BootstrapReturnsSimulationCalculator* calculator)
     {
