@@ -255,6 +255,20 @@ namespace Tests
 			Assert.Equal(new[] { "Incorrect version of case file" }, dismissed.ToArray());
 			Assert.Equal(in_use, DocumentManager.GetDocumentInUse());
 			Assert.False(BinaryDocumentMirror.Instance().GetChangesToDocFlag());
+
+			// A file that is not XML fails to load, and the asset step is shown again.
+			File.WriteAllText(file, "<Document");
+			try
+			{
+				Assert.Throws<System.Xml.XmlException>(() => DocumentManager.DoOnFileOpenClick(file));
+				Assert.Equal(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS, FormFlowControlManager.Instance().GetCurrentForm());
+				Assert.Equal(in_use, DocumentManager.GetDocumentInUse());
+			}
+			finally
+			{
+				FormFlowControlManager.Instance().DoHotButtonForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_WELCOME_SCREEN);
+				File.Delete(file);
+			}
 		}
 
 		// Status log: a logged message is dated and kept in the log.

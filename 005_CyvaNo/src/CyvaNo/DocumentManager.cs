@@ -51,20 +51,25 @@ namespace CyvaNo
 
                 // The file history, the document path and the clean flag change only on a
                 // successful load.
-                if (DocumentManager.InitNewDocument(file) == true)
+                try
                 {
-                    RENDALIN.FileHistory.PushRecentFile(file);
+                    if (DocumentManager.InitNewDocument(file) == true)
+                    {
+                        RENDALIN.FileHistory.PushRecentFile(file);
 
-                    m_document_in_memory_only = false;
-                    m_document_in_use = file;
+                        m_document_in_memory_only = false;
+                        m_document_in_use = file;
 
-                    // As at start, the steps that fill in their defaults do so before the mark is cleared.
-                    FormFlowControlManager.Instance().LoadXceedForms();
-                    BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+                        // As at start, the steps that fill in their defaults do so before the mark is cleared.
+                        FormFlowControlManager.Instance().LoadXceedForms();
+                        BinaryDocumentMirror.Instance().ClearChangesToDocFlag();
+                    }
                 }
-
-                FormFlowControlManager.Instance().ActivateForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS);
-                FormFlowControlManager.Instance().MoveNavigationToSelectAssets();
+                finally
+                {
+                    FormFlowControlManager.Instance().ActivateForm(FormFlowControlManager.FLOW_CONTROL_MANAGER.FCM_SELECT_ASSETS);
+                    FormFlowControlManager.Instance().MoveNavigationToSelectAssets();
+                }
             }
         }
         /// <summary>
@@ -102,9 +107,9 @@ namespace CyvaNo
 
         public static void DeleteAllRows(DataRowCollection rows)
         {
-            while (rows.Count > 0)
+            for (int i_count = rows.Count - 1; i_count >= 0; i_count--)
             {
-                rows[0].Delete();
+                rows[i_count].Delete();
             }
         }
         public static void DeleteAllRows(DataRow[] rows)
