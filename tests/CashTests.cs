@@ -50,6 +50,15 @@ namespace Tests
 			}
 			Assert.Equal(3, Mirror.GetNumCashFlows(false));
 			Assert.Equal(new[] { 1000.0, 1100.0, 1210.0 }, new[] { Mirror.GetCashFlow(0, false), Mirror.GetCashFlow(1, false), Mirror.GetCashFlow(2, false) });
+
+			// A new horizon moves the end date the case keeps to the start plus its months.
+			using (FormCashFlowSetup form = new FormCashFlowSetup())
+			{
+				form.OnFormActivate();
+				Field<System.Windows.Forms.NumericUpDown>(form, "m_nmr_horizon").Value = 4;
+				BinaryDocumentMirror.CashFlowAnalysisRowStruct* row = Mirror.GetCashFlowAnalysisRowStruct();
+				Assert.Equal(System.DateTime.FromOADate(row->start_date).AddMonths(48), System.DateTime.FromOADate(row->end_date));
+			}
 		}
 
 		[Fact]
@@ -110,7 +119,7 @@ namespace Tests
 
 		static T Field<T>(object form, string name)
 		{
-			return (T)typeof(FormCashFlowAnalysis).GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+			return (T)form.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
 		}
 
 		[Fact]

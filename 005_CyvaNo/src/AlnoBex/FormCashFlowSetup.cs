@@ -631,8 +631,8 @@ namespace AlnoBex
 
         private void OnHorizonChange(object sender, System.EventArgs e)
         {
-            DoOnParametersChanged();
             DoOnHorizonChanged();
+            DoOnParametersChanged();
         }
 
         private void OnCashFlowFrequencyChanged(object sender, System.EventArgs e)
