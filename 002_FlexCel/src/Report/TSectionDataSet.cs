@@ -553,15 +553,13 @@ namespace FlexCel.Report
 				try 
 				{
 					if (FilterRecord(ds, RowAbs, ColAbs, RowOfs, ColOfs, val)) continue;
-					// Counting happens before the null check, so DBNull records that pass the
-					// filter still count toward the average's divisor.
-					count++;
 
 					double r;
 					object obj = GetValue(ds, RowAbs, ColAbs, RowOfs, ColOfs, val);
-					// DBNull values are skipped. A value that cannot be turned into a number makes
-					// the whole result #NUM!.
+					// DBNull values are skipped and not counted toward the average's divisor. A
+					// value that cannot be turned into a number makes the whole result #NUM!.
 					if (Convert.IsDBNull(obj)) continue;
+					count++;
 
 					if (!TBaseParsedToken.ExtToDouble(obj, out r))
 					{
