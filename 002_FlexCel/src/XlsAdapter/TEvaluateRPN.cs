@@ -271,8 +271,7 @@ namespace FlexCel.XlsAdapter
 					tPos += 6;
 					break;
 				case FlexCel.Core.ptg.MemErr:
-					//MemErr
-					ReadMemErr(RPN, tPos + 1, ref ArrayPos);
+					//MemErr: it keeps no data after the formula; its length counts the tokens that follow it.
 					tPos += 6;
 					break;
 				case FlexCel.Core.ptg.MemFunc:
@@ -515,12 +514,6 @@ namespace FlexCel.XlsAdapter
 		{
 			int cb = BitOps.GetWord(RPN, ArrayPos);
 			ArrayPos += 2 + 8 * cb;
-		}
-
-		private static void ReadMemErr(byte[] RPN, int tPos, ref int ArrayPos)
-		{
-			int cce = BitOps.GetWord(RPN, tPos + 4);
-			ArrayPos += cce;
 		}
 
 		private static string GetRef3D(byte[] RPN, int tPos, TCellList CellList)

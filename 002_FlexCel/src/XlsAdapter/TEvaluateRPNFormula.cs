@@ -340,7 +340,7 @@ namespace FlexCel.XlsAdapter
 						break;
 
 					case ptg.MemErr:
-						ArrayPos += BitOps.GetWord(RPN, tPos + 1 + 4);
+						// It keeps no data after the formula; its length counts the tokens that follow it.
 						tPos += 6;
 						break;
 
