@@ -271,7 +271,7 @@ namespace FlexCel.XlsAdapter
 					tPos += 6;
 					break;
 				case FlexCel.Core.ptg.MemErr:
-					//MemErr: it keeps no data after the formula; its length counts the tokens that follow it.
+					//MemErr: it keeps no data after the formula; its length is the size of the tokens that follow it.
 					tPos += 6;
 					break;
 				case FlexCel.Core.ptg.MemFunc:

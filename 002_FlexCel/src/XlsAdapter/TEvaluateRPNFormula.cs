@@ -340,7 +340,7 @@ namespace FlexCel.XlsAdapter
 						break;
 
 					case ptg.MemErr:
-						// It keeps no data after the formula; its length counts the tokens that follow it.
+						// It keeps no data after the formula; its length is the size of the tokens that follow it.
 						tPos += 6;
 						break;
 
